@@ -1,0 +1,7 @@
+/// <summary>
+/// All behaviour comes from TkSpawningMachine.
+/// </summary>
+public class TkBlockSpawningMachine : TkSpawningMachine
+{
+
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// All arm behaviour comes from TkVehicleArmHelper.
+/// </summary>
+public class TkDrillArmHelper : TkVehicleArmHelper
+{
+    public TkDrillArmHelper()
+    {
+    }
+}

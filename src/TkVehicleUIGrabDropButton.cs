@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// On/off toggle with no behaviour of its own.
+/// </summary>
+public class TkVehicleUIGrabDropButton : TkVehicleUIOnOffButton
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// On/off toggle with no behaviour of its own.
+/// </summary>
+public class TkVehicleUIRaiseLowerButton : TkVehicleUIOnOffButton
+{
+}

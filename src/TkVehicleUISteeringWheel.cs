@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+/// <summary>
+/// Lever with no behaviour of its own.
+/// </summary>
+public class TkVehicleUISteeringWheel : TkVehicleUILever
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// handles wreckingball's arm rotation and body rotation
+/// </summary>
+public class TkWreckingBallArmHelper : TkVehicleArmDetectedHelper
+{
+}
