@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the player loop. Not part of Unity's API: the start program and the tests
 // drive frames through it. One frame runs Unity's phases in Unity's order: scene loads, Start, FixedUpdate,
-// physics, Update, Invoke, coroutines, animation, LateUpdate, OnGUI, end of frame, then Destroy.
+// physics, Update, Invoke, coroutines, navigation, animation, particles, LateUpdate, OnGUI, end of frame,
+// then Destroy.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -91,7 +92,9 @@ namespace UnityEngine
             SendToAll("Update");
             RunInvokes();
             RunCoroutines("update");
-            AfterUpdate();
+            NavigationStep();
+            AnimationStep();
+            ParticleStep();
             SendToAll("LateUpdate");
             GuiFrame();
             RunCoroutines("end");
@@ -156,15 +159,23 @@ namespace UnityEngine
             Time.timeScale = 1f;
             QuitRequested = false;
             Random.InitState(0);
-            ResetSubsystems();
+            StandInInput.Reset();
+            ResetPhysics();
+            ResetRendering();
+            ResetUi();
         }
 
+        // Hooks that the stand-in's subsystems fill in, each in its own file.
         static partial void InputFrameBegin();
         static partial void PhysicsStep();
-        static partial void AfterUpdate();
+        static partial void NavigationStep();
+        static partial void AnimationStep();
+        static partial void ParticleStep();
         static partial void GuiFrame();
         static partial void InputFrameEnd();
-        static partial void ResetSubsystems();
+        static partial void ResetPhysics();
+        static partial void ResetRendering();
+        static partial void ResetUi();
 
         private static void RunStarts()
         {
