@@ -110,7 +110,7 @@ public class TkAnimalNavMeshHelper : MonoBehaviour
 		{
 			if (currentPoint.PointAnimation.AnimationName != TkAnimationAnimalNameEnum.None) 
 			{
-				animal.AnimalFsmHelper.FsmSystem.PerformTransition<TkPointAnimation>((uint)TkAnimalTransitionType.DoPointAction , currentPoint.PointAnimation);
+				animal.AnimalFsmHelper.FsmSystem.PerformTransition<TkPointAnimation>((int)TkAnimalTransitionType.DoPointAction , currentPoint.PointAnimation);
 
 			}
 			else

@@ -42,7 +42,7 @@ public class TkCaptureCamera : MonoBehaviour, ITkMainGameComponent
         int depth			= 32;
         int anisoLevel		= 2;
 
-        if (QualityHelper.DeviceQuality == DeviceQuality.Low)
+        if (QualityHelper.DeviceQuality == DeviceQualities.LowEnd)
         {
             antiAliasing	= 1;
             depth			= 24;

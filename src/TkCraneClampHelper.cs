@@ -183,20 +183,20 @@ public class TkCraneClampHelper : MonoBehaviour
         {
             if (this.grabbedObject == null)
             {
-                this.craneClampFSMHelper.FsmSystem.PerformTransition<object>(TkFSMTransition.Add_Object_Scene, null);
+                this.craneClampFSMHelper.FsmSystem.PerformTransition<object>(TkFSMCraneClampStateID.CraneClampStateID_InGrid_NoGrabbedBlock, null);
             }
             else if (this.grabbedObject.transform.parent == base.transform)
             {
-                this.craneClampFSMHelper.FsmSystem.PerformTransition<object>(TkFSMTransition.Remove_Object_Scene, null);
+                this.craneClampFSMHelper.FsmSystem.PerformTransition<object>(TkFSMCraneClampStateID.CraneClampStateID_InGrid_GrabbedBlock, null);
             }
         }
         else if (this.grabbedObject == null)
         {
-            this.craneClampFSMHelper.FsmSystem.PerformTransition<object>(TkFSMTransition.Add_Object_Outside, null);
+            this.craneClampFSMHelper.FsmSystem.PerformTransition<object>(TkFSMCraneClampStateID.CraneClampStateID_OutGrid_NoGrabbedBlock, null);
         }
         else if (this.grabbedObject.transform.parent == base.transform)
         {
-            this.craneClampFSMHelper.FsmSystem.PerformTransition<object>(TkFSMTransition.Remove_Object_Outside, null);
+            this.craneClampFSMHelper.FsmSystem.PerformTransition<object>(TkFSMCraneClampStateID.CraneClampStateID_OutGrid_GrabbedBlock, null);
         }
     }
 

@@ -32,7 +32,7 @@ public class TkDriverTriggerHelper : MonoBehaviour
 		{
 			if (animalsAroundVehicle[i] != null) 
 			{
-				animalsAroundVehicle[i].AnimalFsmHelper.FsmSystem.PerformTransition<object>((uint)TkAnimalTransitionType.GotoTarget , null);
+				animalsAroundVehicle[i].AnimalFsmHelper.FsmSystem.PerformTransition<object>((int)TkAnimalTransitionType.GotoTarget , null);
 			}
 		}
 	}
@@ -77,7 +77,7 @@ public class TkDriverTriggerHelper : MonoBehaviour
 	{
 		if (animal != null && animal.AnimalFsmHelper != null && animal.CanGreet()) 
 		{
-			animal.AnimalFsmHelper.FsmSystem.PerformTransition<TkDriver>((uint)TkAnimalTransitionType.Greet , driver);
+			animal.AnimalFsmHelper.FsmSystem.PerformTransition<TkDriver>((int)TkAnimalTransitionType.Greet , driver);
 			CalculateGreetDirection(animal);
 		}
 	}

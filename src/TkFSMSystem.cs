@@ -84,7 +84,7 @@ public class TkFSMSystem
         }
     }
 
-    public void PerformTransition<T>( int id, T tObject  )
+    public void PerformTransition<T>( int id, T tObject = default(T) )
     {
         // Moving to the current state does nothing, so repeated requests from Execute are
         // harmless.

@@ -59,9 +59,9 @@ public class TkGateManager : MonoBehaviour, ITkMainGameComponent
     {
         for (int i = 0; i < gatesOnMap.Count; i++)
         {
-            // Relies on enum order: targets strictly between Gate_1 and FreeUnlock_0 count as
+            // Relies on enum order: targets strictly between IAPGateStart and IAPGateEnd count as
             // purchase-unlocked.
-            if (gatesOnMap[i].target > GateTarget.Gate_1 && gatesOnMap[i].target < GateTarget.FreeUnlock_0)
+            if (gatesOnMap[i].target > GateTarget.IAPGateStart && gatesOnMap[i].target < GateTarget.IAPGateEnd)
             {
                 iapGates.Add(gatesOnMap[i]);
             }

@@ -64,7 +64,7 @@ public class TkIAPAccessPoints
                 // Reached only for types with no map case. It breaks out and falls through to the
                 // empty string.
                 break;
-            case AccessPointType.AcessPoint_UI:
+            case AccessPointType.AccessPoint_UI:
                 {
                     switch (IAPObjectTpye)
                     {

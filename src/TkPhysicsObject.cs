@@ -82,7 +82,7 @@ public class TkPhysicsObject : TkMapInitialisable
         if (initialised)
         {
             // Fall and push sound checks are skipped on low quality devices to save work.
-            if (QualityHelper.DeviceQuality != QualityLevel.Low)
+            if (QualityHelper.DeviceQuality != DeviceQualities.LowEnd)
             {
                 CheckIfFalling();
                 CheckIfBeingPushed();

@@ -48,7 +48,7 @@ public class TkTile
 			AttachBlockList.Add(block);
 			block.BlockRenderHelper.ResetAllMeshesLayer(TKLayer.Default);
 			//-------------
-			if (block.BlockType == TkBuildingBlockType.NORMAL)
+			if (block.BlockType == TkBlockType.WALL)
 			{
 				ToggleBuildingBlocksPushable(true);
 			}

@@ -1,3 +1,4 @@
+using UnityEngine;
 using DRATEREX.IAP.Overlay.Data;
 
 namespace DRATEREX.IAP.Overlay.UI
