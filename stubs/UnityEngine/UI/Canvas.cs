@@ -134,9 +134,9 @@ namespace UnityEngine
                 rectTransform.pivot = half;
                 rectTransform.sizeDelta = size;
                 rectTransform.localScale = new Vector3(scale, scale, scale);
-                rectTransform.rotation = Quaternion.identity;
-                rectTransform.position = centre;
             });
+            rectTransform.rotation = Quaternion.identity;
+            rectTransform.position = centre;
         }
     }
 }
