@@ -31,16 +31,12 @@ namespace UnityEngine
     /// </summary>
     public partial class Texture
     {
-        [NonSerialized]
         internal int pixelWidth;
-
-        [NonSerialized]
         internal int pixelHeight;
 
         /// <summary>
         /// The pixels, row by row from the bottom; null until there are any.
         /// </summary>
-        [NonSerialized]
         internal Color32[] pixels;
 
         public int width
