@@ -252,6 +252,14 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Every object of the loaded scenes (the DontDestroyOnLoad one too), in creation order.
+        /// </summary>
+        public static List<GameObject> SceneObjects()
+        {
+            return new List<GameObject>(LiveGameObjects());
+        }
+
+        /// <summary>
         /// The live components of a type in the loaded scenes, active or not.
         /// </summary>
         internal static List<T> LiveComponents<T>() where T : class
