@@ -1,0 +1,9 @@
+namespace DRATEREX.Base.FullSerializer
+{
+    /// <summary>
+    /// The version an AOT converter was generated for; only the converter interface names it.
+    /// </summary>
+    public struct fsAotVersionInfo
+    {
+    }
+}
