@@ -14,10 +14,10 @@ namespace DRATEREX.CrossPromotion
         private static readonly string logTag = typeof(CPUniWebView).Name;
 
         /// <summary>
-        /// The page's close button, shown beside the page while it shows.
+        /// The frame the page shows in, with the page's close button; active while the page shows.
         /// </summary>
         [SerializeField]
-        private GameObject closeButton;
+        private GameObject pageFrame;
 
         protected string urlAddress;
 
@@ -70,7 +70,7 @@ namespace DRATEREX.CrossPromotion
             }
 
             this.webView.Show(true, UniWebViewTransitionEdge.None, 0.3f);
-            this.closeButton.SetActive(true);
+            this.pageFrame.SetActive(true);
             this.isPageShown = true;
         }
 
@@ -96,7 +96,7 @@ namespace DRATEREX.CrossPromotion
         }
 
         /// <summary>
-        /// The close button beside the page.
+        /// The page frame's close button.
         /// </summary>
         public void OnCloseButtonClicked()
         {
@@ -149,7 +149,7 @@ namespace DRATEREX.CrossPromotion
             }
 
             this.isPageShown = false;
-            this.closeButton.SetActive(false);
+            this.pageFrame.SetActive(false);
             this.GetComponent<CPModule>().OnCloseModule();
             CPLoader.SetIsModuleOnScreen = false;
         }
