@@ -4,8 +4,8 @@ using UnityEngine;
 namespace ZenvoRix
 {
     /// <summary>
-    /// The surfaces an object can be dragged over: its colliders, and a fallback plane where the
-    /// finger is off them.
+    /// The surfaces an object can be dragged over: its colliders (taken by their bounds), and a
+    /// fallback plane where the finger is off them.
     /// </summary>
     public class DPDragAreaController : MonoBehaviour
     {
@@ -30,15 +30,15 @@ namespace ZenvoRix
         {
             normal = null;
             Vector3? nearest = null;
-            float nearestDistance = float.MaxValue;
+            float nearestDistance = this.rayDistance;
             foreach (Collider areaCollider in this.colliders)
             {
-                RaycastHit hit;
-                if (areaCollider != null && areaCollider.Raycast(ray, out hit, this.rayDistance) && hit.distance < nearestDistance)
+                float distance;
+                if (areaCollider != null && areaCollider.enabled && areaCollider.bounds.IntersectRay(ray, out distance) && distance <= nearestDistance)
                 {
-                    nearestDistance = hit.distance;
-                    nearest = hit.point;
-                    normal = hit.normal;
+                    nearestDistance = distance;
+                    nearest = ray.GetPoint(distance);
+                    normal = EntryNormal(areaCollider.bounds, ray, nearest.Value);
                 }
             }
             if (nearest == null && this.fallbackPlane != null)
@@ -50,6 +50,33 @@ namespace ZenvoRix
                 }
             }
             return nearest;
+        }
+
+        /// <summary>
+        /// The normal of the box's face the ray came in through: the face nearest the point among
+        /// those facing the ray.
+        /// </summary>
+        private static Vector3 EntryNormal(Bounds box, Ray ray, Vector3 point)
+        {
+            int axis = 0;
+            float closest = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                if (ray.direction[i] == 0f)
+                {
+                    continue;
+                }
+                float face = ray.direction[i] > 0f ? box.min[i] : box.max[i];
+                float gap = Mathf.Abs(point[i] - face);
+                if (gap < closest)
+                {
+                    closest = gap;
+                    axis = i;
+                }
+            }
+            Vector3 normal = Vector3.zero;
+            normal[axis] = -Mathf.Sign(ray.direction[axis]);
+            return normal;
         }
     }
 }
