@@ -123,6 +123,48 @@ public class ZenvoRixGestureTests
         Assert.InRange(target.localScale.x, scale.x - 0.01f, scale.x + 0.01f);
     }
 
+    [Fact]
+    public void DraggedBoxFollowsTheFingerOverItsPlane()
+    {
+        GameObject cameraObject = new GameObject("Camera");
+        cameraObject.tag = "MainCamera";
+        cameraObject.transform.position = new Vector3(0f, 10f, 0f);
+        cameraObject.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+        Camera camera = cameraObject.AddComponent<Camera>();
+        cameraObject.AddComponent<DPRaycastCamera>();
+        GameObject box = new GameObject("Box");
+        box.transform.position = new Vector3(0f, 0.5f, 0f);
+        box.AddComponent<BoxCollider>();
+        List<string> events = new List<string>();
+        StandInPlayer.Build(() =>
+        {
+            box.AddComponent<DPRaycastReceiver>();
+            PlaneDrag drag = box.AddComponent<PlaneDrag>();
+            drag.area = box.AddComponent<DPDragAreaController>();
+            drag.OnDragStart += dragged => events.Add("start");
+            drag.OnDragging += dragged => events.Add("drag");
+            drag.OnDragEnd += dragged => events.Add("end");
+        });
+        StandInPlayer.Step();
+
+        Vector3 goal = new Vector3(3f, 0.5f, 2f);
+        Vector2 from = camera.WorldToScreenPoint(box.transform.position);
+        StandInInput.TouchDown(0, from);
+        StandInPlayer.Step();
+        for (int i = 1; i <= 10; i++)
+        {
+            StandInInput.TouchMove(0, Vector2.Lerp(from, camera.WorldToScreenPoint(goal), i / 10f));
+            StandInPlayer.Step();
+        }
+        StandInPlayer.RunFrames(60);
+        Lift(0);
+
+        Assert.Equal("start", events[0]);
+        Assert.Equal("end", events[events.Count - 1]);
+        Assert.True(events.Count > 60);
+        Assert.InRange(Vector3.Distance(goal, box.transform.position), 0f, 0.01f);
+    }
+
     #region touches
 
     /// <summary>
@@ -189,5 +231,36 @@ public class ZenvoRixGestureTests
     private static void SetField(object target, string name, object value)
     {
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+}
+
+/// <summary>
+/// A draggable as a game makes one: moved by its transform over a plane at its own height.
+/// </summary>
+public class PlaneDrag : DPDrag
+{
+    public DPDragAreaController area;
+
+    public override DPDragAreaController DragAreaController
+    {
+        get { return this.area; }
+    }
+
+    public override void SetMode(DPDragModeType newDragModeType)
+    {
+        this.dragMode = new DPDragModeMoveTransform(this);
+    }
+
+    protected override bool HasRigidbody()
+    {
+        return false;
+    }
+
+    private void Start()
+    {
+        if (!this.HasPlane())
+        {
+            this.InstantiateDragPlane();
+        }
     }
 }
