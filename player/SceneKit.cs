@@ -45,6 +45,28 @@ namespace Player
             field.SetValue(target, value);
         }
 
+        /// <summary>
+        /// Sets an enum field by its member name (for enums the scripts keep private).
+        /// </summary>
+        public static void SetEnum(object target, string fieldName, string member)
+        {
+            FieldInfo field = FindField(target.GetType(), fieldName);
+            field.SetValue(target, Enum.Parse(field.FieldType, member));
+        }
+
+        /// <summary>
+        /// A new instance of a serialized class the scripts keep private, with its fields set by name.
+        /// </summary>
+        public static object NewSerialized(Type type, params (string field, object value)[] fields)
+        {
+            object instance = Activator.CreateInstance(type, true);
+            foreach ((string field, object value) in fields)
+            {
+                Set(instance, field, value);
+            }
+            return instance;
+        }
+
         public static T Get<T>(object target, string fieldName)
         {
             return (T)FindField(target.GetType(), fieldName).GetValue(target);
@@ -117,6 +139,27 @@ namespace Player
             Text text = go.AddComponent<Text>();
             text.raycastTarget = false;
             return text;
+        }
+
+        /// <summary>
+        /// A pressable UI element of the game (a TkUIPressableObject): an Image that takes touches and
+        /// the EventTrigger the script listens on.
+        /// </summary>
+        public static T UiButton<T>(string name, Transform parent, Vector2 anchoredPosition, Vector2 size) where T : Component
+        {
+            GameObject go = UiNode(name, parent, anchoredPosition, size, true, typeof(EventTrigger));
+            return go.AddComponent<T>();
+        }
+
+        /// <summary>
+        /// A SoundPlayer's clips: blank placeholders, each a name and a length in seconds.
+        /// </summary>
+        public static void Sounds(ZenvoRix.SoundPlayer player, float length, params string[] names)
+        {
+            foreach (string name in names)
+            {
+                player.sounds.Add(new ZenvoRix.SoundClip { name = name, length = length });
+            }
         }
 
         /// <summary>
