@@ -10,8 +10,9 @@ namespace Player
 {
     /// <summary>
     /// The cross-promotion's scenes. CPMain (its manager and camera) is loaded by the framework next to
-    /// the title; it loads the module scenes CPNews, CPPromo, CPAboutUs and CpSettings. Buttons on the
-    /// title: "CPAboutUsButton" (parents' page, behind the parents lock), "CPSettingsButton",
+    /// the title; it loads the module scenes CPNews, CPPromo, CPAboutUs and CpSettings. Buttons along
+    /// the title's bottom edge, clear of the title's and the map selection's buttons (the animations that
+    /// would move them away do not move anything here): "CPAboutUsButton" (parents' page, behind the parents lock), "CPSettingsButton",
     /// "CPNewsButton", "CPPromoButton". The pages: "CPAboutUsPage" (close "CPAboutUsClose"),
     /// "CPSettingsWindow" (switches "CPSettingsMusicToggle", "CPSettingsSoundToggle",
     /// "CPSettingsPromoToggle" with their marks "CPSettings...On", "CPSettingsReset" then
@@ -38,6 +39,11 @@ namespace Player
         [Scene("CPMain", 5)]
         public static void BuildMain()
         {
+            if (EventSystem.current == null)
+            {
+                SceneKit.Node("EventSystem", null, typeof(EventSystem));
+            }
+
             if (Resources.Load("CPWebViewLoadingOverlay") == null)
             {
                 StandInResources.Register("CPWebViewLoadingOverlay", LoadingOverlayPrefab());
@@ -56,7 +62,7 @@ namespace Player
             GameObject root = Module("CPNewsModule", typeof(CPNewsManager), typeof(CPNewsDataManager), typeof(CPNewsUniWebView));
             CPNewsManager news = root.GetComponent<CPNewsManager>();
             CPNewsUniWebView webView = root.GetComponent<CPNewsUniWebView>();
-            GameObject button = ModuleButton(root, "CPNewsButton", new Vector2(420f, 280f), "CPNews_AC", news.OnOpenModule);
+            GameObject button = ModuleButton(root, "CPNewsButton", new Vector2(420f, -280f), "CPNews_AC", news.OnOpenModule);
             Text label = Label("CPNewsButtonText", button.transform, Vector2.zero, ButtonSize, "News", "newsTitle");
             SceneKit.Set(ModuleCanvas(root).GetComponent<CPNewsDataManager>(), "buttonText", label);
             SceneKit.Set(news, "cpUniWebNewsView", webView);
@@ -86,7 +92,7 @@ namespace Player
         {
             GameObject root = Module("CPAboutUsModule", typeof(CPAboutUsManager), typeof(CPAboutUsDataManager));
             CPAboutUsManager aboutUs = root.GetComponent<CPAboutUsManager>();
-            GameObject button = ModuleButton(root, "CPAboutUsButton", new Vector2(-560f, 280f), "CPAboutUs_AC", aboutUs.OnOpenModule);
+            GameObject button = ModuleButton(root, "CPAboutUsButton", new Vector2(-560f, -280f), "CPAboutUs_AC", aboutUs.OnOpenModule);
             Label("CPAboutUsButtonText", button.transform, Vector2.zero, ButtonSize, "Parents", null);
             CPAboutUsDataManager data = ModuleCanvas(root).GetComponent<CPAboutUsDataManager>();
 
@@ -154,7 +160,7 @@ namespace Player
         {
             GameObject root = Module("CPSettingsModule", typeof(CPSettingsModule));
             CPSettingsModule settings = root.GetComponent<CPSettingsModule>();
-            GameObject button = SceneKit.UiNode("CPSettingsButton", ModuleCanvas(root), new Vector2(-420f, 280f), ButtonSize, true);
+            GameObject button = SceneKit.UiNode("CPSettingsButton", ModuleCanvas(root), new Vector2(-420f, -280f), ButtonSize, true);
             Label("CPSettingsButtonText", button.transform, Vector2.zero, ButtonSize, "Settings", "settingsTitle", true);
             SceneKit.OnPointer(button, EventTriggerType.PointerClick, settings.OnOpenModule);
 
