@@ -86,6 +86,7 @@ public class TkGameManager : MonoBehaviour
     /// </summary>
     private void Awake()
     {
+        SetUpMapInfo();
         Initialise();
 
         // When a loader is up it animates out; otherwise its completion handler is called

@@ -311,6 +311,7 @@ public class TkIAPHelper
     private void OnToggleStoreUI(bool isOpen)
     {
         this.isOpen = isOpen;
+        OnIAPMenuStateChanged(isOpen);
     }
 
     /// <summary>
