@@ -132,7 +132,7 @@ public class TkCleaningTruckVacuum : MonoBehaviour
 	{
 		// Only an exact count match makes a cube; if the container is full the count stays and no
 		// block spawns.
-		if (currentVacuumedObjectsCount != totalVacuumedObjectsPerCube || container.IsFull())
+		if (currentVacuumedObjectsCount != totalVacuumedObjectsPerCube || this.container.IsFull())
 		{
 			return;
 		}

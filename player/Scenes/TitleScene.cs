@@ -95,6 +95,7 @@ namespace Player
 
             GameObject panel = Node("MapSelection", canvas.transform, typeof(RectTransform), typeof(TkMapSelectionController));
             ((RectTransform)panel.transform).sizeDelta = new Vector2(Game.ScreenWidth, Game.ScreenHeight);
+            ((RectTransform)panel.transform).anchoredPosition = new Vector2(0f, 1100f);
             TkMapSelectionButton[] buttons = new TkMapSelectionButton[MapIds.Length];
             for (int i = 0; i < MapIds.Length; i++)
             {
