@@ -13,7 +13,8 @@ namespace Player
     /// <summary>
     /// Reads typed commands, echoes each and carries it out as a player's finger or key would:
     /// wait S, tap X Y, hold X Y S, drag X1 Y1 X2 Y2 S, press NAME, hold NAME S, tapobject NAME,
-    /// key NAME, show, show NAME, quit. Screen points are pixels from the bottom-left corner.
+    /// key NAME, webmessage URL (a message from the shown web page), show, show NAME, quit. Screen
+    /// points are pixels from the bottom-left corner.
     /// </summary>
     public sealed class CommandRunner
     {
@@ -83,6 +84,10 @@ namespace Player
                     StandInInput.KeyDown(key);
                     StandInPlayer.Step();
                     StandInInput.KeyUp(key);
+                    StandInPlayer.Step();
+                    break;
+                case "webmessage":
+                    UniWebView.StandInSendMessage(words[1]);
                     StandInPlayer.Step();
                     break;
                 case "show":
@@ -216,6 +221,17 @@ namespace Player
             foreach (Component component in go.GetComponents<Component>())
             {
                 this.output.WriteLine("  " + component.GetType().Name);
+                if (component.GetType().Assembly == typeof(Component).Assembly && !(component is Transform))
+                {
+                    foreach (PropertyInfo property in component.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                    {
+                        Type type = property.PropertyType;
+                        if (property.GetIndexParameters().Length == 0 && (type.IsPrimitive || type.IsEnum || type == typeof(string)))
+                        {
+                            this.output.WriteLine("    " + property.Name + " = " + Describe(property.GetValue(component)));
+                        }
+                    }
+                }
                 for (Type type = component.GetType(); type != null && type.Assembly != typeof(Component).Assembly; type = type.BaseType)
                 {
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Runs the start program as a player runs it: in its own process, with a fresh data folder, the
@@ -25,6 +27,33 @@ public sealed class PlayerProcess
     public void FinishTutorial()
     {
         File.AppendAllText(Path.Combine(this.DataPath, "PlayerPrefs.txt"), "TkTutorialStatus\t1\n");
+    }
+
+    /// <summary>
+    /// Plays the commands up to the parents lock, reads its question as an adult would, then plays
+    /// them again from the same start (runs repeat exactly) answering it, and goes on with the rest.
+    /// </summary>
+    public string RunAnsweringParentsLock(string[] untilLock, params string[] afterAnswer)
+    {
+        string start = this.DataPath + "-start";
+        CopyFolder(this.DataPath, start);
+        string question = this.Run(untilLock.Concat(new[] { "show ParentsLockQuestion" }).ToArray());
+        Match sum = Regex.Match(question, @"how much is (\d+) \+ (\d+)");
+        Directory.Delete(this.DataPath, true);
+        CopyFolder(start, this.DataPath);
+        int answer = int.Parse(sum.Groups[1].Value) + int.Parse(sum.Groups[2].Value);
+        return this.Run(untilLock.Concat(new[] { "press ParentsLockAnswer_" + answer }).Concat(afterAnswer).ToArray());
+    }
+
+    private static void CopyFolder(string from, string to)
+    {
+        Directory.CreateDirectory(to);
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(to, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target, true);
+        }
     }
 
     /// <summary>

@@ -1,16 +1,108 @@
+using System.IO;
 using Xunit;
 
 /// <summary>
-/// The boot and title scenes, run through the start program as a player runs them.
+/// The boot and title scenes with the framework's modules, run through the start program as a player
+/// runs them.
 /// </summary>
 public class TitleTests
 {
+    /// <summary>
+    /// Boot to the title: the splash, the modules launched and the starter faded out.
+    /// </summary>
+    private static readonly string[] ToTitle = { "wait 14" };
+
+    private static string[] Then(params string[] commands)
+    {
+        string[] all = new string[ToTitle.Length + commands.Length];
+        ToTitle.CopyTo(all, 0);
+        commands.CopyTo(all, ToTitle.Length);
+        return all;
+    }
+
     [Fact]
     public void BootReleasesIntoTheTitleAndTheStartButtonShows()
     {
-        string output = new PlayerProcess().Run("wait 12", "show StartButton");
+        string output = new PlayerProcess().Run(Then("show StartButton"));
         Assert.Contains("[DPBase] Utilities and modules launched.", output);
         Assert.Contains("[DPStarter] Background fade out complete.", output);
         Assert.Contains("IntroCanvas/StartButton position (640.00, 160.00, 0.00) active True", output);
+    }
+
+    [Fact]
+    public void StartButtonGoesThroughTheLoaderToTheGame()
+    {
+        string output = new PlayerProcess().Run(Then("press StartButton", "wait 3"));
+        Assert.Contains("Scene loaded: loader", output);
+        Assert.Matches("Scene loaded: empty\\s[\\s\\S]*Scene loaded: GameMap", output);
+    }
+
+    [Fact]
+    public void EscapeOnTheTitleQuits()
+    {
+        string output = new PlayerProcess().Run(Then("key Escape", "show StartButton"));
+        Assert.Contains("Application.Quit", output);
+        Assert.DoesNotContain("> show StartButton", output);
+    }
+
+    [Fact]
+    public void StoreOpensFromTheStarterButtonAndAPurchaseFailsUnpaidBehindTheParentsLock()
+    {
+        string buy = "IAPItem_com.zenletix.trucks.vehicle.tank_Buy";
+        string output = new PlayerProcess().RunAnsweringParentsLock(Then("press IAPStarterButton", "wait 1", "press " + buy, "wait 1"), "wait 2", "show " + buy);
+        Assert.Contains("[IAP] Open store at Start", output);
+        Assert.Contains("[IAP] Purchase of com.zenletix.trucks.vehicle.tank asked; parents lock shown", output);
+        Assert.Contains("[IAP] Purchase failed: PaymentDeclined", output);
+        Assert.Contains(buy + " position (560.00, 65.00, 0.00) active True", output);
+    }
+
+    [Fact]
+    public void AWrongParentsLockAnswerBuysNothing()
+    {
+        string output = new PlayerProcess().Run(Then("press IAPStarterButton", "wait 1", "press IAPItem_com.zenletix.trucks.vehicle.tank_Buy", "wait 1", "press ParentsLockClose", "wait 1"));
+        Assert.Contains("parents lock shown", output);
+        Assert.DoesNotContain("WillProceedPurchase", output);
+    }
+
+    [Fact]
+    public void NewsLinkAsksTheParentsLockThenOpensItsAddress()
+    {
+        string output = new PlayerProcess().RunAnsweringParentsLock(
+            Then("press CPNewsButton", "wait 3", "webmessage uniwebview://NewsPageLinkTap?TileID=3&Url=https://example.org/news", "wait 1"),
+            "wait 1");
+        Assert.Contains("UniWebView: shown file://", output);
+        Assert.Contains("Application.OpenURL: https://example.org/news", output);
+    }
+
+    [Fact]
+    public void PromoPageOpensAndCloses()
+    {
+        string output = new PlayerProcess().Run(Then("press CPPromoButton", "wait 3", "press CPPromoClose", "wait 1"));
+        Assert.Matches("UniWebView: shown file://\\S*promo.html", output);
+        Assert.Matches("UniWebView: hidden file://\\S*promo.html", output);
+    }
+
+    [Fact]
+    public void AboutUsPageIsFilledFromTheBackendDataBehindTheParentsLock()
+    {
+        string output = new PlayerProcess().RunAnsweringParentsLock(Then("press CPAboutUsButton", "wait 1"), "wait 1", "show CPAboutUsConnectDescription");
+        Assert.Matches("CPAboutUsConnectDescription position [^\\n]* active True", output);
+        Assert.Contains("text = Follow us to hear about new games and updates.", output);
+    }
+
+    [Fact]
+    public void SettingsToggleMusicAndThePromoSwitchAndResetClearsTheSavedGame()
+    {
+        PlayerProcess game = new PlayerProcess();
+        game.FinishTutorial();
+        string saves = Path.Combine(game.DataPath, "SaveData");
+        Directory.CreateDirectory(saves);
+        File.WriteAllText(Path.Combine(saves, "Map_01"), "{}");
+        string output = game.Run(Then("press CPSettingsButton", "wait 1", "press CPSettingsMusicToggle", "wait 1", "press CPSettingsPromoToggle", "wait 1", "press CPSettingsReset", "wait 1", "press CPSettingsResetYes", "wait 1"));
+        Assert.Contains("Sound mute: BackgroundMusicNormal", output);
+        string prefs = File.ReadAllText(Path.Combine(game.DataPath, "PlayerPrefs.txt"));
+        Assert.Contains("DPGameSettings.ADS\t0", prefs);
+        Assert.Contains("TkTutorialStatus\t0", prefs);
+        Assert.False(File.Exists(Path.Combine(saves, "Map_01")));
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.WWW, a real download in the background: http(s):// addresses
-// through HttpClient, file:// addresses from the local disk. A coroutine that yields it waits until done.
+// through HttpClient, file:// addresses from the local disk (read at once and done from the next frame,
+// so runs repeat exactly). A coroutine that yields it waits until done.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -21,6 +22,7 @@ namespace UnityEngine
         private string failure;
         private volatile float fraction;
         private volatile bool done;
+        private readonly int readyFrame = Time.frameCount + 1;
 
         /// <summary>
         /// Starts the download at once.
@@ -28,14 +30,22 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            Task.Run(() => this.Fetch(url));
+            Uri uri;
+            if (Uri.TryCreate(url, UriKind.Absolute, out uri) && uri.IsFile)
+            {
+                this.Fetch(url).Wait();
+            }
+            else
+            {
+                Task.Run(() => this.Fetch(url));
+            }
         }
 
         public string url { get; private set; }
 
         public bool isDone
         {
-            get { return this.done; }
+            get { return this.done && Time.frameCount >= this.readyFrame; }
         }
 
         /// <summary>
@@ -43,7 +53,7 @@ namespace UnityEngine
         /// </summary>
         public float progress
         {
-            get { return this.done ? 1f : this.fraction; }
+            get { return this.isDone ? 1f : this.fraction; }
         }
 
         /// <summary>
@@ -51,7 +61,7 @@ namespace UnityEngine
         /// </summary>
         public string error
         {
-            get { return this.done ? this.failure : null; }
+            get { return this.isDone ? this.failure : null; }
         }
 
         /// <summary>
@@ -59,7 +69,7 @@ namespace UnityEngine
         /// </summary>
         public byte[] bytes
         {
-            get { return this.done ? this.data : Array.Empty<byte>(); }
+            get { return this.isDone ? this.data : Array.Empty<byte>(); }
         }
 
         /// <summary>
@@ -77,7 +87,7 @@ namespace UnityEngine
 
         public override bool keepWaiting
         {
-            get { return !this.done; }
+            get { return !this.isDone; }
         }
 
         /// <summary>
@@ -96,7 +106,7 @@ namespace UnityEngine
                 Uri uri = new Uri(address);
                 if (uri.IsFile)
                 {
-                    this.data = await File.ReadAllBytesAsync(uri.LocalPath, this.cancel.Token);
+                    this.data = File.ReadAllBytes(uri.LocalPath);
                 }
                 else if (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)
                 {
