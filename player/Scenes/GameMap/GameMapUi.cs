@@ -1,4 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using DG.Tweening;
 using UnityEngine;
+using UnityEngine.UI;
+using ZenvoRix;
 using static Player.SceneKit;
 
 namespace Player
@@ -10,23 +16,433 @@ namespace Player
         public TkDestructionSettings DestructionSettings;
         public TkUIManager UiManager;
         public TkGameFlowManager GameFlowManager;
+
+        /// <summary>
+        /// The prebuilt houses the normal flow builds on a first visit: made and filled by GameMapWorld.
+        /// </summary>
+        public TkPrebuiltHouseController PrebuiltHouseController;
     }
 
     /// <summary>
-    /// The game scene's cameras, UI and game flow.
+    /// The game scene's cameras, UI and game flow. Names a player touches: MainButton_Back,
+    /// MainButton_RotateLeft, MainButton_RotateRight, MainButton_CompleteObjective, VehicleSelectionToggle,
+    /// SwitchVehicle_&lt;type&gt;, Panel_&lt;type&gt;_&lt;control&gt; (Horn, GrabDrop, RotateLever, RaiseLower,
+    /// Swing, Shoot, Drilling, Vacuum), TutorialScreen_Next.
     /// </summary>
     public static class GameMapUi
     {
+        private const float CameraPitch = 50f;
+        private const float MapHalfSize = 60f;
+
+        /// <summary>
+        /// The vehicle types in the order of TkVehicleType; each has a switch button and a panel.
+        /// </summary>
+        private static readonly TkVehicleType[] VehicleTypes =
+        {
+            TkVehicleType.Bulldozer, TkVehicleType.Crane, TkVehicleType.DumpTruck, TkVehicleType.WreckingBall,
+            TkVehicleType.Tank, TkVehicleType.Drill, TkVehicleType.CleaningTruck
+        };
+
+        /// <summary>
+        /// The vehicles bought in the store: their switch buttons show a lock.
+        /// </summary>
+        private static readonly TkVehicleType[] IapVehicleTypes = { TkVehicleType.Tank, TkVehicleType.Drill, TkVehicleType.CleaningTruck };
+
+        #region cameras
+
+        /// <summary>
+        /// The camera rig: the pivot follows the active vehicle on the ground and turns about Y; a tilted
+        /// child holds the main camera, which zooms along the tilt's z axis so it always looks at the
+        /// pivot. The capture camera looks down on the grid.
+        /// </summary>
         public static void BuildCameras(GameMapContext map)
         {
+            TkCameraController controller = Node("CameraController", null, typeof(TkCameraController)).GetComponent<TkCameraController>();
+            Transform pivot = Node("CameraPivot", controller.transform).transform;
+            Transform tilt = Node("CameraTilt", pivot).transform;
+            tilt.localRotation = Quaternion.Euler(CameraPitch, 0f, 0f);
+            GameObject cameraObject = Node("MainCamera", tilt, new Vector3(0f, 0f, -40f), typeof(Camera), typeof(TkRaycastCamera));
+            cameraObject.tag = "MainCamera";
+            TkRaycastCamera raycastCamera = cameraObject.GetComponent<TkRaycastCamera>();
+            raycastCamera.mask = ~(TKLayer.GeneralTrigger | TKLayer.VehicleTriggerCol | TKLayer.BlockTriggerCol | TKLayer.AnimalTriggerCol | 1 << 2);
+            Set(raycastCamera, "drivingModeMask", TKLayer.Map);
+            Node("Fireworks", cameraObject.transform, new Vector3(0f, 3f, 20f));
+
+            CameraSettings settings = new CameraSettings
+            {
+                XLimit = new FloatRange(-MapHalfSize, MapHalfSize),
+                ZLimit = new FloatRange(-MapHalfSize, MapHalfSize),
+                ZoomLimit = new FloatRange(24f, 40f),
+                TutorialZoomLimit = new FloatRange(22f, 34f),
+                TutorialZoomInVehicle = 16f
+            };
+            Set(controller, "mainGameCamera", cameraObject.GetComponent<Camera>());
+            Set(controller, "pivotTransform", pivot);
+            Set(controller, "currentSetting", settings);
+            Set(controller, "followTargetSpeed", 15f);
+            Set(controller, "DampeningFactorRotateY", 0.8f);
+            map.CameraController = controller;
+
+            TkCaptureCamera capture = Node("CaptureCamera", null, typeof(TkCaptureCamera)).GetComponent<TkCaptureCamera>();
+            GameObject lens = Node("CaptureCameraLens", capture.transform, new Vector3(0f, 22f, -22f), typeof(Camera));
+            lens.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+            Camera lensCamera = lens.GetComponent<Camera>();
+            lensCamera.cullingMask = ~TKLayer.IgnoreCaptureCamera;
+            lensCamera.enabled = false;
+            Set(capture, "captureCamera", lensCamera);
+            map.CaptureCamera = capture;
+
+            map.DestructionSettings = Node("DestructionSettings", null, typeof(TkDestructionSettings)).GetComponent<TkDestructionSettings>();
         }
 
+        #endregion cameras
+
+        #region UI
+
+        /// <summary>
+        /// The UI manager with its camera, sounds and canvas. Drawing order (later on top): main buttons,
+        /// vehicle panels, the vehicle selection panel, the truck bubble, the tutorial mask, what the
+        /// tutorial lifts above the mask, the hint finger, the tutorial screen.
+        /// </summary>
         public static void BuildUi(GameMapContext map)
         {
+            TkUIManager ui = Node("UIManager", null, typeof(TkUIManager)).GetComponent<TkUIManager>();
+            // An orthographic camera whose world units are screen pixels, as the overlay canvas's are.
+            Camera uiCamera = Node("UICamera", ui.transform, new Vector3(Game.ScreenWidth / 2f, Game.ScreenHeight / 2f, -100f), typeof(Camera)).GetComponent<Camera>();
+            uiCamera.orthographic = true;
+            uiCamera.orthographicSize = Game.ScreenHeight / 2f;
+            uiCamera.depth = 10f;
+            uiCamera.cullingMask = 1 << LayerMask.NameToLayer("UI");
+            GameObject sound = Node("UISound", ui.transform, typeof(SoundPlayer), typeof(TkUISoundHelper));
+            Sounds(sound.GetComponent<SoundPlayer>(), 0.4f, "ui_button", "ui_back_button", "ui_lever", "ui_press_button", "ui_select_bulldozer",
+                "ui_select_crane", "ui_select_dump_truck", "ui_select_wrecking_ball", "ui_select_tank", "ui_select_drill", "ui_select_cleaning truck");
+            Sounds(sound.GetComponent<SoundPlayer>(), 2f, "sfx_confetti", "sfx_crane_rotation", "sfx_wrecking_ball_rotation", "sfx_tank_rotation", "sfx_drill_rotation");
+            Canvas canvas = UiCanvas("GameCanvas", ui.transform, 0);
+            canvas.worldCamera = uiCamera;
+            Transform root = canvas.transform;
+
+            TkUIObject[] mainButtons =
+            {
+                Hideable(UiButton<TkMainUIBackButton>("MainButton_Back", root, Vector2.zero, new Vector2(100f, 100f)), new Vector2(-570f, 290f), new Vector2(-800f, 290f)),
+                Hideable(UiButton<TkMainUIButton>("MainButton_RotateLeft", root, Vector2.zero, new Vector2(100f, 100f)), new Vector2(-570f, -40f), new Vector2(-800f, -40f)),
+                Hideable(UiButton<TkMainUIButton>("MainButton_RotateRight", root, Vector2.zero, new Vector2(100f, 100f)), new Vector2(570f, 40f), new Vector2(800f, 40f)),
+                Hideable(UiButton<TkMainUIButton>("MainButton_CompleteObjective", root, Vector2.zero, new Vector2(160f, 100f)), new Vector2(-420f, -280f), new Vector2(-420f, -500f))
+            };
+            for (int i = 0; i < mainButtons.Length; i++)
+            {
+                Set(mainButtons[i], "buttonType", (TkMainUIButtonType)i);
+            }
+            Set(ui, "mainUIButtons", UiList(mainButtons));
+
+            Set(ui, "vehicleUIPanels", UiList(BuildVehiclePanels(root)));
+            TkUISwitchVehicleButton[] switchButtons;
+            Set(ui, "vehicleSelectionPanel", BuildSelectionPanel(root, out switchButtons));
+            Set(ui, "vehicleSelectionButtons", UiList(Array.ConvertAll(switchButtons, button => (TkUIObject)button)));
+
+            Set(ui, "truckBubble", BuildTruckBubble(root));
+            Set(ui, "uiMask", BuildMask(root));
+            GameObject afterMask = Node("AfterMask", root, typeof(RectTransform));
+            ((RectTransform)afterMask.transform).sizeDelta = new Vector2(Game.ScreenWidth, Game.ScreenHeight);
+            Set(ui, "parentAfterMask", afterMask.transform);
+            Set(ui, "hintFinger", BuildHintFinger(root));
+            Set(ui, "tutorialScreen", BuildTutorialScreen(root));
+            Set(ui, "uiCamera", uiCamera);
+            Set(ui, "fireworksTransform", map.CameraController.MainGameCamera.transform.Find("Fireworks"));
+            map.UiManager = ui;
         }
 
+        private static UIObjectList UiList(TkUIObject[] objects)
+        {
+            UIObjectList list = new UIObjectList();
+            Set(list, "uiObjects", objects);
+            return list;
+        }
+
+        /// <summary>
+        /// Sets where a UI object shows and hides and how it starts (a UIObjectStartingState name).
+        /// </summary>
+        private static T Hideable<T>(T uiObject, Vector2 show, Vector2 hide, string startingState = "Hidden") where T : TkUIObject
+        {
+            Set(uiObject, "showPosition", (Vector3)show);
+            Set(uiObject, "hidePosition", (Vector3)hide);
+            Set(uiObject, "moveDuration", 0.4f);
+            SetEnum(uiObject, "startingState", startingState);
+            ((RectTransform)uiObject.transform).anchoredPosition = show;
+            return uiObject;
+        }
+
+        /// <summary>
+        /// A particle player on the object, with one blank effect as its default.
+        /// </summary>
+        private static TkParticlePlayer Particles(GameObject go)
+        {
+            GameObject effect = StandInPlayer.NewPrefab(go.name + "_Effect");
+            ParticleSystem system = effect.AddComponent<ParticleSystem>();
+            system.loop = false;
+            system.duration = 1f;
+            ParticlePrefab prefab = new ParticlePrefab();
+            Set(prefab, "prefab", system);
+            TkParticlePlayer player = go.AddComponent<TkParticlePlayer>();
+            Set(player, "defaultParticlePrefab", prefab);
+            Set(player, "particlePrefabs", new ParticlePrefab[0]);
+            return player;
+        }
+
+        /// <summary>
+        /// One panel per vehicle type at the bottom right: a horn, the vehicle's own controls, its levers.
+        /// </summary>
+        private static TkUIObject[] BuildVehiclePanels(Transform root)
+        {
+            Dictionary<TkVehicleType, Type[]> controls = new Dictionary<TkVehicleType, Type[]>
+            {
+                { TkVehicleType.Bulldozer, new Type[0] },
+                { TkVehicleType.Crane, new[] { typeof(TkVehicleUIGrabDropButton), typeof(TkVehicleUIRotateLever) } },
+                { TkVehicleType.DumpTruck, new[] { typeof(TkVehicleUIRaiseLowerButton) } },
+                { TkVehicleType.WreckingBall, new[] { typeof(TkVehicleUISwingButton), typeof(TkVehicleUIRotateLever) } },
+                { TkVehicleType.Tank, new[] { typeof(TkVehicleUIShootButton), typeof(TkVehicleUIRotateLever) } },
+                { TkVehicleType.Drill, new[] { typeof(TkVehicleUIDrillingButton), typeof(TkVehicleUIRotateLever) } },
+                { TkVehicleType.CleaningTruck, new[] { typeof(TkVehicleUIVacuumButton) } }
+            };
+            List<TkUIObject> panels = new List<TkUIObject>();
+            foreach (TkVehicleType type in VehicleTypes)
+            {
+                GameObject panelObject = UiNode("Panel_" + type, root, Vector2.zero, new Vector2(460f, 160f), false, typeof(TkUIPanel));
+                TkUIPanel panel = Hideable(panelObject.GetComponent<TkUIPanel>(), new Vector2(390f, -270f), new Vector2(390f, -520f));
+                Set(panel, "targetVehicle", type);
+                UiButton<TkVehicleUIHornButton>("Panel_" + type + "_Horn", panelObject.transform, new Vector2(-160f, 0f), new Vector2(110f, 110f));
+                float x = -30f;
+                foreach (Type control in controls[type])
+                {
+                    string name = "Panel_" + type + "_" + control.Name.Replace("TkVehicleUI", string.Empty).Replace("Button", string.Empty);
+                    if (typeof(TkVehicleUILever).IsAssignableFrom(control))
+                    {
+                        Lever(name, panelObject.transform, control, new Vector2(x + 40f, 0f));
+                    }
+                    else
+                    {
+                        GameObject button = UiNode(name, panelObject.transform, new Vector2(x, 0f), new Vector2(110f, 110f), true, typeof(UnityEngine.EventSystems.EventTrigger), control);
+                        Set(button.GetComponent(control), "pressedSprite", BlankSprite(name + "_Pressed"));
+                    }
+                    x += 130f;
+                }
+                panels.Add(panel);
+            }
+            return panels.ToArray();
+        }
+
+        /// <summary>
+        /// A lever: a horizontal slider at its middle (neutral) value, with the knob graphic it turns.
+        /// </summary>
+        private static void Lever(string name, Transform parent, Type type, Vector2 position)
+        {
+            GameObject lever = UiNode(name, parent, position, new Vector2(180f, 90f), true, typeof(UnityEngine.EventSystems.EventTrigger), typeof(TkSlider), type);
+            lever.GetComponent<TkSlider>().value = 0.5f;
+            GameObject knob = UiNode(name + "_Knob", lever.transform, Vector2.zero, new Vector2(40f, 90f), false);
+            Set(lever.GetComponent(type), "sliderGraphic", knob.GetComponent<Image>());
+        }
+
+        /// <summary>
+        /// The vehicle selection panel at the top right. Its background grows leftwards from the panel's
+        /// origin (centred at x, 2|x| wide); the button points sit on the background's left edge, so they
+        /// slide out with it, and the point nearest the arrow coincides with the active point when open.
+        /// The toggle over the arrow opens and closes it.
+        /// </summary>
+        private static TKUIVehicleSelectionPanel BuildSelectionPanel(Transform root, out TkUISwitchVehicleButton[] switchButtons)
+        {
+            const float slot = 140f;
+            int count = VehicleTypes.Length;
+            GameObject panelObject = Node("VehicleSelectionPanel", root, typeof(RectTransform), typeof(TKUIVehicleSelectionPanel));
+            TKUIVehicleSelectionPanel panel = Hideable(panelObject.GetComponent<TKUIVehicleSelectionPanel>(), new Vector2(620f, 280f), new Vector2(620f, 520f));
+            RectTransform background = (RectTransform)UiNode("VehicleSelectionPanel_Background", panelObject.transform, new Vector2(-100f, 0f), new Vector2(200f, 140f), false).transform;
+            TKUIVehicleSelectionPanelButtonPoint active = Node("VehicleActivePoint", panelObject.transform, typeof(RectTransform), typeof(TKUIVehicleSelectionPanelButtonPoint)).GetComponent<TKUIVehicleSelectionPanelButtonPoint>();
+            ((RectTransform)active.transform).anchoredPosition = new Vector2(-130f, 0f);
+
+            Type positionType = typeof(TKUIVehicleSelectionPanel).GetNestedType("VehicleSelectionButtonPredefiendPosition", BindingFlags.NonPublic);
+            Array positions = Array.CreateInstance(positionType, count);
+            TKUIVehicleSelectionPanelButtonPoint[] points = new TKUIVehicleSelectionPanelButtonPoint[count];
+            switchButtons = new TkUISwitchVehicleButton[count];
+            for (int i = 0; i < count; i++)
+            {
+                // The free vehicles sit nearest the arrow: point count-1 is the rightmost.
+                TkVehicleType type = VehicleTypes[count - 1 - i];
+                GameObject pointObject = Node("VehiclePoint_" + i, background, typeof(RectTransform), typeof(TKUIVehicleSelectionPanelButtonPoint));
+                RectTransform pointRect = (RectTransform)pointObject.transform;
+                pointRect.anchorMin = pointRect.anchorMax = new Vector2(0f, 0.5f);
+                pointRect.sizeDelta = new Vector2(120f, 120f);
+                pointRect.anchoredPosition = new Vector2(slot * (i + 1), 0f);
+                points[i] = pointObject.GetComponent<TKUIVehicleSelectionPanelButtonPoint>();
+                switchButtons[(int)type] = SwitchButton(type, pointObject.transform);
+                positions.SetValue(NewSerialized(positionType, ("vehicleType", type), ("targetPoint", points[i])), i);
+            }
+
+            RectTransform arrow = (RectTransform)UiNode("VehicleSelectionPanel_Arrow", panelObject.transform, new Vector2(-30f, 0f), new Vector2(50f, 100f), false).transform;
+            RectTransform input = (RectTransform)UiNode("VehicleSelectionToggle", panelObject.transform, new Vector2(-30f, 0f), new Vector2(60f, 140f), true, typeof(UnityEngine.EventSystems.EventTrigger)).transform;
+            Set(panel, "panelTransform", background);
+            Set(panel, "buttonSprite", arrow);
+            Set(panel, "inputTransform", input);
+            Set(panel, "inputTransformOpenPos", new Vector2(-30f, 0f));
+            Set(panel, "inputTransformOpenedRectSize", new Vector2(60f, 140f));
+            Set(panel, "inputTransformClosedPos", new Vector2(-30f, 0f));
+            Set(panel, "inputTransformClosedRectSize", new Vector2(60f, 140f));
+            Set(panel, "activeButtonPoint", active);
+            Set(panel, "buttonPoints", points);
+            Set(panel, "predefiendButtonPositions", positions);
+            Set(panel, "tutorialPredefinedPositions", positions);
+            Set(panel, "distanceBetweenPoints", slot);
+            Set(panel, "closedXPos", -100f);
+            Set(panel, "minOpenSize", -135f);
+            Set(panel, "extraOpenSizePerButton", -slot / 2f);
+            return panel;
+        }
+
+        /// <summary>
+        /// A switch-vehicle button on its panel point; the store's vehicles get a lock image.
+        /// </summary>
+        private static TkUISwitchVehicleButton SwitchButton(TkVehicleType type, Transform point)
+        {
+            string name = "SwitchVehicle_" + type;
+            bool iap = Array.IndexOf(IapVehicleTypes, type) >= 0;
+            TkUISwitchVehicleButton button = iap
+                ? UiButton<TkUIIAPSwitchVehicleButton>(name, point, Vector2.zero, new Vector2(120f, 120f))
+                : UiButton<TkUISwitchVehicleButton>(name, point, Vector2.zero, new Vector2(120f, 120f));
+            Hideable(button, Vector2.zero, Vector2.zero, "Show");
+            Set(button, "targetVehicle", type);
+            Set(button, "particlePlayer", Particles(button.gameObject));
+            if (iap)
+            {
+                Set(button, "iapLockImage", UiNode(name + "_Lock", button.transform, new Vector2(40f, -40f), new Vector2(50f, 50f), false).GetComponent<Image>());
+            }
+            return button;
+        }
+
+        /// <summary>
+        /// The speech bubble over a truck in the tutorial, one sprite per vehicle type.
+        /// </summary>
+        private static TkTutorialTruckBubble BuildTruckBubble(Transform root)
+        {
+            GameObject bubbleObject = UiNode("TruckBubble", root, Vector2.zero, new Vector2(160f, 120f), false, typeof(TkTutorialTruckBubble));
+            Image image = bubbleObject.GetComponent<Image>();
+            image.enabled = false;
+            Type pairType = typeof(TkTutorialTruckBubble).GetNestedType("VehicleAndBubbleSpritePair", BindingFlags.NonPublic);
+            Array pairs = Array.CreateInstance(pairType, VehicleTypes.Length);
+            for (int i = 0; i < VehicleTypes.Length; i++)
+            {
+                pairs.SetValue(NewSerialized(pairType, ("vehicleType", VehicleTypes[i]), ("bubbleSprite", BlankSprite("Bubble_" + VehicleTypes[i]))), i);
+            }
+            TkTutorialTruckBubble bubble = bubbleObject.GetComponent<TkTutorialTruckBubble>();
+            Set(bubble, "vehicleAndSprites", pairs);
+            Set(bubble, "bubbleImage", image);
+            return bubble;
+        }
+
+        /// <summary>
+        /// The tutorial's full-screen mask (it lets touches through) with the ring of its second hole.
+        /// </summary>
+        private static TkMainUIMask BuildMask(Transform root)
+        {
+            GameObject mask = UiNode("UIMask", root, Vector2.zero, new Vector2(Game.ScreenWidth, Game.ScreenHeight), false, typeof(TkMainUIMask));
+            mask.GetComponent<Image>().material = BlankMaterial("UIMask");
+            GameObject circle = Node("UIMask_Circle", mask.transform, typeof(MeshRenderer), typeof(TkUICircle));
+            Material circleMaterial = BlankMaterial("UIMaskCircle");
+            circleMaterial.SetFloat("_Radius", 50f);
+            circle.GetComponent<MeshRenderer>().sharedMaterial = circleMaterial;
+            return mask.GetComponent<TkMainUIMask>();
+        }
+
+        /// <summary>
+        /// The pointing finger: an anchor that follows the target (hidden until shown), the finger sprite
+        /// and its arrow; five sprites for the press animations.
+        /// </summary>
+        private static TkUIHintFinger BuildHintFinger(Transform root)
+        {
+            GameObject finger = Node("HintFinger", root, typeof(RectTransform), typeof(TkUIHintFinger));
+            Particles(finger);
+            GameObject anchor = Node("HintFinger_Anchor", finger.transform, typeof(RectTransform));
+            GameObject image = UiNode("HintFinger_Finger", anchor.transform, Vector2.zero, new Vector2(100f, 100f), false);
+            GameObject arrow = UiNode("HintFinger_Arrow", anchor.transform, new Vector2(0f, 90f), new Vector2(60f, 60f), false);
+            anchor.SetActive(false);
+            TkUIHintFinger hint = finger.GetComponent<TkUIHintFinger>();
+            foreach (string field in new[] { "fingerHeldDownAnimation", "fingerSwipeAnimation", "fingerClickAnimation" })
+            {
+                Type type = typeof(TkUIHintFinger).GetNestedType("Tk" + char.ToUpper(field[0]) + field.Substring(1), BindingFlags.NonPublic);
+                Set(hint, field, NewSerialized(type));
+            }
+            List<Sprite> sprites = new List<Sprite>();
+            for (int i = 0; i < 5; i++)
+            {
+                sprites.Add(BlankSprite("Finger_" + i));
+            }
+            Set(hint, "fingerAchor", anchor.transform);
+            Set(hint, "fingerTransform", image.transform);
+            Set(hint, "arrowTransform", arrow.transform);
+            Set(hint, "fingerSpriteDefault", sprites[0]);
+            Set(hint, "fingerSprites", sprites);
+            return hint;
+        }
+
+        /// <summary>
+        /// The tutorial screen (the hint video's display and the next button), shown scaled up from zero.
+        /// </summary>
+        private static TkTutorialScreen BuildTutorialScreen(Transform root)
+        {
+            GameObject screen = Node("TutorialScreen", root, typeof(RectTransform), typeof(TkTutorialScreen));
+            ((RectTransform)screen.transform).sizeDelta = new Vector2(640f, 360f);
+            screen.transform.localScale = Vector3.zero;
+            Particles(screen);
+            GameObject display = Node("TutorialScreen_Display", screen.transform, typeof(MeshRenderer));
+            display.GetComponent<MeshRenderer>().sharedMaterial = BlankMaterial("TutorialScreen");
+            UiButton<TKUIBasicButton>("TutorialScreen_Next", screen.transform, new Vector2(0f, -220f), new Vector2(140f, 90f));
+            TkTutorialScreen tutorialScreen = screen.GetComponent<TkTutorialScreen>();
+            Set(tutorialScreen, "screenTransform", display.transform);
+            Set(tutorialScreen, "showScreenDotween", new TkDotweenAttributes { duration = 0.5f, ease = Ease.OutBack });
+            Set(tutorialScreen, "hideScreenDotween", new TkDotweenAttributes { duration = 0.3f, ease = Ease.InBack });
+            return tutorialScreen;
+        }
+
+        #endregion UI
+
+        #region flow
+
+        /// <summary>
+        /// The flow manager: the normal flow (free building, destruction, cleaning, then round again) and
+        /// the tutorial flow.
+        /// </summary>
         public static void BuildFlow(GameMapContext map)
         {
+            TkGameFlowManager manager = Node("GameFlowManager", null, typeof(TkGameFlowManager)).GetComponent<TkGameFlowManager>();
+            TkNormalGameFlowController normal = Node("NormalGameFlow", manager.transform, typeof(TkNormalGameFlowController)).GetComponent<TkNormalGameFlowController>();
+            Set(normal, "gameStages", Stages(normal.transform,
+                (GameStateType.FreeFlow, typeof(TkBuildingStateHelper)),
+                (GameStateType.DestructionState, null),
+                (GameStateType.CleaningState, null)));
+            Set(normal, "prebuiltHouseController", map.PrebuiltHouseController);
+            Set(normal, "startingVehicle", TkVehicleType.Bulldozer);
+
+            TkTutorialGameFlowController tutorial = Node("TutorialGameFlow", manager.transform, typeof(TkTutorialGameFlowController)).GetComponent<TkTutorialGameFlowController>();
+            Set(tutorial, "gameStages", Stages(tutorial.transform));
+            Set(tutorial, "trucksLocation", new TkTutorialTruckLocation[0]);
+
+            Set(manager, "normalGameFlow", normal);
+            Set(manager, "tutorialGameFlow", tutorial);
+            map.GameFlowManager = manager;
         }
+
+        /// <summary>
+        /// A flow's stages in order, each a state type and, where it needs one, a helper on its own child.
+        /// </summary>
+        private static Array Stages(Transform flow, params (GameStateType type, Type helper)[] stages)
+        {
+            Type stageType = typeof(TkGameFlowController).GetNestedType("GameFlowStage", BindingFlags.NonPublic);
+            Array array = Array.CreateInstance(stageType, stages.Length);
+            for (int i = 0; i < stages.Length; i++)
+            {
+                TkGameStateHelper helper = stages[i].helper == null ? null
+                    : (TkGameStateHelper)Node("Stage_" + stages[i].type, flow, stages[i].helper).GetComponent(stages[i].helper);
+                array.SetValue(NewSerialized(stageType, ("gameStateType", stages[i].type), ("gameStateHelper", helper)), i);
+            }
+            return array;
+        }
+
+        #endregion flow
     }
 }
