@@ -405,40 +405,159 @@ namespace Player
 
         /// <summary>
         /// The flow manager: the normal flow (free building, destruction, cleaning, then round again) and
-        /// the tutorial flow.
+        /// the tutorial flow; the debug buttons drawn with OnGUI.
         /// </summary>
         public static void BuildFlow(GameMapContext map)
         {
             TkGameFlowManager manager = Node("GameFlowManager", null, typeof(TkGameFlowManager)).GetComponent<TkGameFlowManager>();
             TkNormalGameFlowController normal = Node("NormalGameFlow", manager.transform, typeof(TkNormalGameFlowController)).GetComponent<TkNormalGameFlowController>();
-            Set(normal, "gameStages", Stages(normal.transform,
-                (GameStateType.FreeFlow, typeof(TkBuildingStateHelper)),
+            Set(normal, "gameStages", Stages(
+                (GameStateType.FreeFlow, Helper<TkBuildingStateHelper>(normal.transform, "FreeFlow")),
                 (GameStateType.DestructionState, null),
                 (GameStateType.CleaningState, null)));
             Set(normal, "prebuiltHouseController", map.PrebuiltHouseController);
             Set(normal, "startingVehicle", TkVehicleType.Bulldozer);
 
-            TkTutorialGameFlowController tutorial = Node("TutorialGameFlow", manager.transform, typeof(TkTutorialGameFlowController)).GetComponent<TkTutorialGameFlowController>();
-            Set(tutorial, "gameStages", Stages(tutorial.transform));
-            Set(tutorial, "trucksLocation", new TkTutorialTruckLocation[0]);
-
             Set(manager, "normalGameFlow", normal);
-            Set(manager, "tutorialGameFlow", tutorial);
+            Set(manager, "tutorialGameFlow", BuildTutorialFlow(map, manager.transform));
             map.GameFlowManager = manager;
+
+            Node("ResetTutorialStatusButton", null, typeof(ResetTutorialStatusButton));
+            TkDebugCleanAllBrokenChunksButton clean = Node("DebugCleanAllBrokenChunksButton", null, typeof(TkDebugCleanAllBrokenChunksButton)).GetComponent<TkDebugCleanAllBrokenChunksButton>();
+            Set(clean, "buttonRect", new Rect(0f, 180f, 200f, 120f));
+            Set(clean, "buttonText", "Clean broken chunks");
         }
 
         /// <summary>
-        /// A flow's stages in order, each a state type and, where it needs one, a helper on its own child.
+        /// The tutorial flow: each stage's helper with the points it reads. The grid lies at the map's
+        /// centre; the wrecking ball starts west of it, the bulldozer south, the dump truck by the block
+        /// machine (north-west) and the crane by the tutorial roof (east).
         /// </summary>
-        private static Array Stages(Transform flow, params (GameStateType type, Type helper)[] stages)
+        private static TkTutorialGameFlowController BuildTutorialFlow(GameMapContext map, Transform parent)
+        {
+            TkTutorialGameFlowController tutorial = Node("TutorialGameFlow", parent, typeof(TkTutorialGameFlowController)).GetComponent<TkTutorialGameFlowController>();
+            Transform root = tutorial.transform;
+            GameObject trigger = MoveTriggerPrefab();
+
+            TkTutorialControlsStateHelper controls = Helper<TkTutorialControlsStateHelper>(root, "Controls", trigger, new Vector3(-11f, 0f, 0f));
+            Set(controls, "prebuiltHouseController", map.PrebuiltHouseController);
+
+            TkTutorialDestructionStateHelper destruction = Helper<TkTutorialDestructionStateHelper>(root, "Destruction");
+            Set(destruction, "tutorialHouse", map.PrebuiltHouseController == null ? null : Get<TkPrebuiltHouse>(map.PrebuiltHouseController, "normalHouse"));
+            Set(destruction, "vehicleArmTargetDirection", Point(destruction.transform, "ArmTarget", Vector3.zero, 90f));
+
+            TkTutorialGameStateHelper cleaning = Helper<TkTutorialGameStateHelper>(root, "Cleaning", trigger, new Vector3(0f, 0f, -4f), new Vector3(0f, 0f, 3f));
+            Set(cleaning, "vehicleMoveToPosition", Point(cleaning.transform, "Parking", new Vector3(8f, 0f, -12f), 0f));
+
+            TkTutorialDrivingToGridStateHelper driving = Helper<TkTutorialDrivingToGridStateHelper>(root, "DrivingToGrid", trigger, new Vector3(-12f, 0f, 12f));
+            Set(driving, "animationAttribute", Path(driving.transform, 4f, new Vector3(-12f, 0f, 6f), new Vector3(-6f, 0f, 2f), new Vector3(-2f, 0f, 0f)));
+
+            TkTutorialWallBuildingStateHelper wall = Helper<TkTutorialWallBuildingStateHelper>(root, "WallBuilding");
+
+            TkTutorialRoofBuildingStateHelper roof = Helper<TkTutorialRoofBuildingStateHelper>(root, "RoofBuilding");
+            Set(roof, "animationAttribute", Path(roof.transform, 3f, new Vector3(10f, 0f, 0f), new Vector3(5f, 0f, 0f)));
+            Set(roof, "vehicleArmTargetDirection", Point(roof.transform, "ArmTarget", Vector3.zero, 270f));
+
+            TkTutorialCameraRotationStateHelper rotation = Helper<TkTutorialCameraRotationStateHelper>(root, "CameraRotation");
+            Set(rotation, "cameraRotationMaxTime", 1f);
+
+            Set(tutorial, "gameStages", Stages(
+                (GameStateType.TutorialControlsState, controls),
+                (GameStateType.TutorialDestructionState, destruction),
+                (GameStateType.TutorialCleaningState, cleaning),
+                (GameStateType.TutorialDrivingToGridState, driving),
+                (GameStateType.TutorialWallBuildingState, wall),
+                (GameStateType.TutorialRoofBuildingState, roof),
+                (GameStateType.TutorialCameraRotationState, rotation),
+                (GameStateType.TutorialPostTutorialState, Helper<TkTutoriaPostTutorialStateHelper>(root, "PostTutorial"))));
+
+            (TkVehicleType type, Vector3 position, float yaw)[] starts =
+            {
+                (TkVehicleType.WreckingBall, new Vector3(-18f, 0f, 0f), 90f),
+                (TkVehicleType.Bulldozer, new Vector3(0f, 0f, -14f), 0f),
+                (TkVehicleType.DumpTruck, new Vector3(-20f, 0f, 8f), 0f),
+                (TkVehicleType.Crane, new Vector3(14f, 0f, 3f), 270f)
+            };
+            TkTutorialTruckLocation[] locations = new TkTutorialTruckLocation[starts.Length];
+            for (int i = 0; i < starts.Length; i++)
+            {
+                Transform location = Point(root, "TruckLocation_" + starts[i].type, starts[i].position, starts[i].yaw);
+                locations[i] = location.gameObject.AddComponent<TkTutorialTruckLocation>();
+                Set(locations[i], "vehicleType", starts[i].type);
+            }
+            Set(tutorial, "trucksLocation", locations);
+            return tutorial;
+        }
+
+        /// <summary>
+        /// A stage helper on its own child, with the move trigger prefab and the destinations it hands
+        /// out in order.
+        /// </summary>
+        private static T Helper<T>(Transform flow, string stage, GameObject trigger = null, params Vector3[] destinations) where T : TkGameStateHelper
+        {
+            T helper = Node("Stage_" + stage, flow, typeof(T)).GetComponent<T>();
+            if (trigger != null)
+            {
+                Set(helper, "moveTriggerPrefab", trigger);
+                List<Transform> points = new List<Transform>();
+                for (int i = 0; i < destinations.Length; i++)
+                {
+                    points.Add(Point(helper.transform, "Destination_" + i, destinations[i], 0f));
+                }
+                Set(helper, "vehicleMoveDestiantionList", points);
+            }
+            return helper;
+        }
+
+        /// <summary>
+        /// A point at a world position, turned about Y.
+        /// </summary>
+        private static Transform Point(Transform parent, string name, Vector3 position, float yaw)
+        {
+            Transform point = Node(parent.name + "_" + name, parent).transform;
+            point.SetPositionAndRotation(position, Quaternion.Euler(0f, yaw, 0f));
+            return point;
+        }
+
+        /// <summary>
+        /// The path a vehicle plays in a stage, through the given world points.
+        /// </summary>
+        private static TkTutorialAnimationAttributes Path(Transform parent, float duration, params Vector3[] points)
+        {
+            Transform[] path = new Transform[points.Length];
+            for (int i = 0; i < points.Length; i++)
+            {
+                path[i] = Point(parent, "Path_" + i, points[i], 0f);
+            }
+            return new TkTutorialAnimationAttributes { pathTransforms = path, pathDuration = duration, pathType = PathType.Linear, pathMode = PathMode.Full3D };
+        }
+
+        /// <summary>
+        /// The area a player holds to drive the tutorial vehicle to it: a touch box on the vehicle touch
+        /// layer whose target point is its own centre.
+        /// </summary>
+        private static GameObject MoveTriggerPrefab()
+        {
+            GameObject prefab = StandInPlayer.NewPrefab("TutorialMoveTrigger");
+            prefab.layer = LayerMask.NameToLayer("VehicleTouch");
+            BoxCollider box = prefab.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(4f, 1f, 4f);
+            prefab.AddComponent<DPRaycastReceiver>();
+            Set(prefab.AddComponent<TkVehicleForceMoveTrigger>(), "targetPoint", Node("TutorialMoveTrigger_Target", prefab.transform).transform);
+            return prefab;
+        }
+
+        /// <summary>
+        /// A flow's stages in order, each a state type and its helper.
+        /// </summary>
+        private static Array Stages(params (GameStateType type, TkGameStateHelper helper)[] stages)
         {
             Type stageType = typeof(TkGameFlowController).GetNestedType("GameFlowStage", BindingFlags.NonPublic);
             Array array = Array.CreateInstance(stageType, stages.Length);
             for (int i = 0; i < stages.Length; i++)
             {
-                TkGameStateHelper helper = stages[i].helper == null ? null
-                    : (TkGameStateHelper)Node("Stage_" + stages[i].type, flow, stages[i].helper).GetComponent(stages[i].helper);
-                array.SetValue(NewSerialized(stageType, ("gameStateType", stages[i].type), ("gameStateHelper", helper)), i);
+                array.SetValue(NewSerialized(stageType, ("gameStateType", stages[i].type), ("gameStateHelper", stages[i].helper)), i);
             }
             return array;
         }
