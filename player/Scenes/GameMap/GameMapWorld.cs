@@ -14,11 +14,6 @@ namespace Player
         public TkMachineManager MachineManager;
 
         /// <summary>
-        /// The two prebuilt houses, for the game flow (tutorial controls state and normal flow).
-        /// </summary>
-        public TkPrebuiltHouseController PrebuiltHouseController;
-
-        /// <summary>
         /// The IAP objects on the machines (painting machine, washing station, roof machine), for the
         /// IAP objects manager.
         /// </summary>
