@@ -23,7 +23,7 @@ namespace Player
         /// For the environment part to fill: its object managers, which the environment manager lists
         /// after the machine manager.
         /// </summary>
-        public List<TkEnvironmentObjectManager> EnvironmentObjectManagers = new List<TkEnvironmentObjectManager>();
+        public List<TkEnvironmentObjectManager> EnvironmentObjectManagers;
     }
 
     /// <summary>
@@ -40,15 +40,15 @@ namespace Player
         private static readonly TkBlockMaterial[] Materials = { TkBlockMaterial.CONCRETE, TkBlockMaterial.METAL, TkBlockMaterial.WOOD };
         private static readonly TkBlockShape[] Shapes = { TkBlockShape.ROUND, TkBlockShape.SQUARE, TkBlockShape.TRIANGLE };
 
-        private static readonly string[] EnvironmentSounds =
+        /// <summary>
+        /// What the environment's sound player plays for the blocks (the environment part adds its objects').
+        /// </summary>
+        private static readonly string[] BlockSounds =
         {
             "sfx_wall_wood_push", "sfx_roof_push_wood", "sfx_block_on_ground_wood", "sfx_roof_on_ground_wood", "sfx_block_destroy_wood", "sfx_roof_destroy_wood",
             "sfx_wall_metal_push", "sfx_roof_push_metal", "sfx_block_on_ground_metal", "sfx_roof_on_ground_metal", "sfx_block_destroy_metal", "sfx_roof_destroy_metal",
             "sfx_wall_stone_push", "sfx_roof_push_stone", "sfx_block_on_ground_stone", "sfx_roof_on_ground_stone", "sfx_block_destroy_stone", "sfx_roof_destroy_stone",
-            "sfx_wall_decoration", "sfx_big_roof", "sfx_bush_shuffle", "sfx_gate_open", "sfx_manhole_eruption", "sfx_kids_scream", "sfx_manhole_lands",
-            "sfx_dinosaur_roar", "sfx_dinosaur_hit", "sfx_tank_explosion", "sfx_football_goal", "sfx_fireworks", "sfx_bananaOil_slip", "sfx_grass_hit",
-            "sfx_volcano_crater", "sfx_crater_hit", "sfx_crater_eruption", "sfx_ramp_jump", "sfx_ramp_land", "sfx_tree_hit", "sfx_ufo_start_engine",
-            "sfx_ufo_hit", "sfx_box_hit", "sfx_football_hit", "sfx_mud_splash", "sfx_water_splash"
+            "sfx_wall_decoration", "sfx_big_roof"
         };
 
         private static readonly string[] MachineSounds =
@@ -78,7 +78,7 @@ namespace Player
             map.Defer(() =>
             {
                 List<TkEnvironmentObjectManager> managers = new List<TkEnvironmentObjectManager> { map.MachineManager };
-                managers.AddRange(map.EnvironmentObjectManagers);
+                managers.AddRange(map.EnvironmentObjectManagers ?? new List<TkEnvironmentObjectManager>());
                 Set(map.EnvironmentManager, "mapObjectManagers", managers.ToArray());
             });
         }
@@ -115,9 +115,9 @@ namespace Player
 
         private static TkEnvironmentManager BuildEnvironment()
         {
-            GameObject root = Node("Environment", null, typeof(TkEnvironmentManager));
+            GameObject root = Node("EnvironmentManager", null, typeof(TkEnvironmentManager));
             TkEnvironmentManager environment = root.GetComponent<TkEnvironmentManager>();
-            Set(environment, "soundPlayer", SoundHelper<TkSoundHelper>("EnvironmentSound", root.transform, EnvironmentSounds));
+            Set(environment, "soundPlayer", SoundHelper<TkSoundHelper>("EnvironmentSound", root.transform, BlockSounds));
 
             GameObject extras = Node("ExtraDecorations", root.transform, typeof(TkEnvironmentDecorationController));
             Set(extras.GetComponent<TkEnvironmentDecorationController>(), "extraDecorations", new[] { Node("ExtraDecoration_Flowers", extras.transform, new Vector3(0f, 0f, -9f)) });
