@@ -1,0 +1,38 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// The game scene's ground, run through the start program as a player runs it: the building grid and
+/// its blocks, the machines, saving and loading the maps.
+/// </summary>
+public class GameMapWorldTests
+{
+    /// <summary>
+    /// From boot, on a device that finished the tutorial, through the map selection into a map.
+    /// </summary>
+    private static string[] IntoMap(string map, params string[] commands)
+    {
+        return new[] { "wait 14", "press StartButton", "wait 2", "press MapButton_" + map, "wait 4" }.Concat(commands).ToArray();
+    }
+
+    private static int Count(string output, string pattern)
+    {
+        return Regex.Matches(output, pattern).Count;
+    }
+
+    [Fact]
+    public void OnAMapWithNoSaveThePrebuiltWallsStackTheFourRoofsCombineAndDecorationsAttach()
+    {
+        PlayerProcess game = new PlayerProcess();
+        game.FinishTutorial();
+        string output = game.Run(IntoMap("Map_01", "show"));
+        Assert.Equal(4, Count(output, @"WALL_CONCRETE_SQUARE\(Clone\) \(-?1\.00, 1\.00, -?1\.00\)"));
+        Assert.Equal(4, Count(output, @"WALL_WOOD_SQUARE\(Clone\) \(-?1\.00, 3\.00, -?1\.00\)"));
+        Assert.Contains("ROOF_COMBINED_METAL_TRIANGLE(Clone) (0.00, 6.00, 0.00)", output);
+        Assert.DoesNotContain("ROOF_METAL_TRIANGLE", output);
+        Assert.Matches(@"ROOF_COMBINED_METAL_TRIANGLE\(Clone\)/DecorationPoints/Point_Top/Decoration_\w+\(Clone\)", output);
+        Assert.True(Count(output, @"WALL_\w+\(Clone\)/DecorationPoints/Point_\w+/Decoration_(Door|Window|Flag)_\d\(Clone\)") >= 4);
+    }
+}
