@@ -29,8 +29,9 @@ namespace Player
     /// <summary>
     /// The game scene's ground: the building grid, the environment manager with the building blocks and
     /// their decorations, the machines and the prebuilt houses. The grid (6 x 6 tiles of 2 units) lies at
-    /// the map's centre; the block and roof machines stand north of it, the painting machine and the
-    /// washing station south, the garage further south.
+    /// the map's centre; the block machine (-12, 18) and the roof machine (12, 18) stand north of it with
+    /// their parking spots 6 units south of them, the painting machine west (-24, 2), the washing station
+    /// east (24, 2), the garage south (0, -28).
     /// </summary>
     public static class GameMapWorld
     {
@@ -379,12 +380,12 @@ namespace Player
         }
 
         /// <summary>
-        /// The painting machine west of the south side: two spots, red and blue, where dropped blocks
+        /// The painting machine west of the grid: two spots, red and blue, where dropped blocks
         /// wait to be sprayed; the block of its idle show; its arms, pipes and the rotating liquid.
         /// </summary>
         private static TkIAPObject BuildPaintingMachine(Transform parent)
         {
-            GameObject go = Machine(parent, "PaintingMachine", new Vector3(-14f, 0f, -14f), typeof(TkPaintingMachineVisualEffects), typeof(TkIAPObject), typeof(TkPaintingMachine));
+            GameObject go = Machine(parent, "PaintingMachine", new Vector3(-24f, 0f, 2f), typeof(TkPaintingMachineVisualEffects), typeof(TkIAPObject), typeof(TkPaintingMachine));
             TkPaintingMachine machine = go.GetComponent<TkPaintingMachine>();
             Set(machine, "soundHelper", SoundHelper<TkPaintingMachineSoundHelper>("PaintingMachine_Sound", go.transform, MachineSounds));
             (string side, Color colour, TkParticleEnum spray)[] spots =
@@ -419,12 +420,12 @@ namespace Player
         }
 
         /// <summary>
-        /// The washing station east of the south side, a drive-through along z: its point washes the
+        /// The washing station east of the grid, a drive-through along z: its point washes the
         /// vehicles standing in it while the brushes play.
         /// </summary>
         private static TkIAPObject BuildWashingStation(Transform parent)
         {
-            GameObject go = Machine(parent, "WashingStation", new Vector3(14f, 0f, -14f), typeof(TkIAPObject), typeof(TkWashingStation));
+            GameObject go = Machine(parent, "WashingStation", new Vector3(24f, 0f, 2f), typeof(TkIAPObject), typeof(TkWashingStation));
             TkWashingStation station = go.GetComponent<TkWashingStation>();
             AnimationClip wash = Clip("Wash01", 2f, true);
             Animations(Node("WashingStation_Brushes", go.transform, new Vector3(0f, 3f, 0f)), Clip("Idle", 2f, true), wash);
@@ -444,7 +445,7 @@ namespace Player
         /// </summary>
         private static void BuildGarage(Transform parent)
         {
-            GameObject go = Machine(parent, "Garage", new Vector3(0f, 0f, -22f), typeof(TkGarage));
+            GameObject go = Machine(parent, "Garage", new Vector3(0f, 0f, -28f), typeof(TkGarage));
             TkGarage garage = go.GetComponent<TkGarage>();
             Set(garage, "garageAnimation", Animations(Node("Garage_Door", go.transform, new Vector3(0f, 2f, 3f)), Clip("Idle01", 2f, true)));
             GameObject box = Box(Node("Garage_Box", go.transform, new Vector3(4f, 1f, 3f)), Vector3.one * 1.5f, 0);
