@@ -8,13 +8,14 @@ public class TkGameStateFreeFlow : TkGameStateBuilding
 {
     /// <summary>
     /// What every normal (post-tutorial) state starts with: the map touch collider back to its
-    /// default shape, earlier purchases unlocked again and the machines' idle shows switched on. It
-    /// changes nothing when repeated.
+    /// default shape, earlier purchases unlocked again, the animals the tutorial brought out shown and
+    /// the machines' idle shows switched on. It changes nothing when repeated.
     /// </summary>
     internal static void SetUpNormalPlay()
     {
         TkVehiclesManager.Instance.ChangeVehicleMapTouchCollider(TkMapColliderTypes.Default);
         TkIAPObjectsManager.Instance.UnlockBoughtIAPObjects();
+        TkAnimalsManager.Instance.EnableAllAnimalsRelateToTutorial();
         TkMachineManager machineManager = TkEnvironmentManager.Instance.GetMapObjectsManager(typeof(TkMachineManager)) as TkMachineManager;
         if (machineManager != null)
         {

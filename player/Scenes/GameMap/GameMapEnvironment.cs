@@ -20,6 +20,9 @@ namespace Player
         /// TkEnvironmentManager.mapObjectManagers.
         /// </summary>
         public List<TkEnvironmentObjectManager> EnvironmentObjectManagers;
+
+        // TEMPORARY until the world part lands: its machines' locked items.
+        public List<TkIAPObject> MachineIapObjects = new List<TkIAPObject>();
     }
 
     /// <summary>
@@ -41,17 +44,16 @@ namespace Player
         };
 
         /// <summary>
-        /// The locked items: what unlocks them, the gate that opens, the animals that come, and the object
-        /// of another part that carries the TkIAPObject (the vehicle or machine).
+        /// What a purchase unlocks besides the item: its gate and the animals of its area.
         /// </summary>
-        private static readonly (TkIAPObjectType type, GateTarget gate, TkPointType animals, Type host)[] LockedItems =
+        private static readonly Dictionary<TkIAPObjectType, (GateTarget gate, TkPointType animals)> Unlocks = new Dictionary<TkIAPObjectType, (GateTarget, TkPointType)>
         {
-            (TkIAPObjectType.PaintingMachine, GateTarget.IAP_PaintingMachine, TkPointType.NextToPaintingMachine, typeof(TkPaintingMachine)),
-            (TkIAPObjectType.WashingStation, GateTarget.IAP_WashingStation, TkPointType.NextToWashingStation, typeof(TkWashingStation)),
-            (TkIAPObjectType.RoofMachine, GateTarget.IAP_RoofMachine, TkPointType.NextToRoofMachine, typeof(TkRoofSpawningMachine)),
-            (TkIAPObjectType.Tank, GateTarget.IAP_Tank, TkPointType.None, typeof(TkTank)),
-            (TkIAPObjectType.Drill, GateTarget.IAP_Drill, TkPointType.None, typeof(TkDrill)),
-            (TkIAPObjectType.CleaningTruck, GateTarget.IAP_CleaningTruck, TkPointType.None, typeof(TkCleaningTruck))
+            { TkIAPObjectType.PaintingMachine, (GateTarget.IAP_PaintingMachine, TkPointType.NextToPaintingMachine) },
+            { TkIAPObjectType.WashingStation, (GateTarget.IAP_WashingStation, TkPointType.NextToWashingStation) },
+            { TkIAPObjectType.RoofMachine, (GateTarget.IAP_RoofMachine, TkPointType.NextToRoofMachine) },
+            { TkIAPObjectType.Tank, (GateTarget.IAP_Tank, TkPointType.None) },
+            { TkIAPObjectType.Drill, (GateTarget.IAP_Drill, TkPointType.None) },
+            { TkIAPObjectType.CleaningTruck, (GateTarget.IAP_CleaningTruck, TkPointType.None) }
         };
 
         /// <summary>
@@ -88,36 +90,36 @@ namespace Player
                 return go.transform;
             };
 
-            HitObject(typeof(TkTree), manager(typeof(TkTreeManager)), "Tree_1", new Vector3(-30f, 0f, -40f), "Tree_Hit_1", "Tree_Hit_2");
-            HitObject(typeof(TkBush), manager(typeof(TkBushManager)), "Bush_1", new Vector3(-20f, 0f, -40f), "Bush_Hit");
-            HitObject(typeof(TkStone), manager(typeof(TkStoneManager)), "Stone_1", new Vector3(-10f, 0f, -40f), "Stone_Hit");
-            HitObject(typeof(TkGrass), manager(typeof(TkGrassManager)), "Grass_1", new Vector3(0f, 0f, -40f), "Grass_Hit");
-            TkCrater crater = (TkCrater)HitObject(typeof(TkCrater), manager(typeof(TkCraterManager)), "Crater_1", new Vector3(10f, 0f, -40f), "Crater_Hit");
+            HitObject(typeof(TkTree), manager(typeof(TkTreeManager)), "Tree_1", new Vector3(-30f, 0f, -18f), "Tree_Hit_1", "Tree_Hit_2");
+            HitObject(typeof(TkBush), manager(typeof(TkBushManager)), "Bush_1", new Vector3(-30f, 0f, -12f), "Bush_Hit");
+            HitObject(typeof(TkStone), manager(typeof(TkStoneManager)), "Stone_1", new Vector3(-30f, 0f, -6f), "Stone_Hit");
+            HitObject(typeof(TkGrass), manager(typeof(TkGrassManager)), "Grass_1", new Vector3(-30f, 0f, 0f), "Grass_Hit");
+            TkCrater crater = (TkCrater)HitObject(typeof(TkCrater), manager(typeof(TkCraterManager)), "Crater_1", new Vector3(-30f, 0f, 6f), "Crater_Hit");
             Set(crater, "smokeParticlePlayers", new[] { Particles(Node("Smoke", crater.transform, new Vector3(0f, 3f, 0f)), TkParticleEnum.Crater_Eruption) });
             Set(crater, "particleOnHit", TkParticleEnum.Crater_Eruption);
 
-            PhysicsObject(typeof(TkBarrel), manager(typeof(TkBarrelManager)), "Barrel_1", new Vector3(-30f, 0f, 40f));
-            PhysicsObject(typeof(TkBox), manager(typeof(TkBoxManager)), "Box_1", new Vector3(-22f, 0f, 40f));
-            BuildFlyAwayBird(manager(typeof(TkBirdManager)), new Vector3(10f, 0f, 55f));
+            PhysicsObject(typeof(TkBarrel), manager(typeof(TkBarrelManager)), "Barrel_1", new Vector3(-22f, 0f, 32f));
+            PhysicsObject(typeof(TkBox), manager(typeof(TkBoxManager)), "Box_1", new Vector3(-16f, 0f, 32f));
+            BuildFlyAwayBird(manager(typeof(TkBirdManager)), new Vector3(-36f, 0f, 34f));
 
             Transform puddles = manager(typeof(TkPuddlesManager));
-            Box("MudPuddle_1", puddles, new Vector3(-45f, 0f, 30f), new Vector3(8f, 1f, 8f), true, "GeneralTrigger", typeof(TkMudPuddle));
-            Box("WaterPuddle_1", puddles, new Vector3(-45f, 0f, 45f), new Vector3(8f, 1f, 8f), true, "GeneralTrigger", typeof(TkWaterPuddle));
+            Box("MudPuddle_1", puddles, new Vector3(26f, 0f, -24f), new Vector3(8f, 1f, 8f), true, "GeneralTrigger", typeof(TkMudPuddle));
+            Box("WaterPuddle_1", puddles, new Vector3(36f, 0f, -24f), new Vector3(8f, 1f, 8f), true, "GeneralTrigger", typeof(TkWaterPuddle));
 
             Transform manholes = manager(typeof(TkManholeManager));
             Set(manholes.GetComponent<TkManholeManager>(), "randomColors", new List<Color> { Color.red, Color.yellow, Color.green });
-            BuildManhole(manholes, new Vector3(-45f, 0f, 0f));
-            BuildRamp(manager(typeof(TkRampManager)), new Vector3(45f, 0f, 0f));
+            BuildManhole(manholes, new Vector3(30f, 0f, 10f));
+            BuildRamp(manager(typeof(TkRampManager)), new Vector3(45f, 0f, -12f));
 
             Transform others = manager(typeof(TkOtherEnvironmentObjectManager));
-            BuildUfo(others, new Vector3(36f, 0f, -40f));
-            TkDinosaur dinosaur = (TkDinosaur)HitObject(typeof(TkDinosaur), others, "Dinosaur_1", new Vector3(22f, 0f, -40f), "Dino_Hit", "Dino_Roar");
+            BuildUfo(others, new Vector3(-30f, 0f, 21f));
+            TkDinosaur dinosaur = (TkDinosaur)HitObject(typeof(TkDinosaur), others, "Dinosaur_1", new Vector3(-30f, 0f, 13f), "Dino_Hit", "Dino_Roar");
             Set(dinosaur, "animationCollider", dinosaur.GetComponent<Collider>());
-            BuildPiano(others, new Vector3(30f, 0f, -20f));
-            BuildFootball(others, new Vector3(30f, 0f, 50f));
-            BuildBanana(others, new Vector3(-45f, 0f, -15f), new Vector3(-45f, 0f, 15f));
-            BuildTreeShaker(others, new Vector3(-30f, 0f, -55f));
-            BuildBirdGroup(others, new Vector3(0f, 0f, 55f));
+            BuildPiano(others, new Vector3(30f, 0f, 0f));
+            BuildFootball(others, new Vector3(30f, 0f, 35f));
+            BuildBanana(others, new Vector3(-26f, 0f, -28f), new Vector3(-36f, 0f, -32f));
+            BuildTreeShaker(others, new Vector3(-40f, 0f, -10f));
+            BuildBirdGroup(others, new Vector3(0f, 0f, 35f));
             return managers;
         }
 
@@ -181,17 +183,18 @@ namespace Player
         }
 
         /// <summary>
-        /// A ramp that throws a vehicle along its path toward its -z side.
+        /// A ramp that throws a vehicle along its path toward its -z side (turned to face the map's centre).
         /// </summary>
         private static void BuildRamp(Transform parent, Vector3 position)
         {
             GameObject go = Box("Ramp_1", parent, position, new Vector3(6f, 2f, 4f), true, "GeneralTrigger");
+            go.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
             Particles(go);
             float[] heights = { 0f, 4f, 7f, 4f, 0f };
             Transform[] points = new Transform[heights.Length];
             for (int i = 0; i < points.Length; i++)
             {
-                points[i] = Node("RampPath_" + i, go.transform, new Vector3(0f, heights[i], -8f * i)).transform;
+                points[i] = Node("RampPath_" + i, go.transform, new Vector3(0f, heights[i], -5f * i)).transform;
             }
             TkRamp ramp = go.AddComponent<TkRamp>();
             Set(ramp, "pathPoints", points);
@@ -237,7 +240,7 @@ namespace Player
         private static void BuildFootball(Transform parent, Vector3 position)
         {
             GameObject go = Node("Football_1", parent, position);
-            GameObject area = Box("FootballArea", go.transform, Vector3.zero, new Vector3(50f, 12f, 30f), true, "GeneralTrigger");
+            GameObject area = Box("FootballArea", go.transform, Vector3.zero, new Vector3(30f, 12f, 20f), true, "GeneralTrigger");
             Transform reset = Node("BallReset", go.transform, new Vector3(0f, 1f, 0f)).transform;
 
             GameObject ball = Node("Ball", go.transform, reset.localPosition, typeof(Rigidbody));
@@ -253,7 +256,7 @@ namespace Player
             Set(ballScript, "mode", ForceMode.Impulse);
             Set(ballScript, "checkForHitSound", true);
 
-            GameObject goal = Box("Goal", go.transform, new Vector3(20f, 0f, 0f), new Vector3(4f, 6f, 10f), true, "GeneralTrigger", typeof(TkFootballGoal));
+            GameObject goal = Box("Goal", go.transform, new Vector3(12f, 0f, 0f), new Vector3(4f, 6f, 10f), true, "GeneralTrigger", typeof(TkFootballGoal));
             TkInteractionOnHitPlayer net = HitObject(typeof(TkFootballGoalAnimationOnHitPlayer), goal.transform, "GoalNet", new Vector3(2f, 0f, 0f), "Goal_Net_Hit");
             TkFootballGoalNearMissTrigger[] posts = new TkFootballGoalNearMissTrigger[2];
             for (int i = 0; i < 2; i++)
@@ -268,7 +271,7 @@ namespace Player
             TkFootballAnimal[] fans = new TkFootballAnimal[2];
             for (int i = 0; i < 2; i++)
             {
-                GameObject fan = Node("Fan_" + (i + 1), go.transform, new Vector3(10f * i, 0f, 18f), typeof(TkFootballAnimal));
+                GameObject fan = Node("Fan_" + (i + 1), go.transform, new Vector3(8f * i - 4f, 0f, 12f), typeof(TkFootballAnimal));
                 Animations(Node("Model", fan.transform), Clip("An_Animal_StandIdle_NonLoop", 2f, false), Clip("An_Animal_Cheer_Idle", 2f, false),
                     Clip("An_Animal_OnVehicleWaveStandUp_NonLoop", 2f, false), Clip("An_Animal_Sad", 2f, false), Clip("An_Animal_Cheer_Goal", 2f, false));
                 fans[i] = fan.GetComponent<TkFootballAnimal>();
@@ -337,25 +340,25 @@ namespace Player
             Set(manager, "soundHelper", sound.GetComponent<TkSoundHelper>());
 
             Transform points = Node("WayPoints", go.transform, typeof(TkWayPointsManager)).transform;
-            Point(points, "WallMachinePoint_1", new Vector3(-20f, 0f, 20f), TkPointType.NextToWallMachine, TkAnimationAnimalNameEnum.Animal_Hammer);
-            Point(points, "WallMachinePoint_2", new Vector3(-20f, 0f, 32f), TkPointType.NextToWallMachine, TkAnimationAnimalNameEnum.None);
-            Point(points, "PaintingMachinePoint_1", new Vector3(20f, 0f, 20f), TkPointType.NextToPaintingMachine, TkAnimationAnimalNameEnum.Animal_CheckBlueprint);
-            Point(points, "PaintingMachinePoint_2", new Vector3(20f, 0f, 32f), TkPointType.NextToPaintingMachine, TkAnimationAnimalNameEnum.None);
-            Point(points, "WashingStationPoint_1", new Vector3(-20f, 0f, -20f), TkPointType.NextToWashingStation, TkAnimationAnimalNameEnum.Animal_Screwing);
-            Point(points, "WashingStationPoint_2", new Vector3(-20f, 0f, -32f), TkPointType.NextToWashingStation, TkAnimationAnimalNameEnum.None);
-            Point(points, "RoofMachinePoint_1", new Vector3(20f, 0f, -20f), TkPointType.NextToRoofMachine, TkAnimationAnimalNameEnum.Animal_Hammer);
-            Point(points, "RoofMachinePoint_2", new Vector3(20f, 0f, -32f), TkPointType.NextToRoofMachine, TkAnimationAnimalNameEnum.None);
-            Point(points, "BuildingAreaPoint_1", new Vector3(-12f, 0f, 12f), TkPointType.NextToBuildingArea, TkAnimationAnimalNameEnum.None);
-            Point(points, "BuildingAreaPoint_2", new Vector3(12f, 0f, 12f), TkPointType.NextToBuildingArea, TkAnimationAnimalNameEnum.None);
-            Point(points, "AlienPoint_1", new Vector3(55f, 0f, -50f), TkPointType.AlienRunPosition, TkAnimationAnimalNameEnum.None);
-            Point(points, "AlienPoint_2", new Vector3(65f, 0f, -30f), TkPointType.AlienRunPosition, TkAnimationAnimalNameEnum.None);
+            Point(points, "WallMachinePoint_1", new Vector3(-22f, 0f, 10f), TkPointType.NextToWallMachine, TkAnimationAnimalNameEnum.Animal_Hammer);
+            Point(points, "WallMachinePoint_2", new Vector3(-22f, 0f, 24f), TkPointType.NextToWallMachine, TkAnimationAnimalNameEnum.None);
+            Point(points, "RoofMachinePoint_1", new Vector3(22f, 0f, 10f), TkPointType.NextToRoofMachine, TkAnimationAnimalNameEnum.Animal_Screwing);
+            Point(points, "RoofMachinePoint_2", new Vector3(22f, 0f, 24f), TkPointType.NextToRoofMachine, TkAnimationAnimalNameEnum.None);
+            Point(points, "PaintingMachinePoint_1", new Vector3(-24f, 0f, -8f), TkPointType.NextToPaintingMachine, TkAnimationAnimalNameEnum.Animal_CheckBlueprint);
+            Point(points, "PaintingMachinePoint_2", new Vector3(-24f, 0f, -20f), TkPointType.NextToPaintingMachine, TkAnimationAnimalNameEnum.None);
+            Point(points, "WashingStationPoint_1", new Vector3(22f, 0f, -8f), TkPointType.NextToWashingStation, TkAnimationAnimalNameEnum.Animal_Hammer);
+            Point(points, "WashingStationPoint_2", new Vector3(22f, 0f, -20f), TkPointType.NextToWashingStation, TkAnimationAnimalNameEnum.None);
+            Point(points, "BuildingAreaPoint_1", new Vector3(-8f, 0f, -8f), TkPointType.NextToBuildingArea, TkAnimationAnimalNameEnum.None);
+            Point(points, "BuildingAreaPoint_2", new Vector3(8f, 0f, -8f), TkPointType.NextToBuildingArea, TkAnimationAnimalNameEnum.None);
+            Point(points, "AlienPoint_1", new Vector3(40f, 0f, -36f), TkPointType.AlienRunPosition, TkAnimationAnimalNameEnum.None);
+            Point(points, "AlienPoint_2", new Vector3(50f, 0f, -26f), TkPointType.AlienRunPosition, TkAnimationAnimalNameEnum.None);
 
             string[] clips = { "An_Animal_StandIdle", "An_Animal_PathFinding", "An_Animal_Run", "An_Animal_Greet", "An_Animal_Cheer", "An_Animal_Hammer", "An_Animal_CheckBlueprint", "An_Animal_Screwing" };
-            Animal(go.transform, "Animal_Cow", new Vector3(-20f, 0f, 26f), typeof(TkAnimalBase), typeof(TkCowSoundHelper), TkAnimalType.Animal_Cow, TkPointType.NextToWallMachine, clips);
-            Animal(go.transform, "Animal_Dog", new Vector3(20f, 0f, 26f), typeof(TkAnimalBase), typeof(TkDogSoundHelper), TkAnimalType.Animal_Dog, TkPointType.NextToPaintingMachine, clips);
-            Animal(go.transform, "Animal_Pig", new Vector3(-20f, 0f, -26f), typeof(TkAnimalBase), typeof(TkPigSoundHelper), TkAnimalType.Animal_Pig, TkPointType.NextToWashingStation, clips);
-            Animal(go.transform, "Animal_Bear", new Vector3(20f, 0f, -26f), typeof(TkAnimalBase), typeof(TkBearSoundHelper), TkAnimalType.Animal_Bear, TkPointType.NextToRoofMachine, clips);
-            Animal(go.transform, "Animal_Alien", new Vector3(55f, 0f, -50f), typeof(TkAnimalAlien), typeof(TkAlienSoundHelper), TkAnimalType.Animal_Alien, TkPointType.AlienRunPosition,
+            Animal(go.transform, "Animal_Cow", new Vector3(-22f, 0f, 17f), typeof(TkAnimalBase), typeof(TkCowSoundHelper), TkAnimalType.Animal_Cow, TkPointType.NextToWallMachine, clips);
+            Animal(go.transform, "Animal_Dog", new Vector3(-24f, 0f, -14f), typeof(TkAnimalBase), typeof(TkDogSoundHelper), TkAnimalType.Animal_Dog, TkPointType.NextToPaintingMachine, clips);
+            Animal(go.transform, "Animal_Pig", new Vector3(22f, 0f, -14f), typeof(TkAnimalBase), typeof(TkPigSoundHelper), TkAnimalType.Animal_Pig, TkPointType.NextToWashingStation, clips);
+            Animal(go.transform, "Animal_Bear", new Vector3(22f, 0f, 17f), typeof(TkAnimalBase), typeof(TkBearSoundHelper), TkAnimalType.Animal_Bear, TkPointType.NextToRoofMachine, clips);
+            Animal(go.transform, "Animal_Alien", new Vector3(40f, 0f, -36f), typeof(TkAnimalAlien), typeof(TkAlienSoundHelper), TkAnimalType.Animal_Alien, TkPointType.AlienRunPosition,
                 "Hide Idle", "Surprised + Jump out", "Run", "Jump inside").AddComponent<TKAlienTruckColliderTrigger>();
             return manager;
         }
@@ -394,58 +397,47 @@ namespace Player
         }
 
         /// <summary>
-        /// Each locked item gets its TkIAPObject on the vehicle or machine that carries it, a store trigger
-        /// a player taps over it, a gate in front of it, its coin above it and its unlock particle.
+        /// The locked items: the machines' (the world part's, with their store triggers) and the locked
+        /// vehicles, whose TkIAPObject is made here with a store trigger over the parked vehicle. Each
+        /// gets the animals of its area, a gate in front of it and a coin above it.
         /// </summary>
         private static void BuildLockedItems(GameMapContext map)
         {
-            List<Component> hosts = new List<Component>();
-            if (map.VehiclesManager != null)
+            Transform objects = map.IapObjectsManager.transform;
+            List<TkIAPObject> items = new List<TkIAPObject>(map.MachineIapObjects);
+            foreach (TkVehicle vehicle in map.VehiclesManager != null ? Get<TkVehicle[]>(map.VehiclesManager, "vehicles") : new TkVehicle[0])
             {
-                hosts.AddRange(Get<TkVehicle[]>(map.VehiclesManager, "vehicles") ?? new TkVehicle[0]);
-            }
-            if (map.EnvironmentManager != null)
-            {
-                foreach (TkEnvironmentObjectManager manager in Get<TkEnvironmentObjectManager[]>(map.EnvironmentManager, "mapObjectManagers") ?? new TkEnvironmentObjectManager[0])
+                if (vehicle is TkIAPVehicle)
                 {
-                    hosts.AddRange(manager.GetComponentsInChildren<TkMachine>(true));
+                    TkIAPObjectType type = vehicle is TkTank ? TkIAPObjectType.Tank : vehicle is TkDrill ? TkIAPObjectType.Drill : TkIAPObjectType.CleaningTruck;
+                    TkIAPObject item = vehicle.GetComponent<TkIAPObject>() ?? vehicle.gameObject.AddComponent<TkIAPObject>();
+                    Set(item, "iapObjectType", type);
+                    Set(item, "gateToOpen", Unlocks[type].gate);
+                    GameObject store = Box("IAPStore_" + type, objects, vehicle.transform.position, new Vector3(10f, 8f, 10f), true, "RaycastCollider", typeof(DPRaycastReceiver), typeof(TkIAPStoreTrigger));
+                    Set(item, "IAPStoreTriggerCollider", store.GetComponent<TkIAPStoreTrigger>());
+                    Set(item, "unlockParticle", Particles(Node("IAPUnlock_" + type, objects, vehicle.transform.position), TkParticleEnum.IAP_Unlock));
+                    items.Add(item);
                 }
             }
 
-            Transform objects = map.IapObjectsManager.transform;
             Transform coins = Node("IAPCoins", objects).transform;
-            List<TkIAPObject> iapObjects = new List<TkIAPObject>();
-            List<TkIAPCoin> iapCoins = new List<TkIAPCoin>();
             Type groupType = typeof(TkGateManager).GetNestedType("GatesOnMap", BindingFlags.NonPublic);
             IList gates = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(groupType));
-            foreach ((TkIAPObjectType type, GateTarget gateTarget, TkPointType animals, Type hostType) in LockedItems)
+            TkIAPCoin[] itemCoins = new TkIAPCoin[items.Count];
+            for (int i = 0; i < items.Count; i++)
             {
-                Component host = hosts.Find(candidate => candidate.GetType() == hostType);
-                if (host == null)
-                {
-                    continue;
-                }
-                Vector3 at = host.transform.position;
-                TkIAPObject iapObject = host.GetComponent<TkIAPObject>() ?? host.gameObject.AddComponent<TkIAPObject>();
-                GameObject store = Box("IAPStore_" + type, objects, at, new Vector3(10f, 8f, 10f), true, "RaycastCollider", typeof(DPRaycastReceiver), typeof(TkIAPStoreTrigger));
-                Set(iapObject, "iapObjectType", type);
-                Set(iapObject, "gateToOpen", gateTarget);
-                Set(iapObject, "animalPointType", animals);
-                Set(iapObject, "IAPStoreTriggerCollider", store.GetComponent<TkIAPStoreTrigger>());
-                Set(iapObject, "unlockParticle", Particles(Node("IAPUnlock_" + type, objects, at), TkParticleEnum.IAP_Unlock));
-                iapObjects.Add(iapObject);
-
-                GameObject coin = Node("IAPCoin_" + type, coins, at + Vector3.up * 10f, typeof(TkIAPCoin));
-                Set(coin.GetComponent<TkIAPCoin>(), "coin", Node("Coin", coin.transform).transform);
-                Set(coin.GetComponent<TkIAPCoin>(), "lockedTypes", new[] { type });
-                iapCoins.Add(coin.GetComponent<TkIAPCoin>());
-
-                gates.Add(NewSerialized(groupType, ("target", gateTarget), ("gates", new[] { Gate("Gate_" + type, map.GateManager.transform, at + host.transform.forward * 8f) })));
+                TkIAPObjectType type = items[i].IAPObjectType();
+                Transform at = items[i].transform;
+                Set(items[i], "animalPointType", Unlocks[type].animals);
+                gates.Add(NewSerialized(groupType, ("target", Unlocks[type].gate), ("gates", new[] { Gate("Gate_" + type, map.GateManager.transform, at.position + at.forward * 8f) })));
+                itemCoins[i] = Node("IAPCoin_" + type, coins, at.position + Vector3.up * 10f, typeof(TkIAPCoin)).GetComponent<TkIAPCoin>();
+                Set(itemCoins[i], "coin", Node("Coin", itemCoins[i].transform).transform);
+                Set(itemCoins[i], "lockedTypes", new[] { type });
             }
             Set(map.GateManager, "gatesOnMap", gates);
-            Set(map.IapObjectsManager, "iapObjectsOnMap", iapObjects.ToArray());
+            Set(map.IapObjectsManager, "iapObjectsOnMap", items.ToArray());
             Set(map.IapObjectsManager, "iapCoinParent", coins);
-            Set(map.IapObjectsManager, "iapCoins", iapCoins.ToArray());
+            Set(map.IapObjectsManager, "iapCoins", itemCoins);
         }
 
         /// <summary>
