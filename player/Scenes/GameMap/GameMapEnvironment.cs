@@ -20,9 +20,6 @@ namespace Player
         /// TkEnvironmentManager.mapObjectManagers.
         /// </summary>
         public List<TkEnvironmentObjectManager> EnvironmentObjectManagers;
-
-        // TEMPORARY until the world part lands: its machines' locked items.
-        public List<TkIAPObject> MachineIapObjects = new List<TkIAPObject>();
     }
 
     /// <summary>

@@ -18,12 +18,6 @@ namespace Player
         /// IAP objects manager.
         /// </summary>
         public List<TkIAPObject> MachineIapObjects = new List<TkIAPObject>();
-
-        /// <summary>
-        /// For the environment part to fill: its object managers, which the environment manager lists
-        /// after the machine manager.
-        /// </summary>
-        public List<TkEnvironmentObjectManager> EnvironmentObjectManagers;
     }
 
     /// <summary>
