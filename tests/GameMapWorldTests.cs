@@ -35,4 +35,20 @@ public class GameMapWorldTests
         Assert.Matches(@"ROOF_COMBINED_METAL_TRIANGLE\(Clone\)/DecorationPoints/Point_Top/Decoration_\w+\(Clone\)", output);
         Assert.True(Count(output, @"WALL_\w+\(Clone\)/DecorationPoints/Point_\w+/Decoration_(Door|Window|Flag)_\d\(Clone\)") >= 4);
     }
+
+    [Fact]
+    public void TheMapSelectionShowsTheSavedMapDeletesItInDeleteModeAndStartsTheChosenMap()
+    {
+        PlayerProcess game = new PlayerProcess();
+        game.FinishTutorial();
+        string output = game.Run(IntoMap("Map_02", "key Escape", "key Escape", "wait 5", "press StartButton", "wait 2", "press MapDeleteButton", "wait 1", "show",
+            "press MapButton_Map_02", "wait 1", "press MapDeleteButton", "wait 1", "press MapButton_Map_03", "wait 4"));
+        string saves = Path.Combine(game.DataPath, "SaveData");
+        Assert.Contains("MapSelection/MapButton_Map_02/DeleteMode", output);
+        Assert.DoesNotContain("MapButton_Map_01/DeleteMode", output);
+        Assert.DoesNotContain("Could not create sprite", output);
+        Assert.Contains("Sound play: ui_save_delete", output);
+        Assert.False(File.Exists(Path.Combine(saves, "Map_02")) || File.Exists(Path.Combine(saves, "Map_02_Screenshot.png")));
+        Assert.True(File.Exists(Path.Combine(saves, "Map_03")) && File.Exists(Path.Combine(saves, "Map_03_Screenshot.png")));
+    }
 }
