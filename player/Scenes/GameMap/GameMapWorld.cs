@@ -329,7 +329,8 @@ namespace Player
         }
 
         /// <summary>
-        /// The block machine's pipe and a piston per material, filling the pipe with its colour.
+        /// The block machine's pipe, and per material a piston filling the pipe with its colour and a
+        /// screen over its bay.
         /// </summary>
         private static void BlockMachineEffects(TkSpawningMachineVisualEffects visualEffects)
         {
@@ -346,6 +347,8 @@ namespace Player
                 Set(script, "pipe", ColourMesh(piston.name + "_Pipe", piston.transform));
                 Set(script, "bubblePlayer", Particles<TkParticlePlayer>(Node(piston.name + "_Bubbles", piston.transform), TkParticleEnum.Default));
                 pairs.SetValue(NewSerialized(pair, ("piston", script), ("targetMaterial", Materials[i])), i);
+                GameObject screen = Node("BlockMachine_Screen_" + Materials[i], parent, new Vector3(6f * (i - 1), 6f, -2f), typeof(TkBlockSpawningMachineScreen));
+                Set(screen.GetComponent<TkBlockSpawningMachineScreen>(), "screenMesh", Mesh(Node(screen.name + "_Mesh", screen.transform), "Screen").transform);
             }
             Set(visualEffects, "effectsPairs", pairs);
         }
