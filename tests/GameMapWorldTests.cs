@@ -51,4 +51,22 @@ public class GameMapWorldTests
         Assert.False(File.Exists(Path.Combine(saves, "Map_02")) || File.Exists(Path.Combine(saves, "Map_02_Screenshot.png")));
         Assert.True(File.Exists(Path.Combine(saves, "Map_03")) && File.Exists(Path.Combine(saves, "Map_03_Screenshot.png")));
     }
+
+    [Fact]
+    public void TheBlockMachineLoadsTheDumpTruckParkedInItsBayWithWallsAndTheRoofMachineWithRoofs()
+    {
+        string[] drive = { "tapobject Vehicle_DumpTruck", "wait 1", "hold {0} 600 2", "wait 10", "show" };
+        PlayerProcess walls = new PlayerProcess();
+        walls.FinishTutorial();
+        string output = walls.Run(IntoMap("Map_01", drive.Select(command => string.Format(command, 640)).ToArray()));
+        Assert.Matches(@"Sound play: ui_parking_space[\s\S]*Sound play: sfx_machine_on", output);
+        Assert.Equal(11, Count(output, @"Vehicle_DumpTruck/DumpTruck_Container/WALL_WOOD_SQUARE\(Clone\) "));
+        Assert.Contains("Sound play: sfx_machine_off", output);
+
+        PlayerProcess roofs = new PlayerProcess();
+        roofs.FinishTutorial();
+        output = roofs.Run(IntoMap("Map_01", drive.Select(command => string.Format(command, 900)).ToArray()));
+        Assert.Matches(@"Sound play: ui_parking_space[\s\S]*Sound play: sfx_machine_on", output);
+        Assert.True(Count(output, @"Vehicle_DumpTruck/DumpTruck_Container/ROOF_WOOD_(ROUND|SQUARE|TRIANGLE)\(Clone\) ") >= 8);
+    }
 }
