@@ -83,4 +83,22 @@ public class GameMapWorldTests
         Assert.Contains("WashingStation_Particles/Particle_WashingStation_WaterAndSoap(Clone)", shows[1]);
         Assert.DoesNotContain("Particle_WashingStation_WaterAndSoap", shows[2]);
     }
+
+    [Fact]
+    public void WallsDumpedOnTheGridSaveTheMapWithItsPictureAndReopeningTheMapRebuildsThem()
+    {
+        PlayerProcess game = new PlayerProcess();
+        game.FinishTutorial();
+        string output = game.Run(IntoMap("Map_01", "tapobject Vehicle_DumpTruck", "wait 2", "hold 640 700 1.25", "wait 20", "hold 671 265 2", "wait 2",
+            "press Panel_DumpTruck_RaiseLower", "wait 8", "key Escape", "key Escape", "wait 5", "press StartButton", "wait 2", "press MapButton_Map_01", "wait 5", "show"));
+        byte[] picture = File.ReadAllBytes(Path.Combine(game.DataPath, "SaveData", "Map_01_Screenshot.png"));
+        Assert.Equal(new byte[] { 0, 0, 3, 32, 0, 0, 2, 88 }, picture.Skip(16).Take(8));
+        Assert.Equal(1, Count(output, "No data to load"));
+        string reopened = output.Substring(output.LastIndexOf("> show"));
+        foreach (int level in new[] { 1, 3, 5, 7 })
+        {
+            Assert.Contains("BuildingBlocks/WALL_WOOD_SQUARE(Clone) (-5.00, " + level + ".00, -1.00)", reopened);
+        }
+        Assert.Contains("BuildingBlocks/ROOF_COMBINED_METAL_TRIANGLE(Clone) (0.00, 6.00, 0.00)", reopened);
+    }
 }
