@@ -87,35 +87,35 @@ namespace Player
                 return go.transform;
             };
 
-            HitObject(typeof(TkTree), manager(typeof(TkTreeManager)), "Tree_1", new Vector3(-30f, 0f, -18f), "Tree_Hit_1", "Tree_Hit_2");
-            HitObject(typeof(TkBush), manager(typeof(TkBushManager)), "Bush_1", new Vector3(-30f, 0f, -12f), "Bush_Hit");
-            HitObject(typeof(TkStone), manager(typeof(TkStoneManager)), "Stone_1", new Vector3(-30f, 0f, -6f), "Stone_Hit");
-            HitObject(typeof(TkGrass), manager(typeof(TkGrassManager)), "Grass_1", new Vector3(-30f, 0f, 0f), "Grass_Hit");
-            TkCrater crater = (TkCrater)HitObject(typeof(TkCrater), manager(typeof(TkCraterManager)), "Crater_1", new Vector3(-30f, 0f, 6f), "Crater_Hit");
+            HitObject(typeof(TkTree), manager(typeof(TkTreeManager)), "Tree_1", new Vector3(-42f, 0f, -18f), "Tree_Hit_1", "Tree_Hit_2");
+            HitObject(typeof(TkBush), manager(typeof(TkBushManager)), "Bush_1", new Vector3(-42f, 0f, -12f), "Bush_Hit");
+            HitObject(typeof(TkStone), manager(typeof(TkStoneManager)), "Stone_1", new Vector3(-42f, 0f, -6f), "Stone_Hit");
+            HitObject(typeof(TkGrass), manager(typeof(TkGrassManager)), "Grass_1", new Vector3(-42f, 0f, 0f), "Grass_Hit");
+            TkCrater crater = (TkCrater)HitObject(typeof(TkCrater), manager(typeof(TkCraterManager)), "Crater_1", new Vector3(-42f, 0f, 6f), "Crater_Hit");
             Set(crater, "smokeParticlePlayers", new[] { Particles(Node("Smoke", crater.transform, new Vector3(0f, 3f, 0f)), TkParticleEnum.Crater_Eruption) });
             Set(crater, "particleOnHit", TkParticleEnum.Crater_Eruption);
 
-            PhysicsObject(typeof(TkBarrel), manager(typeof(TkBarrelManager)), "Barrel_1", new Vector3(-22f, 0f, 32f));
-            PhysicsObject(typeof(TkBox), manager(typeof(TkBoxManager)), "Box_1", new Vector3(-16f, 0f, 32f));
-            BuildFlyAwayBird(manager(typeof(TkBirdManager)), new Vector3(-36f, 0f, 34f));
+            PhysicsObject(typeof(TkBarrel), manager(typeof(TkBarrelManager)), "Barrel_1", new Vector3(-26f, 0f, 32f));
+            PhysicsObject(typeof(TkBox), manager(typeof(TkBoxManager)), "Box_1", new Vector3(-20f, 0f, 32f));
+            BuildFlyAwayBird(manager(typeof(TkBirdManager)), new Vector3(-40f, 0f, 34f));
 
             Transform puddles = manager(typeof(TkPuddlesManager));
-            Box("MudPuddle_1", puddles, new Vector3(26f, 0f, -24f), new Vector3(8f, 1f, 8f), true, "GeneralTrigger", typeof(TkMudPuddle));
-            Box("WaterPuddle_1", puddles, new Vector3(36f, 0f, -24f), new Vector3(8f, 1f, 8f), true, "GeneralTrigger", typeof(TkWaterPuddle));
+            Box("MudPuddle_1", puddles, new Vector3(30f, 0f, -24f), new Vector3(8f, 1f, 8f), true, "GeneralTrigger", typeof(TkMudPuddle));
+            Box("WaterPuddle_1", puddles, new Vector3(40f, 0f, -24f), new Vector3(8f, 1f, 8f), true, "GeneralTrigger", typeof(TkWaterPuddle));
 
             Transform manholes = manager(typeof(TkManholeManager));
             Set(manholes.GetComponent<TkManholeManager>(), "randomColors", new List<Color> { Color.red, Color.yellow, Color.green });
-            BuildManhole(manholes, new Vector3(30f, 0f, 10f));
-            BuildRamp(manager(typeof(TkRampManager)), new Vector3(45f, 0f, -12f));
+            BuildManhole(manholes, new Vector3(40f, 0f, 12f));
+            BuildRamp(manager(typeof(TkRampManager)), new Vector3(55f, 0f, -12f));
 
             Transform others = manager(typeof(TkOtherEnvironmentObjectManager));
-            BuildUfo(others, new Vector3(-30f, 0f, 21f));
-            TkDinosaur dinosaur = (TkDinosaur)HitObject(typeof(TkDinosaur), others, "Dinosaur_1", new Vector3(-30f, 0f, 13f), "Dino_Hit", "Dino_Roar");
+            BuildUfo(others, new Vector3(-42f, 0f, 21f));
+            TkDinosaur dinosaur = (TkDinosaur)HitObject(typeof(TkDinosaur), others, "Dinosaur_1", new Vector3(-42f, 0f, 13f), "Dino_Hit", "Dino_Roar");
             Set(dinosaur, "animationCollider", dinosaur.GetComponent<Collider>());
-            BuildPiano(others, new Vector3(30f, 0f, 0f));
-            BuildFootball(others, new Vector3(30f, 0f, 35f));
-            BuildBanana(others, new Vector3(-26f, 0f, -28f), new Vector3(-36f, 0f, -32f));
-            BuildTreeShaker(others, new Vector3(-40f, 0f, -10f));
+            BuildPiano(others, new Vector3(38f, 0f, 0f));
+            BuildFootball(others, new Vector3(34f, 0f, 35f));
+            BuildBanana(others, new Vector3(-30f, 0f, -26f), new Vector3(-38f, 0f, -32f));
+            BuildTreeShaker(others, new Vector3(-54f, 0f, -10f));
             BuildBirdGroup(others, new Vector3(0f, 0f, 35f));
             return managers;
         }
@@ -337,24 +337,24 @@ namespace Player
             Set(manager, "soundHelper", sound.GetComponent<TkSoundHelper>());
 
             Transform points = Node("WayPoints", go.transform, typeof(TkWayPointsManager)).transform;
-            Point(points, "WallMachinePoint_1", new Vector3(-22f, 0f, 10f), TkPointType.NextToWallMachine, TkAnimationAnimalNameEnum.Animal_Hammer);
-            Point(points, "WallMachinePoint_2", new Vector3(-22f, 0f, 24f), TkPointType.NextToWallMachine, TkAnimationAnimalNameEnum.None);
-            Point(points, "RoofMachinePoint_1", new Vector3(22f, 0f, 10f), TkPointType.NextToRoofMachine, TkAnimationAnimalNameEnum.Animal_Screwing);
-            Point(points, "RoofMachinePoint_2", new Vector3(22f, 0f, 24f), TkPointType.NextToRoofMachine, TkAnimationAnimalNameEnum.None);
-            Point(points, "PaintingMachinePoint_1", new Vector3(-24f, 0f, -8f), TkPointType.NextToPaintingMachine, TkAnimationAnimalNameEnum.Animal_CheckBlueprint);
-            Point(points, "PaintingMachinePoint_2", new Vector3(-24f, 0f, -20f), TkPointType.NextToPaintingMachine, TkAnimationAnimalNameEnum.None);
-            Point(points, "WashingStationPoint_1", new Vector3(22f, 0f, -8f), TkPointType.NextToWashingStation, TkAnimationAnimalNameEnum.Animal_Hammer);
-            Point(points, "WashingStationPoint_2", new Vector3(22f, 0f, -20f), TkPointType.NextToWashingStation, TkAnimationAnimalNameEnum.None);
-            Point(points, "BuildingAreaPoint_1", new Vector3(-8f, 0f, -8f), TkPointType.NextToBuildingArea, TkAnimationAnimalNameEnum.None);
-            Point(points, "BuildingAreaPoint_2", new Vector3(8f, 0f, -8f), TkPointType.NextToBuildingArea, TkAnimationAnimalNameEnum.None);
+            Point(points, "WallMachinePoint_1", new Vector3(-28f, 0f, 12f), TkPointType.NextToWallMachine, TkAnimationAnimalNameEnum.Animal_Hammer);
+            Point(points, "WallMachinePoint_2", new Vector3(-12f, 0f, 34f), TkPointType.NextToWallMachine, TkAnimationAnimalNameEnum.None);
+            Point(points, "RoofMachinePoint_1", new Vector3(28f, 0f, 12f), TkPointType.NextToRoofMachine, TkAnimationAnimalNameEnum.Animal_Screwing);
+            Point(points, "RoofMachinePoint_2", new Vector3(12f, 0f, 34f), TkPointType.NextToRoofMachine, TkAnimationAnimalNameEnum.None);
+            Point(points, "PaintingMachinePoint_1", new Vector3(-35f, 0f, -8f), TkPointType.NextToPaintingMachine, TkAnimationAnimalNameEnum.Animal_CheckBlueprint);
+            Point(points, "PaintingMachinePoint_2", new Vector3(-35f, 0f, 14f), TkPointType.NextToPaintingMachine, TkAnimationAnimalNameEnum.None);
+            Point(points, "WashingStationPoint_1", new Vector3(33f, 0f, -8f), TkPointType.NextToWashingStation, TkAnimationAnimalNameEnum.Animal_Hammer);
+            Point(points, "WashingStationPoint_2", new Vector3(33f, 0f, 14f), TkPointType.NextToWashingStation, TkAnimationAnimalNameEnum.None);
+            Point(points, "BuildingAreaPoint_1", new Vector3(-10f, 0f, -8f), TkPointType.NextToBuildingArea, TkAnimationAnimalNameEnum.None);
+            Point(points, "BuildingAreaPoint_2", new Vector3(10f, 0f, -8f), TkPointType.NextToBuildingArea, TkAnimationAnimalNameEnum.None);
             Point(points, "AlienPoint_1", new Vector3(40f, 0f, -36f), TkPointType.AlienRunPosition, TkAnimationAnimalNameEnum.None);
             Point(points, "AlienPoint_2", new Vector3(50f, 0f, -26f), TkPointType.AlienRunPosition, TkAnimationAnimalNameEnum.None);
 
             string[] clips = { "An_Animal_StandIdle", "An_Animal_PathFinding", "An_Animal_Run", "An_Animal_Greet", "An_Animal_Cheer", "An_Animal_Hammer", "An_Animal_CheckBlueprint", "An_Animal_Screwing" };
-            Animal(go.transform, "Animal_Cow", new Vector3(-22f, 0f, 17f), typeof(TkAnimalBase), typeof(TkCowSoundHelper), TkAnimalType.Animal_Cow, TkPointType.NextToWallMachine, clips);
-            Animal(go.transform, "Animal_Dog", new Vector3(-24f, 0f, -14f), typeof(TkAnimalBase), typeof(TkDogSoundHelper), TkAnimalType.Animal_Dog, TkPointType.NextToPaintingMachine, clips);
-            Animal(go.transform, "Animal_Pig", new Vector3(22f, 0f, -14f), typeof(TkAnimalBase), typeof(TkPigSoundHelper), TkAnimalType.Animal_Pig, TkPointType.NextToWashingStation, clips);
-            Animal(go.transform, "Animal_Bear", new Vector3(22f, 0f, 17f), typeof(TkAnimalBase), typeof(TkBearSoundHelper), TkAnimalType.Animal_Bear, TkPointType.NextToRoofMachine, clips);
+            Animal(go.transform, "Animal_Cow", new Vector3(-20f, 0f, 23f), typeof(TkAnimalBase), typeof(TkCowSoundHelper), TkAnimalType.Animal_Cow, TkPointType.NextToWallMachine, clips);
+            Animal(go.transform, "Animal_Dog", new Vector3(-35f, 0f, 3f), typeof(TkAnimalBase), typeof(TkDogSoundHelper), TkAnimalType.Animal_Dog, TkPointType.NextToPaintingMachine, clips);
+            Animal(go.transform, "Animal_Pig", new Vector3(33f, 0f, 3f), typeof(TkAnimalBase), typeof(TkPigSoundHelper), TkAnimalType.Animal_Pig, TkPointType.NextToWashingStation, clips);
+            Animal(go.transform, "Animal_Bear", new Vector3(20f, 0f, 23f), typeof(TkAnimalBase), typeof(TkBearSoundHelper), TkAnimalType.Animal_Bear, TkPointType.NextToRoofMachine, clips);
             Animal(go.transform, "Animal_Alien", new Vector3(40f, 0f, -36f), typeof(TkAnimalAlien), typeof(TkAlienSoundHelper), TkAnimalType.Animal_Alien, TkPointType.AlienRunPosition,
                 "Hide Idle", "Surprised + Jump out", "Run", "Jump inside").AddComponent<TKAlienTruckColliderTrigger>();
             return manager;
@@ -394,30 +394,15 @@ namespace Player
         }
 
         /// <summary>
-        /// The locked items: the machines' (the world part's, with their store triggers) and the locked
-        /// vehicles, whose TkIAPObject is made here with a store trigger over the parked vehicle. Each
-        /// gets the animals of its area, a gate in front of it and a coin above it.
+        /// The locked items, the machines' (the world part's) and the vehicles' (the vehicle part's), with
+        /// their store triggers: each gets its gate (in front of a vehicle, toward the map's centre from a
+        /// machine), the animals of its area and a coin above it.
         /// </summary>
         private static void BuildLockedItems(GameMapContext map)
         {
-            Transform objects = map.IapObjectsManager.transform;
             List<TkIAPObject> items = new List<TkIAPObject>(map.MachineIapObjects);
-            foreach (TkVehicle vehicle in map.VehiclesManager != null ? Get<TkVehicle[]>(map.VehiclesManager, "vehicles") : new TkVehicle[0])
-            {
-                if (vehicle is TkIAPVehicle)
-                {
-                    TkIAPObjectType type = vehicle is TkTank ? TkIAPObjectType.Tank : vehicle is TkDrill ? TkIAPObjectType.Drill : TkIAPObjectType.CleaningTruck;
-                    TkIAPObject item = vehicle.GetComponent<TkIAPObject>() ?? vehicle.gameObject.AddComponent<TkIAPObject>();
-                    Set(item, "iapObjectType", type);
-                    Set(item, "gateToOpen", Unlocks[type].gate);
-                    GameObject store = Box("IAPStore_" + type, objects, vehicle.transform.position, new Vector3(10f, 8f, 10f), true, "RaycastCollider", typeof(DPRaycastReceiver), typeof(TkIAPStoreTrigger));
-                    Set(item, "IAPStoreTriggerCollider", store.GetComponent<TkIAPStoreTrigger>());
-                    Set(item, "unlockParticle", Particles(Node("IAPUnlock_" + type, objects, vehicle.transform.position), TkParticleEnum.IAP_Unlock));
-                    items.Add(item);
-                }
-            }
-
-            Transform coins = Node("IAPCoins", objects).transform;
+            items.AddRange(map.VehicleIapObjects ?? new TkIAPObject[0]);
+            Transform coins = Node("IAPCoins", map.IapObjectsManager.transform).transform;
             Type groupType = typeof(TkGateManager).GetNestedType("GatesOnMap", BindingFlags.NonPublic);
             IList gates = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(groupType));
             TkIAPCoin[] itemCoins = new TkIAPCoin[items.Count];
@@ -425,8 +410,10 @@ namespace Player
             {
                 TkIAPObjectType type = items[i].IAPObjectType();
                 Transform at = items[i].transform;
+                Vector3 front = items[i].GetComponent<TkVehicle>() != null ? at.forward * 4f : new Vector3(-at.position.x, 0f, -at.position.z).normalized * 9f;
+                Set(items[i], "gateToOpen", Unlocks[type].gate);
                 Set(items[i], "animalPointType", Unlocks[type].animals);
-                gates.Add(NewSerialized(groupType, ("target", Unlocks[type].gate), ("gates", new[] { Gate("Gate_" + type, map.GateManager.transform, at.position + at.forward * 8f) })));
+                gates.Add(NewSerialized(groupType, ("target", Unlocks[type].gate), ("gates", new[] { Gate("Gate_" + type, map.GateManager.transform, at.position + front, front) })));
                 itemCoins[i] = Node("IAPCoin_" + type, coins, at.position + Vector3.up * 10f, typeof(TkIAPCoin)).GetComponent<TkIAPCoin>();
                 Set(itemCoins[i], "coin", Node("Coin", itemCoins[i].transform).transform);
                 Set(itemCoins[i], "lockedTypes", new[] { type });
@@ -438,15 +425,17 @@ namespace Player
         }
 
         /// <summary>
-        /// A gate: a door that sinks when it opens, with a light that turns from red to green.
+        /// A gate across the way, facing along it: a door that sinks when it opens, with a light that
+        /// turns from red to green.
         /// </summary>
-        private static TkGate Gate(string name, Transform parent, Vector3 position)
+        private static TkGate Gate(string name, Transform parent, Vector3 position, Vector3 facing)
         {
             GameObject go = Node(name, parent, position, typeof(TkGate));
+            go.transform.rotation = Quaternion.LookRotation(facing);
             GameObject light = Node("Light", go.transform, new Vector3(0f, 5f, 0f), typeof(MeshRenderer));
             light.GetComponent<MeshRenderer>().sharedMaterial = BlankMaterial("GateLight");
             TkGate gate = go.GetComponent<TkGate>();
-            Set(gate, "doorTransform", Box("Door", go.transform, Vector3.zero, new Vector3(10f, 4f, 1f), false, "Obstacle").transform);
+            Set(gate, "doorTransform", Box("Door", go.transform, Vector3.zero, new Vector3(4f, 3f, 0.5f), false, "Obstacle").transform);
             Set(gate, "lightMeshes", new[] { light.GetComponent<MeshRenderer>() });
             Set(gate, "particlePlayer", Particles(go, TkParticleEnum.General_GateLocked_IAP, TkParticleEnum.General_GateUnlocked));
             return gate;
