@@ -10,11 +10,6 @@ namespace Player
     public sealed partial class GameMapContext
     {
         public TkVehiclesManager VehiclesManager;
-
-        /// <summary>
-        /// The TkIAPObjects on the tank, drill and cleaning truck, for TkIAPObjectsManager.iapObjectsOnMap.
-        /// </summary>
-        public TkIAPObject[] VehicleIapObjects;
     }
 
     /// <summary>
@@ -54,7 +49,6 @@ namespace Player
                 Drill(Parking(5)),
                 CleaningTruck(Parking(6))
             };
-            map.VehicleIapObjects = new[] { vehicles[4].GetComponent<TkIAPObject>(), vehicles[5].GetComponent<TkIAPObject>(), vehicles[6].GetComponent<TkIAPObject>() };
 
             TkVehiclesManager manager = managerObject.AddComponent<TkVehiclesManager>();
             Set(manager, "vehicles", vehicles);
@@ -179,8 +173,8 @@ namespace Player
             TkTank tank = Vehicle<TkTank>("Tank", position, typeof(TkVehicleChainWheels), typeof(TkRacconSoundHelper),
                 Clip("An_Tank_Shoot", 1f, false));
             Set(tank.GetComponent<TkVehicleChainWheels>(), "rollBeltMaterial", BlankMaterial("TankBelt"));
-            GameObject turret = Node("Tank_Turret", tank.transform, new Vector3(0f, 1.5f, 0f), typeof(TkTankArmHelper));
-            GameObject gun = Node("Tank_Gun", turret.transform, new Vector3(0f, 0.3f, 1f), typeof(TkTankGun));
+            GameObject turret = Node("Tank_Turret", tank.transform, new Vector3(0f, 1f, 0f), typeof(TkTankArmHelper));
+            GameObject gun = Node("Tank_Gun", turret.transform, new Vector3(0f, 0.2f, 1f), typeof(TkTankGun));
             Transform muzzle = Node("Tank_Muzzle", gun.transform, new Vector3(0f, 0f, 4f)).transform;
             TkTankGun tankGun = gun.GetComponent<TkTankGun>();
             Set(tankGun, "bulletSpawnTransform", muzzle);
@@ -313,7 +307,7 @@ namespace Player
             body.useGravity = false;
             SphereCollider sphere = driver.AddComponent<SphereCollider>();
             sphere.isTrigger = true;
-            sphere.radius = 5f;
+            sphere.radius = 8f;
             driver.AddComponent(animalSound);
             driver.AddComponent<TkDriverTriggerHelper>();
             driver.AddComponent<TkDriver>();
@@ -403,21 +397,12 @@ namespace Player
         }
 
         /// <summary>
-        /// The purchase lock of an IAP vehicle: a tap on the locked vehicle finds the store trigger (a
-        /// box a little bigger than its touch box) and opens the store; buying it plays the unlock
-        /// effect.
+        /// The purchase lock of an IAP vehicle; the environment part gives it its gate, animals, store
+        /// trigger and unlock effect.
         /// </summary>
         private static void IapObject(TkVehicle vehicle, TkIAPObjectType type)
         {
-            GameObject store = Box(vehicle.name + "_StoreTrigger", vehicle.transform, Vector3.zero, new Vector3(0f, 1.5f, 0f), new Vector3(4.4f, 4.4f, 6.4f), true, "VehicleTouch",
-                typeof(DPRaycastReceiver), typeof(TkIAPStoreTrigger));
-            TkParticlePlayer unlock = Node(vehicle.name + "_UnlockParticle", vehicle.transform).AddComponent<TkParticlePlayer>();
-            Set(unlock, "defaultParticlePrefab", new ParticlePrefab());
-            Set(unlock, "particlePrefabs", new[] { Particle(TkParticleEnum.IAP_Unlock, null) });
-            TkIAPObject iapObject = vehicle.gameObject.AddComponent<TkIAPObject>();
-            Set(iapObject, "iapObjectType", type);
-            Set(iapObject, "IAPStoreTriggerCollider", store.GetComponent<TkIAPStoreTrigger>());
-            Set(iapObject, "unlockParticle", unlock);
+            Set(vehicle.gameObject.AddComponent<TkIAPObject>(), "iapObjectType", type);
         }
 
         /// <summary>

@@ -79,11 +79,13 @@ namespace UnityEngine.AI
         }
 
         /// <summary>
-        /// Puts the agent at the position at once; the path is kept.
+        /// Puts the agent at the position at once, placed afresh on the mesh (so no longer stopped); the path
+        /// is kept.
         /// </summary>
         public bool Warp(Vector3 newPosition)
         {
             this.transform.position = newPosition;
+            this.isStopped = false;
             return true;
         }
 
