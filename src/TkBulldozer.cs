@@ -23,6 +23,8 @@ public class TkBulldozer : TkVehicle
     {
         vehicleUIHelper = new TkVehicleUIHelper();
         base.SetUpUIHelper();
+        // The other vehicles' helpers give their bound button its selection sound; the base helper has none.
+        TkUIManager.Instance.GetSwitchVehicleButton(vehicleType).SetActivatedSoundName("ui_select_bulldozer");
     }
 
     protected override void SetupEvents()
