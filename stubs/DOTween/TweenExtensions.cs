@@ -8,10 +8,15 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         /// <summary>
-        /// Kills the tween (OnKill); complete sends it to its end first (OnComplete). A killed tween is left alone.
+        /// Kills the tween (OnKill); complete sends it to its end first (OnComplete). A killed tween is left alone,
+        /// and so is a null one (DOTween only warns of it).
         /// </summary>
         public static void Kill(this Tween t, bool complete = false)
         {
+            if (t == null)
+            {
+                return;
+            }
             t.DoKill(complete);
         }
 

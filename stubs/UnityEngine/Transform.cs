@@ -263,9 +263,21 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// The inverse of localToWorldMatrix, built level by level as Unity does, so an axis scaled to zero
+        /// inverts to zero instead of making the whole matrix singular.
+        /// </summary>
         public Matrix4x4 worldToLocalMatrix
         {
-            get { return this.localToWorldMatrix.inverse; }
+            get
+            {
+                Vector3 scale = this.localScaleValue;
+                Vector3 inverseScale = new Vector3(scale.x == 0f ? 0f : 1f / scale.x, scale.y == 0f ? 0f : 1f / scale.y, scale.z == 0f ? 0f : 1f / scale.z);
+                Matrix4x4 local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, inverseScale)
+                    * Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(this.localRotationValue), Vector3.one)
+                    * Matrix4x4.TRS(-this.localPositionValue, Quaternion.identity, Vector3.one);
+                return this.parentTransform != null ? local * this.parentTransform.worldToLocalMatrix : local;
+            }
         }
 
         public Vector3 position

@@ -430,8 +430,10 @@ namespace Player
 
         /// <summary>
         /// The tutorial flow: each stage's helper with the points it reads. The grid lies at the map's
-        /// centre; the wrecking ball starts west of it, the bulldozer south, the dump truck by the block
-        /// machine (north-west) and the crane by the tutorial roof (east).
+        /// centre with the house on it; the wrecking ball starts west of it (its arm turned east to the
+        /// house), the bulldozer south, the dump truck south-west of the block machine's middle bay (the
+        /// wall lands on tile (-3, 1)), the crane 8 units (its clamp's reach) east of the tutorial roof at
+        /// (9, 3), facing it with the arm turned back; its path ends 8 units from the wall.
         /// </summary>
         private static TkTutorialGameFlowController BuildTutorialFlow(GameMapContext map, Transform parent)
         {
@@ -450,13 +452,13 @@ namespace Player
             Set(cleaning, "vehicleMoveToPosition", Point(cleaning.transform, "Parking", new Vector3(8f, 0f, -12f), 0f));
 
             TkTutorialDrivingToGridStateHelper driving = Helper<TkTutorialDrivingToGridStateHelper>(root, "DrivingToGrid", trigger, new Vector3(-12f, 0f, 12f));
-            Set(driving, "animationAttribute", Path(driving.transform, 4f, new Vector3(-12f, 0f, 6f), new Vector3(-6f, 0f, 2f), new Vector3(-2f, 0f, 0f)));
+            Set(driving, "animationAttribute", Path(driving.transform, 4f, new Vector3(-12f, 0.6f, 6f), new Vector3(-6f, 0.6f, 1f), new Vector3(1f, 0.6f, 0f)));
 
             TkTutorialWallBuildingStateHelper wall = Helper<TkTutorialWallBuildingStateHelper>(root, "WallBuilding");
 
             TkTutorialRoofBuildingStateHelper roof = Helper<TkTutorialRoofBuildingStateHelper>(root, "RoofBuilding");
-            Set(roof, "animationAttribute", Path(roof.transform, 3f, new Vector3(10f, 0f, 0f), new Vector3(5f, 0f, 0f)));
-            Set(roof, "vehicleArmTargetDirection", Point(roof.transform, "ArmTarget", Vector3.zero, 270f));
+            Set(roof, "animationAttribute", Path(roof.transform, 3f, new Vector3(12f, 0.6f, -3f), new Vector3(2.5f, 0.6f, -5f)));
+            Set(roof, "vehicleArmTargetDirection", Point(roof.transform, "ArmTarget", Vector3.zero, 317.5f));
 
             TkTutorialCameraRotationStateHelper rotation = Helper<TkTutorialCameraRotationStateHelper>(root, "CameraRotation");
             Set(rotation, "cameraRotationMaxTime", 1f);
@@ -475,8 +477,8 @@ namespace Player
             {
                 (TkVehicleType.WreckingBall, new Vector3(-18f, 0f, 0f), 90f),
                 (TkVehicleType.Bulldozer, new Vector3(0f, 0f, -14f), 0f),
-                (TkVehicleType.DumpTruck, new Vector3(-20f, 0f, 8f), 0f),
-                (TkVehicleType.Crane, new Vector3(14f, 0f, 3f), 270f)
+                (TkVehicleType.DumpTruck, new Vector3(-16f, 0f, 4f), 0f),
+                (TkVehicleType.Crane, new Vector3(17f, 0f, 3f), 270f)
             };
             TkTutorialTruckLocation[] locations = new TkTutorialTruckLocation[starts.Length];
             for (int i = 0; i < starts.Length; i++)
