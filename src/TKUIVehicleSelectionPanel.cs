@@ -93,6 +93,10 @@ public class TKUIVehicleSelectionPanel : TkUIPressableObject
         {
             SetUpButtonsWithPredefiendPositions(ref tutorialPredefinedPositions, true);
         }
+        else
+        {
+            SetUpPanelButtonsWithPredefiendPositions();
+        }
         // In the tutorial the panel opens to no extra button slots; one button sits on the active
         // point, hence the minus one.
         totalButtonsOnPanel = isTutorialCompleted ? switchVehicleButtons.Length - 1 : 0;
@@ -125,7 +129,7 @@ public class TKUIVehicleSelectionPanel : TkUIPressableObject
         }
         ToggleOpenClosePanelButton(true);
         ToggleInput(true);
-        UpdateTotalButtonsOnPanelCount();
+        SetUpPanelButtonsWithPredefiendPositions();
     }
 
     protected override void OnPressedAction()

@@ -242,41 +242,62 @@ namespace Player
         }
 
         /// <summary>
-        /// The vehicle selection panel at the top right. Its background grows leftwards from the panel's
-        /// origin (centred at x, 2|x| wide); the button points sit on the background's left edge, so they
-        /// slide out with it, and the point nearest the arrow coincides with the active point when open.
-        /// The toggle over the arrow opens and closes it.
+        /// The vehicle selection panel at the top right, its origin on the screen's right edge. Its
+        /// background grows leftwards from the origin (centred at x, 2|x| wide, nothing when closed);
+        /// the button points and the toggle (with its arrow) sit on the background's left edge, so they
+        /// slide out with it and lie off screen while it is closed. The active point is left of the
+        /// origin. Point i lies 75 + 140 i from the edge: open, the points run from 375 px to 1215 px
+        /// on screen; in the tutorial (opened for three more buttons) points 0 to 3 show and 4 to 6, the
+        /// store's vehicles, stay off screen. Normal order: the free vehicles nearest the origin.
         /// </summary>
         private static TKUIVehicleSelectionPanel BuildSelectionPanel(Transform root, out TkUISwitchVehicleButton[] switchButtons)
         {
             const float slot = 140f;
+            const float first = 75f;
+            const float activeX = -130f;
+            TkVehicleType[] tutorialOrder =
+            {
+                TkVehicleType.Crane, TkVehicleType.DumpTruck, TkVehicleType.Bulldozer, TkVehicleType.WreckingBall,
+                TkVehicleType.Tank, TkVehicleType.Drill, TkVehicleType.CleaningTruck
+            };
             int count = VehicleTypes.Length;
             GameObject panelObject = Node("VehicleSelectionPanel", root, typeof(RectTransform), typeof(TKUIVehicleSelectionPanel));
-            TKUIVehicleSelectionPanel panel = Hideable(panelObject.GetComponent<TKUIVehicleSelectionPanel>(), new Vector2(620f, 280f), new Vector2(620f, 520f));
-            RectTransform background = (RectTransform)UiNode("VehicleSelectionPanel_Background", panelObject.transform, new Vector2(-100f, 0f), new Vector2(200f, 140f), false).transform;
+            TKUIVehicleSelectionPanel panel = Hideable(panelObject.GetComponent<TKUIVehicleSelectionPanel>(), new Vector2(640f, 280f), new Vector2(640f, 520f));
+            RectTransform background = (RectTransform)UiNode("VehicleSelectionPanel_Background", panelObject.transform, Vector2.zero, new Vector2(0f, 140f), false).transform;
+            // The panel listens on the first EventTrigger under it: the toggle's, ahead of the switch buttons'.
+            RectTransform input = (RectTransform)UiNode("VehicleSelectionToggle", background, Vector2.zero, new Vector2(60f, 140f), true, typeof(UnityEngine.EventSystems.EventTrigger)).transform;
+            input.anchorMin = input.anchorMax = new Vector2(0f, 0.5f);
+            input.anchoredPosition = new Vector2(-30f, 0f);
+            RectTransform arrow = (RectTransform)UiNode("VehicleSelectionPanel_Arrow", input, Vector2.zero, new Vector2(50f, 100f), false).transform;
             TKUIVehicleSelectionPanelButtonPoint active = Node("VehicleActivePoint", panelObject.transform, typeof(RectTransform), typeof(TKUIVehicleSelectionPanelButtonPoint)).GetComponent<TKUIVehicleSelectionPanelButtonPoint>();
-            ((RectTransform)active.transform).anchoredPosition = new Vector2(-130f, 0f);
+            ((RectTransform)active.transform).anchoredPosition = new Vector2(activeX, 0f);
 
             Type positionType = typeof(TKUIVehicleSelectionPanel).GetNestedType("VehicleSelectionButtonPredefiendPosition", BindingFlags.NonPublic);
             Array positions = Array.CreateInstance(positionType, count);
+            Array tutorialPositions = Array.CreateInstance(positionType, 4);
             TKUIVehicleSelectionPanelButtonPoint[] points = new TKUIVehicleSelectionPanelButtonPoint[count];
             switchButtons = new TkUISwitchVehicleButton[count];
             for (int i = 0; i < count; i++)
             {
-                // The free vehicles sit nearest the arrow: point count-1 is the rightmost.
-                TkVehicleType type = VehicleTypes[count - 1 - i];
                 GameObject pointObject = Node("VehiclePoint_" + i, background, typeof(RectTransform), typeof(TKUIVehicleSelectionPanelButtonPoint));
                 RectTransform pointRect = (RectTransform)pointObject.transform;
                 pointRect.anchorMin = pointRect.anchorMax = new Vector2(0f, 0.5f);
                 pointRect.sizeDelta = new Vector2(120f, 120f);
-                pointRect.anchoredPosition = new Vector2(slot * (i + 1), 0f);
+                pointRect.anchoredPosition = new Vector2(first + slot * i, 0f);
                 points[i] = pointObject.GetComponent<TKUIVehicleSelectionPanelButtonPoint>();
-                switchButtons[(int)type] = SwitchButton(type, pointObject.transform);
-                positions.SetValue(NewSerialized(positionType, ("vehicleType", type), ("targetPoint", points[i])), i);
+            }
+            for (int i = 0; i < count; i++)
+            {
+                // The scene holds the tutorial's order; the normal order comes from predefiendButtonPositions.
+                TkVehicleType type = tutorialOrder[i];
+                switchButtons[(int)type] = SwitchButton(type, points[i].transform);
+                positions.SetValue(NewSerialized(positionType, ("vehicleType", VehicleTypes[count - 1 - i]), ("targetPoint", points[i])), i);
+                if (i < tutorialPositions.Length)
+                {
+                    tutorialPositions.SetValue(NewSerialized(positionType, ("vehicleType", type), ("targetPoint", points[i])), i);
+                }
             }
 
-            RectTransform arrow = (RectTransform)UiNode("VehicleSelectionPanel_Arrow", panelObject.transform, new Vector2(-30f, 0f), new Vector2(50f, 100f), false).transform;
-            RectTransform input = (RectTransform)UiNode("VehicleSelectionToggle", panelObject.transform, new Vector2(-30f, 0f), new Vector2(60f, 140f), true, typeof(UnityEngine.EventSystems.EventTrigger)).transform;
             Set(panel, "panelTransform", background);
             Set(panel, "buttonSprite", arrow);
             Set(panel, "inputTransform", input);
@@ -287,10 +308,11 @@ namespace Player
             Set(panel, "activeButtonPoint", active);
             Set(panel, "buttonPoints", points);
             Set(panel, "predefiendButtonPositions", positions);
-            Set(panel, "tutorialPredefinedPositions", positions);
+            Set(panel, "tutorialPredefinedPositions", tutorialPositions);
             Set(panel, "distanceBetweenPoints", slot);
-            Set(panel, "closedXPos", -100f);
-            Set(panel, "minOpenSize", -135f);
+            Set(panel, "closedXPos", 0f);
+            // Open, each point lies where the panel sends its button from the active point (its opened position).
+            Set(panel, "minOpenSize", (activeX + slot) / 2f - first);
             Set(panel, "extraOpenSizePerButton", -slot / 2f);
             return panel;
         }
