@@ -401,7 +401,13 @@ namespace Player
         private static void BuildLockedItems(GameMapContext map)
         {
             List<TkIAPObject> items = new List<TkIAPObject>(map.MachineIapObjects);
-            items.AddRange(map.VehicleIapObjects ?? new TkIAPObject[0]);
+            foreach (TkVehicle vehicle in Get<TkVehicle[]>(map.VehiclesManager, "vehicles"))
+            {
+                if (vehicle.GetComponent<TkIAPObject>() != null)
+                {
+                    items.Add(vehicle.GetComponent<TkIAPObject>());
+                }
+            }
             Transform coins = Node("IAPCoins", map.IapObjectsManager.transform).transform;
             Type groupType = typeof(TkGateManager).GetNestedType("GatesOnMap", BindingFlags.NonPublic);
             IList gates = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(groupType));
