@@ -1,6 +1,11 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Player;
+using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
@@ -100,5 +105,54 @@ public class GameMapWorldTests
             Assert.Contains("BuildingBlocks/WALL_WOOD_SQUARE(Clone) (-5.00, " + level + ".00, -1.00)", reopened);
         }
         Assert.Contains("BuildingBlocks/ROOF_COMBINED_METAL_TRIANGLE(Clone) (0.00, 6.00, 0.00)", reopened);
+    }
+
+    [Fact]
+    public void ThePaintingMachineIsLockedUntilBoughtItsStoreDeclinesAnUnpaidPurchase()
+    {
+        PlayerProcess game = new PlayerProcess();
+        game.FinishTutorial();
+        string output = game.RunAnsweringParentsLock(IntoMap("Map_01", "tapobject PaintingMachine_StoreTrigger", "wait 1", "press IAPItem_com.zenletix.trucks.building.color_Buy", "wait 1"),
+            "wait 2", "show PaintingMachine_StoreTrigger");
+        Assert.Contains("[IAP] Open store at map_paintfactory", output);
+        Assert.Contains("[IAP] Purchase failed: PaymentDeclined", output);
+        Assert.Matches("PaintingMachine_StoreTrigger position [^\\n]* active True", output);
+    }
+
+    /// <summary>
+    /// The one test of the project that boots the game in this process (the store module initialises
+    /// once per process): the painting machine bought earlier paints the walls a dump truck tips into
+    /// its right spot.
+    /// </summary>
+    [Fact]
+    public void OnceBoughtThePaintingMachinePaintsTheWallsTippedIntoItsSpot()
+    {
+        string data = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"), "TkTutorialStatus\t1\n");
+        StandInPlayer.PersistentDataPath = data;
+        StandInStore.MarkPaidForTest("com.zenletix.trucks.building.color");
+        try
+        {
+            Game.Boot();
+            CommandRunner runner = new CommandRunner(TextWriter.Null);
+            foreach (string command in IntoMap("Map_01", "tapobject Vehicle_DumpTruck", "wait 2", "hold 640 700 1.25", "wait 20", "hold 350 320 1.7", "wait 2",
+                "press Panel_DumpTruck_RaiseLower", "wait 12"))
+            {
+                runner.Execute(command);
+            }
+            List<GameObject> objects = StandInPlayer.SceneObjects();
+            Assert.DoesNotContain(objects, go => go.name == "PaintingMachine_StoreTrigger");
+            GameObject spot = CommandRunner.Find("PaintingMachine_Spot_Right");
+            Bounds area = spot.GetComponent<Collider>().bounds;
+            Color[] colours = objects.Select(go => go.GetComponent<TkBuildingBlocksWall>()).Where(wall => wall != null && area.Contains(wall.transform.position))
+                .Select(wall => wall.BlockRenderHelper.CurrentColor).ToArray();
+            Assert.Equal(12, colours.Length);
+            Assert.All(colours, colour => Assert.Equal(SceneKit.Get<Color>(spot.GetComponent<TkPaintingMachineSpot>(), "paintColor"), colour));
+        }
+        finally
+        {
+            StandInStore.ClearPaidForTest();
+        }
     }
 }

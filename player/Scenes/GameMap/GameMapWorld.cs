@@ -392,7 +392,7 @@ namespace Player
             };
             Set(machine, "paintingSpots", spots.Select((spot, i) =>
             {
-                TkPaintingMachineSpot script = Trigger("PaintingMachine_Spot_" + spot.side, go.transform, new Vector3(i == 0 ? -4f : 4f, 1f, 5f), new Vector3(4f, 4f, 4f), typeof(TkPaintingMachineSpot)).GetComponent<TkPaintingMachineSpot>();
+                TkPaintingMachineSpot script = Trigger("PaintingMachine_Spot_" + spot.side, go.transform, new Vector3(i == 0 ? -4f : 4f, 1f, 6f), new Vector3(6f, 4f, 6f), typeof(TkPaintingMachineSpot)).GetComponent<TkPaintingMachineSpot>();
                 Set(script, "paintingMachineAnimationName", "Spray " + spot.side + "01");
                 Set(script, "paintColor", spot.colour);
                 Set(script, "sprayParticlesToPlay", new[] { spot.spray });
@@ -463,7 +463,7 @@ namespace Player
             TkIAPObject iap = machine.GetComponent<TkIAPObject>() ?? machine.AddComponent<TkIAPObject>();
             Set(iap, "iapObjectType", type);
             Set(iap, "gateToOpen", gate);
-            GameObject store = Box(Node(machine.name + "_StoreTrigger", machine.transform, new Vector3(0f, 3f, 0f)), new Vector3(6f, 6f, 6f), 0);
+            GameObject store = Box(Node(machine.name + "_StoreTrigger", machine.transform, new Vector3(0f, 1.5f, 0f)), new Vector3(6f, 3f, 6f), 0);
             store.AddComponent<DPRaycastReceiver>();
             Set(iap, "IAPStoreTriggerCollider", store.AddComponent<TkIAPStoreTrigger>());
             Set(iap, "unlockParticle", Particles<TkParticlePlayer>(Node(machine.name + "_Unlock", machine.transform), TkParticleEnum.None, TkParticleEnum.IAP_Unlock));
