@@ -17,6 +17,11 @@ public sealed class PlayerProcess
     }
 
     /// <summary>
+    /// Store products this test marks paid (comma-separated) before the game starts; none when null.
+    /// </summary>
+    public string PaidProducts { get; set; }
+
+    /// <summary>
     /// The folder behind the game's persistentDataPath.
     /// </summary>
     public string DataPath { get; }
@@ -69,7 +74,15 @@ public sealed class PlayerProcess
             RedirectStandardError = true,
             UseShellExecute = false
         };
-        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+        if (this.PaidProducts != null)
+        {
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "PaidStore.dll"));
+            start.ArgumentList.Add(this.PaidProducts);
+        }
+        else
+        {
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+        }
         start.ArgumentList.Add("--data");
         start.ArgumentList.Add(this.DataPath);
         start.ArgumentList.Add(script);
