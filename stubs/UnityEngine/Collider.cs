@@ -10,8 +10,26 @@ namespace UnityEngine
     /// </summary>
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
+
+        private bool isEnabled = true;
+
+        /// <summary>
+        /// How many times the collider was switched off: its contacts before then are over, so switched on
+        /// again it touches what it overlaps afresh (Enter), as in Unity.
+        /// </summary>
+        [NonSerialized]
+        internal int switchedOffCount;
+
+        public bool enabled
+        {
+            get { return this.isEnabled; }
+            set
+            {
+                this.switchedOffCount += this.isEnabled && !value ? 1 : 0;
+                this.isEnabled = value;
+            }
+        }
 
         /// <summary>
         /// The world bounds; empty (zero) while the collider or its object is off, as in Unity.

@@ -117,6 +117,17 @@ namespace UnityEngine
             internal Rigidbody bodyB;
             internal bool trigger;
             internal Vector3 point;
+
+            /// <summary>
+            /// The colliders' switched-off counts when the pair was found: a pair whose collider was switched
+            /// off and on since touches anew.
+            /// </summary>
+            internal long switchedOff;
+
+            internal bool Continues(ContactPair before)
+            {
+                return before.trigger == this.trigger && before.switchedOff == this.switchedOff;
+            }
         }
 
         private static Dictionary<long, ContactPair> contactPairs = new Dictionary<long, ContactPair>();
@@ -144,7 +155,7 @@ namespace UnityEngine
             foreach (KeyValuePair<long, ContactPair> entry in previous)
             {
                 ContactPair now;
-                if (!contactPairs.TryGetValue(entry.Key, out now) || now.trigger != entry.Value.trigger)
+                if (!contactPairs.TryGetValue(entry.Key, out now) || !now.Continues(entry.Value))
                 {
                     messages.Add(new KeyValuePair<ContactPair, string>(entry.Value, "Exit"));
                 }
@@ -152,7 +163,7 @@ namespace UnityEngine
             foreach (KeyValuePair<long, ContactPair> entry in contactPairs)
             {
                 ContactPair before;
-                bool stays = previous.TryGetValue(entry.Key, out before) && before.trigger == entry.Value.trigger;
+                bool stays = previous.TryGetValue(entry.Key, out before) && entry.Value.Continues(before);
                 messages.Add(new KeyValuePair<ContactPair, string>(entry.Value, stays ? "Stay" : "Enter"));
             }
             foreach (KeyValuePair<ContactPair, string> message in messages)
@@ -213,7 +224,11 @@ namespace UnityEngine
                     Entry a = firstIsA ? first : second, b = firstIsA ? second : first;
                     Vector3 lo = Vector3.Max(a.bounds.min, b.bounds.min), hi = Vector3.Min(a.bounds.max, b.bounds.max);
                     long key = ((long)a.collider.GetInstanceID() << 32) | (uint)b.collider.GetInstanceID();
-                    pairs[key] = new ContactPair { a = a.collider, b = b.collider, bodyA = a.body, bodyB = b.body, trigger = trigger, point = (lo + hi) * 0.5f };
+                    pairs[key] = new ContactPair
+                    {
+                        a = a.collider, b = b.collider, bodyA = a.body, bodyB = b.body, trigger = trigger, point = (lo + hi) * 0.5f,
+                        switchedOff = ((long)a.collider.switchedOffCount << 32) | (uint)b.collider.switchedOffCount
+                    };
                 }
             }
             return pairs;
