@@ -242,41 +242,62 @@ namespace Player
         }
 
         /// <summary>
-        /// The vehicle selection panel at the top right. Its background grows leftwards from the panel's
-        /// origin (centred at x, 2|x| wide); the button points sit on the background's left edge, so they
-        /// slide out with it, and the point nearest the arrow coincides with the active point when open.
-        /// The toggle over the arrow opens and closes it.
+        /// The vehicle selection panel at the top right, its origin on the screen's right edge. Its
+        /// background grows leftwards from the origin (centred at x, 2|x| wide, nothing when closed);
+        /// the button points and the toggle (with its arrow) sit on the background's left edge, so they
+        /// slide out with it and lie off screen while it is closed. The active point is left of the
+        /// origin. Point i lies 75 + 140 i from the edge: open, the points run from 375 px to 1215 px
+        /// on screen; in the tutorial (opened for three more buttons) points 0 to 3 show and 4 to 6, the
+        /// store's vehicles, stay off screen. Normal order: the free vehicles nearest the origin.
         /// </summary>
         private static TKUIVehicleSelectionPanel BuildSelectionPanel(Transform root, out TkUISwitchVehicleButton[] switchButtons)
         {
             const float slot = 140f;
+            const float first = 75f;
+            const float activeX = -130f;
+            TkVehicleType[] tutorialOrder =
+            {
+                TkVehicleType.Crane, TkVehicleType.DumpTruck, TkVehicleType.Bulldozer, TkVehicleType.WreckingBall,
+                TkVehicleType.Tank, TkVehicleType.Drill, TkVehicleType.CleaningTruck
+            };
             int count = VehicleTypes.Length;
             GameObject panelObject = Node("VehicleSelectionPanel", root, typeof(RectTransform), typeof(TKUIVehicleSelectionPanel));
-            TKUIVehicleSelectionPanel panel = Hideable(panelObject.GetComponent<TKUIVehicleSelectionPanel>(), new Vector2(620f, 280f), new Vector2(620f, 520f));
-            RectTransform background = (RectTransform)UiNode("VehicleSelectionPanel_Background", panelObject.transform, new Vector2(-100f, 0f), new Vector2(200f, 140f), false).transform;
+            TKUIVehicleSelectionPanel panel = Hideable(panelObject.GetComponent<TKUIVehicleSelectionPanel>(), new Vector2(640f, 280f), new Vector2(640f, 520f));
+            RectTransform background = (RectTransform)UiNode("VehicleSelectionPanel_Background", panelObject.transform, Vector2.zero, new Vector2(0f, 140f), false).transform;
+            // The panel listens on the first EventTrigger under it: the toggle's, ahead of the switch buttons'.
+            RectTransform input = (RectTransform)UiNode("VehicleSelectionToggle", background, Vector2.zero, new Vector2(60f, 140f), true, typeof(UnityEngine.EventSystems.EventTrigger)).transform;
+            input.anchorMin = input.anchorMax = new Vector2(0f, 0.5f);
+            input.anchoredPosition = new Vector2(-30f, 0f);
+            RectTransform arrow = (RectTransform)UiNode("VehicleSelectionPanel_Arrow", input, Vector2.zero, new Vector2(50f, 100f), false).transform;
             TKUIVehicleSelectionPanelButtonPoint active = Node("VehicleActivePoint", panelObject.transform, typeof(RectTransform), typeof(TKUIVehicleSelectionPanelButtonPoint)).GetComponent<TKUIVehicleSelectionPanelButtonPoint>();
-            ((RectTransform)active.transform).anchoredPosition = new Vector2(-130f, 0f);
+            ((RectTransform)active.transform).anchoredPosition = new Vector2(activeX, 0f);
 
             Type positionType = typeof(TKUIVehicleSelectionPanel).GetNestedType("VehicleSelectionButtonPredefiendPosition", BindingFlags.NonPublic);
             Array positions = Array.CreateInstance(positionType, count);
+            Array tutorialPositions = Array.CreateInstance(positionType, 4);
             TKUIVehicleSelectionPanelButtonPoint[] points = new TKUIVehicleSelectionPanelButtonPoint[count];
             switchButtons = new TkUISwitchVehicleButton[count];
             for (int i = 0; i < count; i++)
             {
-                // The free vehicles sit nearest the arrow: point count-1 is the rightmost.
-                TkVehicleType type = VehicleTypes[count - 1 - i];
                 GameObject pointObject = Node("VehiclePoint_" + i, background, typeof(RectTransform), typeof(TKUIVehicleSelectionPanelButtonPoint));
                 RectTransform pointRect = (RectTransform)pointObject.transform;
                 pointRect.anchorMin = pointRect.anchorMax = new Vector2(0f, 0.5f);
                 pointRect.sizeDelta = new Vector2(120f, 120f);
-                pointRect.anchoredPosition = new Vector2(slot * (i + 1), 0f);
+                pointRect.anchoredPosition = new Vector2(first + slot * i, 0f);
                 points[i] = pointObject.GetComponent<TKUIVehicleSelectionPanelButtonPoint>();
-                switchButtons[(int)type] = SwitchButton(type, pointObject.transform);
-                positions.SetValue(NewSerialized(positionType, ("vehicleType", type), ("targetPoint", points[i])), i);
+            }
+            for (int i = 0; i < count; i++)
+            {
+                // The scene holds the tutorial's order; the normal order comes from predefiendButtonPositions.
+                TkVehicleType type = tutorialOrder[i];
+                switchButtons[(int)type] = SwitchButton(type, points[i].transform);
+                positions.SetValue(NewSerialized(positionType, ("vehicleType", VehicleTypes[count - 1 - i]), ("targetPoint", points[i])), i);
+                if (i < tutorialPositions.Length)
+                {
+                    tutorialPositions.SetValue(NewSerialized(positionType, ("vehicleType", type), ("targetPoint", points[i])), i);
+                }
             }
 
-            RectTransform arrow = (RectTransform)UiNode("VehicleSelectionPanel_Arrow", panelObject.transform, new Vector2(-30f, 0f), new Vector2(50f, 100f), false).transform;
-            RectTransform input = (RectTransform)UiNode("VehicleSelectionToggle", panelObject.transform, new Vector2(-30f, 0f), new Vector2(60f, 140f), true, typeof(UnityEngine.EventSystems.EventTrigger)).transform;
             Set(panel, "panelTransform", background);
             Set(panel, "buttonSprite", arrow);
             Set(panel, "inputTransform", input);
@@ -287,10 +308,11 @@ namespace Player
             Set(panel, "activeButtonPoint", active);
             Set(panel, "buttonPoints", points);
             Set(panel, "predefiendButtonPositions", positions);
-            Set(panel, "tutorialPredefinedPositions", positions);
+            Set(panel, "tutorialPredefinedPositions", tutorialPositions);
             Set(panel, "distanceBetweenPoints", slot);
-            Set(panel, "closedXPos", -100f);
-            Set(panel, "minOpenSize", -135f);
+            Set(panel, "closedXPos", 0f);
+            // Open, each point lies where the panel sends its button from the active point (its opened position).
+            Set(panel, "minOpenSize", (activeX + slot) / 2f - first);
             Set(panel, "extraOpenSizePerButton", -slot / 2f);
             return panel;
         }
@@ -430,8 +452,10 @@ namespace Player
 
         /// <summary>
         /// The tutorial flow: each stage's helper with the points it reads. The grid lies at the map's
-        /// centre; the wrecking ball starts west of it, the bulldozer south, the dump truck by the block
-        /// machine (north-west) and the crane by the tutorial roof (east).
+        /// centre with the house on it; the wrecking ball starts west of it (its arm turned east to the
+        /// house), the bulldozer south, the dump truck south-west of the block machine's middle bay (the
+        /// wall lands on tile (-3, 1)), the crane 8 units (its clamp's reach) east of the tutorial roof at
+        /// (9, 3), facing it with the arm turned back; its path ends 8 units from the wall.
         /// </summary>
         private static TkTutorialGameFlowController BuildTutorialFlow(GameMapContext map, Transform parent)
         {
@@ -450,13 +474,13 @@ namespace Player
             Set(cleaning, "vehicleMoveToPosition", Point(cleaning.transform, "Parking", new Vector3(8f, 0f, -12f), 0f));
 
             TkTutorialDrivingToGridStateHelper driving = Helper<TkTutorialDrivingToGridStateHelper>(root, "DrivingToGrid", trigger, new Vector3(-12f, 0f, 12f));
-            Set(driving, "animationAttribute", Path(driving.transform, 4f, new Vector3(-12f, 0f, 6f), new Vector3(-6f, 0f, 2f), new Vector3(-2f, 0f, 0f)));
+            Set(driving, "animationAttribute", Path(driving.transform, 4f, new Vector3(-12f, 0.6f, 6f), new Vector3(-6f, 0.6f, 1f), new Vector3(1f, 0.6f, 0f)));
 
             TkTutorialWallBuildingStateHelper wall = Helper<TkTutorialWallBuildingStateHelper>(root, "WallBuilding");
 
             TkTutorialRoofBuildingStateHelper roof = Helper<TkTutorialRoofBuildingStateHelper>(root, "RoofBuilding");
-            Set(roof, "animationAttribute", Path(roof.transform, 3f, new Vector3(10f, 0f, 0f), new Vector3(5f, 0f, 0f)));
-            Set(roof, "vehicleArmTargetDirection", Point(roof.transform, "ArmTarget", Vector3.zero, 270f));
+            Set(roof, "animationAttribute", Path(roof.transform, 3f, new Vector3(12f, 0.6f, -3f), new Vector3(2.5f, 0.6f, -5f)));
+            Set(roof, "vehicleArmTargetDirection", Point(roof.transform, "ArmTarget", Vector3.zero, 317.5f));
 
             TkTutorialCameraRotationStateHelper rotation = Helper<TkTutorialCameraRotationStateHelper>(root, "CameraRotation");
             Set(rotation, "cameraRotationMaxTime", 1f);
@@ -475,8 +499,8 @@ namespace Player
             {
                 (TkVehicleType.WreckingBall, new Vector3(-18f, 0f, 0f), 90f),
                 (TkVehicleType.Bulldozer, new Vector3(0f, 0f, -14f), 0f),
-                (TkVehicleType.DumpTruck, new Vector3(-20f, 0f, 8f), 0f),
-                (TkVehicleType.Crane, new Vector3(14f, 0f, 3f), 270f)
+                (TkVehicleType.DumpTruck, new Vector3(-16f, 0f, 4f), 0f),
+                (TkVehicleType.Crane, new Vector3(17f, 0f, 3f), 270f)
             };
             TkTutorialTruckLocation[] locations = new TkTutorialTruckLocation[starts.Length];
             for (int i = 0; i < starts.Length; i++)
