@@ -83,7 +83,7 @@ public class GameMapVehiclesTests
         // North to the block machine, the arm turned onto its loose wall (-21, 16) and grabbed; east, the arm
         // turned over the grid and the block dropped.
         string output = Play("tapobject Vehicle_Crane", "wait 2", "hold 640 700 1.25", "wait 2", "show Crane_Clamp", "drag 1170 90 1100 90 1.6", "wait 1",
-            "show Crane_Clamp", "press Panel_Crane_GrabDrop", "wait 2", "hold 1000 360 0.7", "wait 2", "hold 1250 90 2.8", "wait 1", "press Panel_Crane_GrabDrop",
+            "show Crane_Clamp", "press Panel_Crane_GrabDrop", "wait 2", "hold 900 360 0.9", "wait 2", "hold 1250 90 2.8", "wait 1", "press Panel_Crane_GrabDrop",
             "wait 3", "show");
         Assert.NotEqual(Position(output, "Crane_Clamp")[0], Position(After(output, "drag"), "Crane_Clamp")[0]);
         Assert.Contains("Sound play: sfx_crane_grab", output);

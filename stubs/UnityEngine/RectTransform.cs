@@ -170,10 +170,8 @@ namespace UnityEngine
             }
             Vector3 origin = new Vector3(screenPoint.x, screenPoint.y, 0f);
             float distance = Vector3.Dot(this.position - origin, normal) / normal.z;
-            // Undone by rotation and scale in the plane, so a flat z scale (a UI scale tween to a Vector2) does
-            // not spoil the point, as in Unity.
-            Vector3 local = Quaternion.Inverse(this.rotation) * (origin + new Vector3(0f, 0f, distance) - this.position);
-            localPoint = new Vector2(local.x / scale.x, local.y / scale.y);
+            Vector3 local = this.InverseTransformPoint(origin + new Vector3(0f, 0f, distance));
+            localPoint = new Vector2(local.x, local.y);
             return true;
         }
 

@@ -10,6 +10,11 @@ namespace Player
     public sealed partial class GameMapContext
     {
         public TkVehiclesManager VehiclesManager;
+
+        /// <summary>
+        /// The TkIAPObjects on the tank, drill and cleaning truck, for TkIAPObjectsManager.iapObjectsOnMap.
+        /// </summary>
+        public TkIAPObject[] VehicleIapObjects;
     }
 
     /// <summary>
@@ -49,6 +54,8 @@ namespace Player
                 Drill(Parking(5)),
                 CleaningTruck(Parking(6))
             };
+
+            map.VehicleIapObjects = Array.ConvertAll(new[] { vehicles[4], vehicles[5], vehicles[6] }, vehicle => vehicle.GetComponent<TkIAPObject>());
 
             TkVehiclesManager manager = managerObject.AddComponent<TkVehiclesManager>();
             Set(manager, "vehicles", vehicles);
@@ -397,12 +404,21 @@ namespace Player
         }
 
         /// <summary>
-        /// The purchase lock of an IAP vehicle; the environment part gives it its gate, animals, store
-        /// trigger and unlock effect.
+        /// The purchase lock of an IAP vehicle: a tap on the locked vehicle finds the store trigger (a
+        /// box a little bigger than its touch box) and opens the store; buying it plays the unlock
+        /// effect. The environment part gives it its gate and animals.
         /// </summary>
         private static void IapObject(TkVehicle vehicle, TkIAPObjectType type)
         {
-            Set(vehicle.gameObject.AddComponent<TkIAPObject>(), "iapObjectType", type);
+            GameObject store = Box(vehicle.name + "_StoreTrigger", vehicle.transform, Vector3.zero, new Vector3(0f, 1.5f, 0f), new Vector3(4.4f, 4.4f, 6.4f), true, "VehicleTouch",
+                typeof(DPRaycastReceiver), typeof(TkIAPStoreTrigger));
+            TkParticlePlayer unlock = Node(vehicle.name + "_UnlockParticle", vehicle.transform).AddComponent<TkParticlePlayer>();
+            Set(unlock, "defaultParticlePrefab", new ParticlePrefab());
+            Set(unlock, "particlePrefabs", new[] { Particle(TkParticleEnum.IAP_Unlock, null) });
+            TkIAPObject iapObject = vehicle.gameObject.AddComponent<TkIAPObject>();
+            Set(iapObject, "iapObjectType", type);
+            Set(iapObject, "IAPStoreTriggerCollider", store.GetComponent<TkIAPStoreTrigger>());
+            Set(iapObject, "unlockParticle", unlock);
         }
 
         /// <summary>
