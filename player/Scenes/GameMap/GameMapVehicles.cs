@@ -10,11 +10,6 @@ namespace Player
     public sealed partial class GameMapContext
     {
         public TkVehiclesManager VehiclesManager;
-
-        /// <summary>
-        /// The TkIAPObjects on the tank, drill and cleaning truck, for TkIAPObjectsManager.iapObjectsOnMap.
-        /// </summary>
-        public TkIAPObject[] VehicleIapObjects;
     }
 
     /// <summary>
@@ -54,8 +49,6 @@ namespace Player
                 Drill(Parking(5)),
                 CleaningTruck(Parking(6))
             };
-
-            map.VehicleIapObjects = Array.ConvertAll(new[] { vehicles[4], vehicles[5], vehicles[6] }, vehicle => vehicle.GetComponent<TkIAPObject>());
 
             TkVehiclesManager manager = managerObject.AddComponent<TkVehiclesManager>();
             Set(manager, "vehicles", vehicles);
