@@ -27,7 +27,10 @@ namespace Player
 
             GameObject soundManager = Node("GlobalSoundManager", null, typeof(TkGlobalSoundManager));
             GameObject music = Node("MusicPlayer", soundManager.transform, typeof(SoundPlayer));
-            music.GetComponent<SoundPlayer>().sounds.Add(new SoundClip { name = "BackgroundMusicNormal", length = 60f, loop = true });
+            foreach (string song in new[] { "BackgroundMusicNormal", "BackgroundMusicDestruction" })
+            {
+                music.GetComponent<SoundPlayer>().sounds.Add(new SoundClip { name = song, length = 60f, loop = true });
+            }
 
             GameObject introSound = Node("IntroSound", null, typeof(TkIntroUISoundHelper));
             Sounds(introSound.GetComponent<SoundPlayer>(), 0.5f, "ui_button", "ui_save_select", "ui_save_delete", "ui_game_logo");
