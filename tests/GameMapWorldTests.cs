@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Player;
 using UnityEngine;
@@ -134,6 +135,11 @@ public class GameMapWorldTests
         StandInStore.MarkPaidForTest("com.zenletix.trucks.building.color");
         try
         {
+            // A new play session, as after Unity's domain reload: once the objects other tests left are
+            // gone, DPInput and the recognizer make their lasting objects afresh.
+            StandInPlayer.ResetWorld();
+            typeof(ZenvoRix.DPInput).GetField("_initialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+            typeof(ZenvoRix.DPGestureRecognizer).GetField("initialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
             Game.Boot();
             CommandRunner runner = new CommandRunner(TextWriter.Null);
             foreach (string command in IntoMap("Map_01", "tapobject Vehicle_DumpTruck", "wait 2", "hold 640 700 1.25", "wait 20", "hold 350 320 1.7", "wait 2",
