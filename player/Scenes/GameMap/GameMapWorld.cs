@@ -310,13 +310,8 @@ namespace Player
             TEffects visualEffects = go.GetComponent<TEffects>();
             MachineEffects(visualEffects, TkParticleEnum.None);
             Set(visualEffects, "conveyorBelt", Conveyor(name + "_Conveyor", go.transform, blockType == TkBlockType.ROOF ? typeof(TkRoofSpawningMachineConveyorBelt) : typeof(TkConveyorBelt)));
-            Type point = typeof(TkSpawningMachineVisualEffects).GetNestedType("IdleAnimationPoint", System.Reflection.BindingFlags.NonPublic);
-            Array points = Array.CreateInstance(point, Materials.Length);
-            for (int i = 0; i < Materials.Length; i++)
-            {
-                points.SetValue(NewSerialized(point, ("targetBlockMaterial", Materials[i]), ("spawnerProjectionReference", position + new Vector3(6f * (i - 1), 0f, 0f))), i);
-            }
-            Set(visualEffects, "idleAnimationPoints", points);
+            Set(visualEffects, "idleAnimationPoints", PerMaterial(typeof(TkSpawningMachineVisualEffects), "IdleAnimationPoint", (material, i) =>
+                new (string, object)[] { ("targetBlockMaterial", material), ("spawnerProjectionReference", position + new Vector3(6f * (i - 1), 0f, 0f)) }));
             if (blockType == TkBlockType.WALL)
             {
                 BlockMachineEffects(visualEffects);
@@ -336,21 +331,18 @@ namespace Player
         {
             Transform parent = visualEffects.transform;
             Set(visualEffects, "machinePipe", ColourMesh("BlockMachine_Pipe", parent));
-            Type pair = typeof(TkBlockSpawningMachineVisualEffects).GetNestedType("BlockAndEffectsPair", System.Reflection.BindingFlags.NonPublic);
-            Array pairs = Array.CreateInstance(pair, Materials.Length);
-            for (int i = 0; i < Materials.Length; i++)
+            Set(visualEffects, "effectsPairs", PerMaterial(typeof(TkBlockSpawningMachineVisualEffects), "BlockAndEffectsPair", (material, i) =>
             {
-                GameObject piston = Node("BlockMachine_Piston_" + Materials[i], parent, new Vector3(2f * (i - 1), 5f, 1f), typeof(TkBlockSpawningMachinePiston));
+                GameObject piston = Node("BlockMachine_Piston_" + material, parent, new Vector3(2f * (i - 1), 5f, 1f), typeof(TkBlockSpawningMachinePiston));
                 Animations(piston, Clip("Up", 0.5f, false), Clip("Down", 0.5f, false));
                 TkBlockSpawningMachinePiston script = piston.GetComponent<TkBlockSpawningMachinePiston>();
                 Set(script, "pistonAnimation", piston.GetComponent<Animation>());
                 Set(script, "pipe", ColourMesh(piston.name + "_Pipe", piston.transform));
                 Set(script, "bubblePlayer", Particles<TkParticlePlayer>(Node(piston.name + "_Bubbles", piston.transform), TkParticleEnum.Default));
-                pairs.SetValue(NewSerialized(pair, ("piston", script), ("targetMaterial", Materials[i])), i);
-                GameObject screen = Node("BlockMachine_Screen_" + Materials[i], parent, new Vector3(6f * (i - 1), 6f, -2f), typeof(TkBlockSpawningMachineScreen));
+                GameObject screen = Node("BlockMachine_Screen_" + material, parent, new Vector3(6f * (i - 1), 6f, -2f), typeof(TkBlockSpawningMachineScreen));
                 Set(screen.GetComponent<TkBlockSpawningMachineScreen>(), "screenMesh", Mesh(Node(screen.name + "_Mesh", screen.transform), "Screen").transform);
-            }
-            Set(visualEffects, "effectsPairs", pairs);
+                return new (string, object)[] { ("piston", script), ("targetMaterial", material) };
+            }));
         }
 
         /// <summary>
@@ -365,15 +357,12 @@ namespace Player
             Transform spawn = Node(name + "_DisplaySpawn", parent, new Vector3(0f, 4f, 3f)).transform;
             Set(visualEffects, "displayRoofSpawnPos", spawn);
             Set(visualEffects, "displayRoofMovePos", Node(name + "_DisplayInside", parent, new Vector3(0f, 4f, 0f)).transform);
-            Type model = typeof(TkRoofSpawningMachineVisualEffects).GetNestedType("RoofModel", System.Reflection.BindingFlags.NonPublic);
-            Array models = Array.CreateInstance(model, Materials.Length);
-            for (int i = 0; i < Materials.Length; i++)
+            Set(visualEffects, "roofModels", PerMaterial(typeof(TkRoofSpawningMachineVisualEffects), "RoofModel", (material, i) =>
             {
-                GameObject roof = Mesh(Node(name + "_DisplayRoof_" + Materials[i], parent, spawn.localPosition), Materials[i].ToString());
+                GameObject roof = Mesh(Node(name + "_DisplayRoof_" + material, parent, spawn.localPosition), material.ToString());
                 roof.SetActive(false);
-                models.SetValue(NewSerialized(model, ("roofMaterial", Materials[i]), ("roofObjects", new[] { roof })), i);
-            }
-            Set(visualEffects, "roofModels", models);
+                return new (string, object)[] { ("roofMaterial", material), ("roofObjects", new[] { roof }) };
+            }));
         }
 
         /// <summary>
@@ -512,6 +501,21 @@ namespace Player
         #endregion prebuilt houses
 
         #region parts
+
+        /// <summary>
+        /// An array of a serialized class a script keeps private, an element per block material with the
+        /// fields given for it.
+        /// </summary>
+        private static Array PerMaterial(Type owner, string nestedType, Func<TkBlockMaterial, int, (string, object)[]> fields)
+        {
+            Type type = owner.GetNestedType(nestedType, System.Reflection.BindingFlags.NonPublic);
+            Array array = Array.CreateInstance(type, Materials.Length);
+            for (int i = 0; i < Materials.Length; i++)
+            {
+                array.SetValue(NewSerialized(type, fields(Materials[i], i)), i);
+            }
+            return array;
+        }
 
         /// <summary>
         /// A box trigger on the general trigger layer, which the cameras' touches pass through.
