@@ -8,11 +8,13 @@ public class TkGameStateFreeFlow : TkGameStateBuilding
 {
     /// <summary>
     /// What every normal (post-tutorial) state starts with: the map touch collider back to its
-    /// default shape, earlier purchases unlocked again, the animals the tutorial brought out shown and
-    /// the machines' idle shows switched on. It changes nothing when repeated.
+    /// default shape, earlier purchases unlocked again, the animals the tutorial brought out shown,
+    /// the machines' idle shows switched on and the camera's rotation in the building area (which the
+    /// tutorial teaches) switched on. It changes nothing when repeated.
     /// </summary>
     internal static void SetUpNormalPlay()
     {
+        TkCameraController.Instance.ToggleBuildingAreaCameraFunctionality(true);
         TkVehiclesManager.Instance.ChangeVehicleMapTouchCollider(TkMapColliderTypes.Default);
         TkIAPObjectsManager.Instance.UnlockBoughtIAPObjects();
         TkAnimalsManager.Instance.EnableAllAnimalsRelateToTutorial();
