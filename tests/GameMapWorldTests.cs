@@ -35,4 +35,52 @@ public class GameMapWorldTests
         Assert.Matches(@"ROOF_COMBINED_METAL_TRIANGLE\(Clone\)/DecorationPoints/Point_Top/Decoration_\w+\(Clone\)", output);
         Assert.True(Count(output, @"WALL_\w+\(Clone\)/DecorationPoints/Point_\w+/Decoration_(Door|Window|Flag)_\d\(Clone\)") >= 4);
     }
+
+    [Fact]
+    public void TheMapSelectionShowsTheSavedMapDeletesItInDeleteModeAndStartsTheChosenMap()
+    {
+        PlayerProcess game = new PlayerProcess();
+        game.FinishTutorial();
+        string output = game.Run(IntoMap("Map_02", "key Escape", "key Escape", "wait 5", "press StartButton", "wait 2", "press MapDeleteButton", "wait 1", "show",
+            "press MapButton_Map_02", "wait 1", "press MapDeleteButton", "wait 1", "press MapButton_Map_03", "wait 4"));
+        string saves = Path.Combine(game.DataPath, "SaveData");
+        Assert.Contains("MapSelection/MapButton_Map_02/DeleteMode", output);
+        Assert.DoesNotContain("MapButton_Map_01/DeleteMode", output);
+        Assert.DoesNotContain("Could not create sprite", output);
+        Assert.Contains("Sound play: ui_save_delete", output);
+        Assert.False(File.Exists(Path.Combine(saves, "Map_02")) || File.Exists(Path.Combine(saves, "Map_02_Screenshot.png")));
+        Assert.True(File.Exists(Path.Combine(saves, "Map_03")) && File.Exists(Path.Combine(saves, "Map_03_Screenshot.png")));
+    }
+
+    [Fact]
+    public void TheBlockMachineLoadsTheDumpTruckParkedInItsBayWithWallsAndTheRoofMachineWithRoofs()
+    {
+        string[] drive = { "tapobject Vehicle_DumpTruck", "wait 1", "hold {0} 600 2", "wait 10", "show" };
+        PlayerProcess walls = new PlayerProcess();
+        walls.FinishTutorial();
+        string output = walls.Run(IntoMap("Map_01", drive.Select(command => string.Format(command, 640)).ToArray()));
+        Assert.Matches(@"Sound play: ui_parking_space[\s\S]*Sound play: sfx_machine_on", output);
+        Assert.Equal(11, Count(output, @"Vehicle_DumpTruck/DumpTruck_Container/WALL_WOOD_SQUARE\(Clone\) "));
+        Assert.Contains("Sound play: sfx_machine_off", output);
+
+        PlayerProcess roofs = new PlayerProcess();
+        roofs.FinishTutorial();
+        output = roofs.Run(IntoMap("Map_01", drive.Select(command => string.Format(command, 900)).ToArray()));
+        Assert.Matches(@"Sound play: ui_parking_space[\s\S]*Sound play: sfx_machine_on", output);
+        Assert.True(Count(output, @"Vehicle_DumpTruck/DumpTruck_Container/ROOF_WOOD_(ROUND|SQUARE|TRIANGLE)\(Clone\) ") >= 8);
+    }
+
+    [Fact]
+    public void TheWashingStationWashesTheVehicleThatDroveThroughTheMudWhileItStandsInIt()
+    {
+        PlayerProcess game = new PlayerProcess();
+        game.FinishTutorial();
+        string output = game.Run(IntoMap("Map_01", "tapobject Vehicle_WreckingBall", "wait 1", "hold 1100 250 1.8", "hold 630 600 1.1", "wait 2", "show",
+            "hold 630 600 1", "wait 1", "show"));
+        string[] shows = Regex.Split(output, "> show");
+        Assert.Contains("Sound play: sfx_mud_splash", shows[0]);
+        Assert.Matches(@"\nVehicle_WreckingBall \(2[2-5]\.\d+, 0\.60, [0-4]\.\d+\)", shows[1]);
+        Assert.Contains("WashingStation_Particles/Particle_WashingStation_WaterAndSoap(Clone)", shows[1]);
+        Assert.DoesNotContain("Particle_WashingStation_WaterAndSoap", shows[2]);
+    }
 }

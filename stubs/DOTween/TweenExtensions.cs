@@ -8,8 +8,8 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         /// <summary>
-        /// Kills the tween (OnKill); complete sends it to its end first (OnComplete). A killed tween is left alone,
-        /// and so is a null one (DOTween only warns of it).
+        /// Kills the tween (OnKill); complete sends it to its end first (OnComplete). A killed tween, or none (null),
+        /// is left alone, as in DOTween.
         /// </summary>
         public static void Kill(this Tween t, bool complete = false)
         {
