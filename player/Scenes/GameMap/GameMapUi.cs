@@ -27,7 +27,9 @@ namespace Player
     /// The game scene's cameras, UI and game flow. Names a player touches: MainButton_Back,
     /// MainButton_RotateLeft, MainButton_RotateRight, MainButton_CompleteObjective, VehicleSelectionToggle,
     /// SwitchVehicle_&lt;type&gt;, Panel_&lt;type&gt;_&lt;control&gt; (Horn, GrabDrop, RotateLever, RaiseLower,
-    /// Swing, Shoot, Drilling, Vacuum), TutorialScreen_Next.
+    /// Swing, Shoot, Drilling, Vacuum), TutorialScreen_Next, HintFinger_Anchor (the tutorial's finger, on
+    /// what it points at); the OnGUI debug buttons at screen (100, 120) (finish the tutorial) and (100, 480)
+    /// (clean the broken chunks).
     /// </summary>
     public static class GameMapUi
     {
