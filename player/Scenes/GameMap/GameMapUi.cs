@@ -455,7 +455,7 @@ namespace Player
         /// <summary>
         /// The tutorial flow: each stage's helper with the points it reads. The grid lies at the map's
         /// centre with the house on it; the wrecking ball starts west of it (its arm turned east to the
-        /// house), the bulldozer south, the dump truck south-west of the block machine's middle bay (the
+        /// house), the bulldozer south, the dump truck south of the block machine's middle bay (the
         /// wall lands on tile (-3, 1)), the crane 8 units (its clamp's reach) east of the tutorial roof at
         /// (9, 3), facing it with the arm turned back; its path ends 8 units from the wall.
         /// </summary>
@@ -501,7 +501,7 @@ namespace Player
             {
                 (TkVehicleType.WreckingBall, new Vector3(-18f, 0f, 0f), 90f),
                 (TkVehicleType.Bulldozer, new Vector3(0f, 0f, -14f), 0f),
-                (TkVehicleType.DumpTruck, new Vector3(-16f, 0f, 4f), 0f),
+                (TkVehicleType.DumpTruck, new Vector3(-14f, 0f, 4f), 0f),
                 (TkVehicleType.Crane, new Vector3(17f, 0f, 3f), 270f)
             };
             TkTutorialTruckLocation[] locations = new TkTutorialTruckLocation[starts.Length];
