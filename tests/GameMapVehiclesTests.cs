@@ -7,7 +7,8 @@ using Xunit;
 /// <summary>
 /// The game scene's vehicles, run through the start program as a player runs them: on a device that
 /// finished the tutorial, from boot into the first map (the bulldozer starts active; the others are
-/// parked in a row south of the grid, the house stands on the grid's middle four tiles).
+/// parked in a row south of the grid, the house stands on the grid's middle four tiles); the tank, drill
+/// and cleaning truck on a device that bought them.
 /// </summary>
 public class GameMapVehiclesTests
 {
@@ -20,6 +21,14 @@ public class GameMapVehiclesTests
     private static string Play(params string[] commands)
     {
         return Play(new PlayerProcess(), commands);
+    }
+
+    /// <summary>
+    /// A device whose player bought the vehicle bundle (tank, drill and cleaning truck).
+    /// </summary>
+    private static PlayerProcess Paid()
+    {
+        return new PlayerProcess { PaidProducts = "com.zenletix.trucks.vehiclebundle01" };
     }
 
     /// <summary>
@@ -136,5 +145,41 @@ public class GameMapVehiclesTests
         Assert.Contains("[IAP] Open store at parking_tank", output);
         Assert.False(IsActive(output, "Vehicle_Tank_ActiveCircle"));
         Assert.True(IsActive(output, "Vehicle_Bulldozer_ActiveCircle"));
+    }
+
+    [Fact]
+    public void ThePaidTankShootsAndItsShellBreaksTheHouse()
+    {
+        // Driven north-west until it stands south of the house; its turret keeps facing north.
+        string output = Play(Paid(), "tapobject Vehicle_Tank", "wait 2", "hold 463 541 0.9", "wait 1", "press Panel_Tank_Shoot", "wait 2", "show");
+        Assert.Contains("Sound play: sfx_tank_shoot", output);
+        Assert.Contains("Sound play: sfx_block_destroy_", output);
+        Assert.DoesNotContain("WALL_CONCRETE_SQUARE(Clone) (1.00, 1.00, -1.00)", output);
+        Assert.Contains("BrokenChunks/Piece_", output);
+    }
+
+    [Fact]
+    public void ThePaidDrillBreaksTheHouseItDrivesInto()
+    {
+        // Drilling, driven north-west until the bit (ahead of the arm, which keeps facing north) is in the house.
+        string output = Play(Paid(), "tapobject Vehicle_Drill", "wait 2", "press Panel_Drill_Drilling", "wait 1", "hold 384 521 1.4", "wait 2", "show");
+        Assert.Contains("Sound play: sfx_drill_drill", output);
+        Assert.Contains("Sound play: sfx_block_destroy_", output);
+        Assert.DoesNotContain("WALL_CONCRETE_SQUARE(Clone) (1.00, 1.00, -1.00)", output);
+        Assert.Contains("BrokenChunks/Piece_", output);
+    }
+
+    [Fact]
+    public void ThePaidCleaningTruckVacuumsThePiecesIntoWallBlocksAndDumpsThemWhenFull()
+    {
+        // The wrecking ball breaks the house; the truck, vacuuming, drives north-west through its pieces.
+        string output = Play(Paid(), "tapobject Vehicle_WreckingBall", "wait 2", "hold 640 700 0.5", "wait 2", "press Panel_WreckingBall_Swing", "wait 4",
+            "press VehicleSelectionToggle", "wait 1", "press SwitchVehicle_CleaningTruck", "wait 3", "press Panel_CleaningTruck_Vacuum", "wait 1",
+            "hold 302 557 1.6", "wait 1", "show", "wait 6", "show");
+        Assert.Contains("Sound play: sfx_clean_suck", output);
+        Assert.Equal(4, Regex.Matches(After(output, "hold 302 557", "wait 6"), @"CleaningTruck_Point_\d/WALL_\w+_SQUARE\(Clone\) ").Count);
+        string dumped = After(output, "wait 6");
+        Assert.DoesNotMatch(@"CleaningTruck_Point_\d/WALL", dumped);
+        Assert.Equal(4, Regex.Matches(dumped, @"(?m)^WALL_\w+_SQUARE\(Clone\) ").Count);
     }
 }
