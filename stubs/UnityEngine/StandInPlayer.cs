@@ -27,6 +27,8 @@ namespace UnityEngine
         private static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         private static readonly List<Behaviour> pendingRefresh = new List<Behaviour>();
         private static int suspendDepth;
+        private static int registryVersion;
+        private static readonly Dictionary<Type, object> liveCache = new Dictionary<Type, object>();
         private static string persistentDataPath;
 
         /// <summary>
@@ -145,6 +147,7 @@ namespace UnityEngine
             }
             gameObjects.Clear();
             components.Clear();
+            registryVersion++;
             behaviours.Clear();
             coroutines.Clear();
             destroyQueue.Clear();
@@ -264,16 +267,31 @@ namespace UnityEngine
         /// </summary>
         internal static List<T> LiveComponents<T>() where T : class
         {
-            List<T> result = new List<T>();
-            foreach (Component component in components)
+            object cached;
+            if (!liveCache.TryGetValue(typeof(T), out cached) || ((KeyValuePair<int, List<T>>)cached).Key != registryVersion)
             {
-                T typed = component as T;
-                if (typed != null && !component.isDestroyed && !component.gameObject.transform.root.gameObject.isPrefabAsset)
+                List<T> found = new List<T>();
+                foreach (Component component in components)
                 {
-                    result.Add(typed);
+                    T typed = component as T;
+                    if (typed != null && !component.isDestroyed && !component.gameObject.transform.root.gameObject.isPrefabAsset)
+                    {
+                        found.Add(typed);
+                    }
                 }
+                cached = new KeyValuePair<int, List<T>>(registryVersion, found);
+                liveCache[typeof(T)] = cached;
             }
-            return result;
+            return new List<T>(((KeyValuePair<int, List<T>>)cached).Value);
+        }
+
+        /// <summary>
+        /// Components were added, destroyed or moved between a scene and a prefab: the lists of live
+        /// components are made afresh.
+        /// </summary>
+        internal static void RegistryChanged()
+        {
+            registryVersion++;
         }
 
         internal static int SceneForNewObjects()
@@ -284,6 +302,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component component)
         {
             components.Add(component);
+            registryVersion++;
             if (component is MonoBehaviour)
             {
                 behaviours.Add((MonoBehaviour)component);
@@ -477,6 +496,7 @@ namespace UnityEngine
             }
             go.transform.isDestroyed = true;
             go.isDestroyed = true;
+            registryVersion++;
         }
 
         private static void DestroyComponent(Component component)
@@ -510,6 +530,7 @@ namespace UnityEngine
             }
             component.isDestroyed = true;
             component.gameObject.components.Remove(component);
+            registryVersion++;
         }
 
         private static void Compact()

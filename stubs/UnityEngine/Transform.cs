@@ -26,6 +26,23 @@ namespace UnityEngine
         private Quaternion localRotationValue = Quaternion.identity;
         private Vector3 localScaleValue = Vector3.one;
         private Vector3 eulerHint;
+
+        /// <summary>
+        /// Bumped by every change of any transform; a cached world matrix is good while it stays the same.
+        /// </summary>
+        private static int changeCount;
+
+        [NonSerialized]
+        private int cachedAt = -1;
+
+        [NonSerialized]
+        private int cachedInverseAt = -1;
+
+        [NonSerialized]
+        private Matrix4x4 cachedLocalToWorld;
+
+        [NonSerialized]
+        private Matrix4x4 cachedWorldToLocal;
         private Quaternion eulerHintRotation = new Quaternion(0f, 0f, 0f, 0f);
 
         #region hierarchy
@@ -146,7 +163,7 @@ namespace UnityEngine
                 this.rotation = worldRotation;
                 this.position = worldPosition;
                 Vector3 parentScale = newParent != null ? newParent.lossyScale : Vector3.one;
-                this.localScaleValue = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+                this.localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
             }
             if (wasActive != this.gameObject.activeInHierarchy)
             {
@@ -166,6 +183,8 @@ namespace UnityEngine
                 this.parentTransform.children.Remove(this);
             }
             this.parentTransform = newParent;
+            changeCount++;
+            StandInPlayer.RegistryChanged();
             if (newParent != null)
             {
                 newParent.children.Add(this);
@@ -194,6 +213,7 @@ namespace UnityEngine
             }
             old.children.Clear();
             old.parentTransform = null;
+            changeCount++;
         }
 
         internal override void CopyStateFrom(Component original, Cloner cloner)
@@ -204,6 +224,7 @@ namespace UnityEngine
             this.localScaleValue = source.localScaleValue;
             this.eulerHint = source.eulerHint;
             this.eulerHintRotation = source.eulerHintRotation;
+            changeCount++;
             cloner.CopyFields(original, this, typeof(Transform));
         }
 
@@ -214,19 +235,31 @@ namespace UnityEngine
         public Vector3 localPosition
         {
             get { return this.localPositionValue; }
-            set { this.localPositionValue = value; }
+            set
+            {
+                this.localPositionValue = value;
+                changeCount++;
+            }
         }
 
         public Quaternion localRotation
         {
             get { return this.localRotationValue; }
-            set { this.localRotationValue = Quaternion.Normalize(value); }
+            set
+            {
+                this.localRotationValue = Quaternion.Normalize(value);
+                changeCount++;
+            }
         }
 
         public Vector3 localScale
         {
             get { return this.localScaleValue; }
-            set { this.localScaleValue = value; }
+            set
+            {
+                this.localScaleValue = value;
+                changeCount++;
+            }
         }
 
         /// <summary>
@@ -258,8 +291,13 @@ namespace UnityEngine
         {
             get
             {
-                Matrix4x4 local = Matrix4x4.TRS(this.localPositionValue, this.localRotationValue, this.localScaleValue);
-                return this.parentTransform != null ? this.parentTransform.localToWorldMatrix * local : local;
+                if (this.cachedAt != changeCount)
+                {
+                    Matrix4x4 local = Matrix4x4.TRS(this.localPositionValue, this.localRotationValue, this.localScaleValue);
+                    this.cachedLocalToWorld = this.parentTransform != null ? this.parentTransform.localToWorldMatrix * local : local;
+                    this.cachedAt = changeCount;
+                }
+                return this.cachedLocalToWorld;
             }
         }
 
@@ -271,12 +309,18 @@ namespace UnityEngine
         {
             get
             {
+                if (this.cachedInverseAt == changeCount)
+                {
+                    return this.cachedWorldToLocal;
+                }
                 Vector3 scale = this.localScaleValue;
                 Vector3 inverseScale = new Vector3(scale.x == 0f ? 0f : 1f / scale.x, scale.y == 0f ? 0f : 1f / scale.y, scale.z == 0f ? 0f : 1f / scale.z);
                 Matrix4x4 local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, inverseScale)
                     * Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(this.localRotationValue), Vector3.one)
                     * Matrix4x4.TRS(-this.localPositionValue, Quaternion.identity, Vector3.one);
-                return this.parentTransform != null ? local * this.parentTransform.worldToLocalMatrix : local;
+                this.cachedWorldToLocal = this.parentTransform != null ? local * this.parentTransform.worldToLocalMatrix : local;
+                this.cachedInverseAt = changeCount;
+                return this.cachedWorldToLocal;
             }
         }
 
@@ -288,7 +332,7 @@ namespace UnityEngine
             }
             set
             {
-                this.localPositionValue = this.parentTransform != null ? this.parentTransform.worldToLocalMatrix.MultiplyPoint3x4(value) : value;
+                this.localPosition = this.parentTransform != null ? this.parentTransform.worldToLocalMatrix.MultiplyPoint3x4(value) : value;
             }
         }
 
