@@ -77,6 +77,13 @@ namespace Player
 
         #region map objects
 
+        /// <summary>
+        /// The objects lie along straight lanes out from the vehicles' row (z = -16): west of the bulldozer
+        /// (x = -21) the ones a hit sets off, south of it the barrel, box, puddles and banana; south of the
+        /// wrecking ball (x = 0), past the garage, the piano, the manhole and the ramp; north of the crane
+        /// (x = -14), past the block machine, the birds and the football field. A second mud puddle lies on
+        /// the way east to the washing station.
+        /// </summary>
         private static List<TkEnvironmentObjectManager> BuildMapObjects(Transform parent)
         {
             List<TkEnvironmentObjectManager> managers = new List<TkEnvironmentObjectManager>();
@@ -87,36 +94,36 @@ namespace Player
                 return go.transform;
             };
 
-            HitObject(typeof(TkTree), manager(typeof(TkTreeManager)), "Tree_1", new Vector3(-42f, 0f, -18f), "Tree_Hit_1", "Tree_Hit_2");
-            HitObject(typeof(TkBush), manager(typeof(TkBushManager)), "Bush_1", new Vector3(-42f, 0f, -12f), "Bush_Hit");
-            HitObject(typeof(TkStone), manager(typeof(TkStoneManager)), "Stone_1", new Vector3(-42f, 0f, -6f), "Stone_Hit");
-            HitObject(typeof(TkGrass), manager(typeof(TkGrassManager)), "Grass_1", new Vector3(-42f, 0f, 0f), "Grass_Hit");
-            TkCrater crater = (TkCrater)HitObject(typeof(TkCrater), manager(typeof(TkCraterManager)), "Crater_1", new Vector3(-42f, 0f, 6f), "Crater_Hit");
+            HitObject(typeof(TkTree), manager(typeof(TkTreeManager)), "Tree_1", new Vector3(-28f, 0f, -16f), "Tree_Hit_1", "Tree_Hit_2");
+            HitObject(typeof(TkBush), manager(typeof(TkBushManager)), "Bush_1", new Vector3(-33f, 0f, -16f), "Bush_Hit");
+            HitObject(typeof(TkStone), manager(typeof(TkStoneManager)), "Stone_1", new Vector3(-38f, 0f, -16f), "Stone_Hit");
+            HitObject(typeof(TkGrass), manager(typeof(TkGrassManager)), "Grass_1", new Vector3(-43f, 0f, -16f), "Grass_Hit");
+            TkCrater crater = (TkCrater)HitObject(typeof(TkCrater), manager(typeof(TkCraterManager)), "Crater_1", new Vector3(-48f, 0f, -16f), "Crater_Hit");
             Set(crater, "smokeParticlePlayers", new[] { Particles(Node("Smoke", crater.transform, new Vector3(0f, 3f, 0f)), TkParticleEnum.Crater_Eruption) });
             Set(crater, "particleOnHit", TkParticleEnum.Crater_Eruption);
+            Transform others = manager(typeof(TkOtherEnvironmentObjectManager));
+            TkDinosaur dinosaur = (TkDinosaur)HitObject(typeof(TkDinosaur), others, "Dinosaur_1", new Vector3(-53f, 0f, -16f), "Dino_Hit", "Dino_Roar");
+            Set(dinosaur, "animationCollider", dinosaur.GetComponent<Collider>());
+            BuildUfo(others, new Vector3(-58f, 0f, -16f));
+            BuildTreeShaker(others, new Vector3(-66f, 0f, -16f));
 
-            PhysicsObject(typeof(TkBarrel), manager(typeof(TkBarrelManager)), "Barrel_1", new Vector3(-26f, 0f, 32f));
-            PhysicsObject(typeof(TkBox), manager(typeof(TkBoxManager)), "Box_1", new Vector3(-20f, 0f, 32f));
-            BuildFlyAwayBird(manager(typeof(TkBirdManager)), new Vector3(-40f, 0f, 34f));
-
+            PhysicsObject(typeof(TkBarrel), manager(typeof(TkBarrelManager)), "Barrel_1", new Vector3(-21f, 0f, -24f));
+            PhysicsObject(typeof(TkBox), manager(typeof(TkBoxManager)), "Box_1", new Vector3(-21f, 0f, -29f));
             Transform puddles = manager(typeof(TkPuddlesManager));
-            Box("MudPuddle_1", puddles, new Vector3(30f, 0f, -24f), new Vector3(8f, 1f, 8f), true, "GeneralTrigger", typeof(TkMudPuddle));
-            Box("WaterPuddle_1", puddles, new Vector3(40f, 0f, -24f), new Vector3(8f, 1f, 8f), true, "GeneralTrigger", typeof(TkWaterPuddle));
+            Box("MudPuddle_1", puddles, new Vector3(-21f, 0f, -36f), new Vector3(6f, 1f, 6f), true, "GeneralTrigger", typeof(TkMudPuddle));
+            Box("WaterPuddle_1", puddles, new Vector3(-21f, 0f, -44f), new Vector3(6f, 1f, 6f), true, "GeneralTrigger", typeof(TkWaterPuddle));
+            Box("MudPuddle_2", puddles, new Vector3(30f, 0f, -24f), new Vector3(8f, 1f, 8f), true, "GeneralTrigger", typeof(TkMudPuddle));
+            BuildBanana(others, new Vector3(-21f, 0f, -52f), new Vector3(-30f, 0f, -56f));
 
+            BuildPiano(others, new Vector3(0f, 0f, -38f));
             Transform manholes = manager(typeof(TkManholeManager));
             Set(manholes.GetComponent<TkManholeManager>(), "randomColors", new List<Color> { Color.red, Color.yellow, Color.green });
-            BuildManhole(manholes, new Vector3(40f, 0f, 12f));
-            BuildRamp(manager(typeof(TkRampManager)), new Vector3(55f, 0f, -12f));
+            BuildManhole(manholes, new Vector3(0f, 0f, -60f));
+            BuildRamp(manager(typeof(TkRampManager)), new Vector3(0f, 0f, -68f));
 
-            Transform others = manager(typeof(TkOtherEnvironmentObjectManager));
-            BuildUfo(others, new Vector3(-42f, 0f, 21f));
-            TkDinosaur dinosaur = (TkDinosaur)HitObject(typeof(TkDinosaur), others, "Dinosaur_1", new Vector3(-42f, 0f, 13f), "Dino_Hit", "Dino_Roar");
-            Set(dinosaur, "animationCollider", dinosaur.GetComponent<Collider>());
-            BuildPiano(others, new Vector3(38f, 0f, 0f));
-            BuildFootball(others, new Vector3(34f, 0f, 35f));
-            BuildBanana(others, new Vector3(-30f, 0f, -26f), new Vector3(-38f, 0f, -32f));
-            BuildTreeShaker(others, new Vector3(-54f, 0f, -10f));
-            BuildBirdGroup(others, new Vector3(0f, 0f, 35f));
+            BuildBirdGroup(others, new Vector3(-14f, 0f, 34f));
+            BuildFlyAwayBird(manager(typeof(TkBirdManager)), new Vector3(-14f, 0f, 46f));
+            BuildFootball(others, new Vector3(-14f, 0f, 90f));
             return managers;
         }
 
@@ -180,12 +187,11 @@ namespace Player
         }
 
         /// <summary>
-        /// A ramp that throws a vehicle along its path toward its -z side (turned to face the map's centre).
+        /// A ramp that throws a vehicle along its path toward -z.
         /// </summary>
         private static void BuildRamp(Transform parent, Vector3 position)
         {
             GameObject go = Box("Ramp_1", parent, position, new Vector3(6f, 2f, 4f), true, "GeneralTrigger");
-            go.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
             Particles(go);
             float[] heights = { 0f, 4f, 7f, 4f, 0f };
             Transform[] points = new Transform[heights.Length];
@@ -208,11 +214,13 @@ namespace Player
         }
 
         /// <summary>
-        /// A piano whose six keys play a note, a tune and a particle when a vehicle drives onto them.
+        /// A piano whose six keys (in a row toward -z) play a note, a tune and a particle when a vehicle drives
+        /// onto them.
         /// </summary>
         private static void BuildPiano(Transform parent, Vector3 position)
         {
             GameObject go = Node("Piano_1", parent, position);
+            go.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
             AnimationClip[] tunes = new AnimationClip[6];
             for (int i = 0; i < 6; i++)
             {
@@ -231,12 +239,13 @@ namespace Player
         }
 
         /// <summary>
-        /// A football field: the ball a vehicle kicks, the goal on its +x side with posts that count near
-        /// misses, two fans that cheer a goal.
+        /// A football field along z: the ball a vehicle kicks, the goal north of it (the field's +x) with
+        /// posts that count near misses, two fans that cheer a goal.
         /// </summary>
         private static void BuildFootball(Transform parent, Vector3 position)
         {
             GameObject go = Node("Football_1", parent, position);
+            go.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
             GameObject area = Box("FootballArea", go.transform, Vector3.zero, new Vector3(30f, 12f, 20f), true, "GeneralTrigger");
             Transform reset = Node("BallReset", go.transform, new Vector3(0f, 1f, 0f)).transform;
 
@@ -292,11 +301,11 @@ namespace Player
 
         private static void BuildTreeShaker(Transform parent, Vector3 position)
         {
-            GameObject go = Box("TreeShaker_1", parent, position, new Vector3(12f, 4f, 6f), true, "GeneralTrigger", typeof(TkTreeShackerGroup));
+            GameObject go = Box("TreeShaker_1", parent, position, new Vector3(8f, 4f, 8f), true, "GeneralTrigger", typeof(TkTreeShackerGroup));
             Transform[] trees = new Transform[3];
             for (int i = 0; i < trees.Length; i++)
             {
-                trees[i] = Node("ShakeTree_" + (i + 1), go.transform, new Vector3(i * 4f - 4f, 0f, 0f)).transform;
+                trees[i] = Node("ShakeTree_" + (i + 1), go.transform, new Vector3(i * 3f - 3f, 0f, 3f)).transform;
             }
             Set(go.GetComponent<TkTreeShackerGroup>(), "trees", trees);
         }
@@ -347,15 +356,15 @@ namespace Player
             Point(points, "WashingStationPoint_2", new Vector3(33f, 0f, 14f), TkPointType.NextToWashingStation, TkAnimationAnimalNameEnum.None);
             Point(points, "BuildingAreaPoint_1", new Vector3(-10f, 0f, -8f), TkPointType.NextToBuildingArea, TkAnimationAnimalNameEnum.None);
             Point(points, "BuildingAreaPoint_2", new Vector3(10f, 0f, -8f), TkPointType.NextToBuildingArea, TkAnimationAnimalNameEnum.None);
-            Point(points, "AlienPoint_1", new Vector3(40f, 0f, -36f), TkPointType.AlienRunPosition, TkAnimationAnimalNameEnum.None);
-            Point(points, "AlienPoint_2", new Vector3(50f, 0f, -26f), TkPointType.AlienRunPosition, TkAnimationAnimalNameEnum.None);
+            Point(points, "AlienPoint_1", new Vector3(-14f, 0f, -56f), TkPointType.AlienRunPosition, TkAnimationAnimalNameEnum.None);
+            Point(points, "AlienPoint_2", new Vector3(0f, 0f, -56f), TkPointType.AlienRunPosition, TkAnimationAnimalNameEnum.None);
 
             string[] clips = { "An_Animal_StandIdle", "An_Animal_PathFinding", "An_Animal_Run", "An_Animal_Greet", "An_Animal_Cheer", "An_Animal_Hammer", "An_Animal_CheckBlueprint", "An_Animal_Screwing" };
             Animal(go.transform, "Animal_Cow", new Vector3(-20f, 0f, 23f), typeof(TkAnimalBase), typeof(TkCowSoundHelper), TkAnimalType.Animal_Cow, TkPointType.NextToWallMachine, clips);
             Animal(go.transform, "Animal_Dog", new Vector3(-35f, 0f, 3f), typeof(TkAnimalBase), typeof(TkDogSoundHelper), TkAnimalType.Animal_Dog, TkPointType.NextToPaintingMachine, clips);
             Animal(go.transform, "Animal_Pig", new Vector3(33f, 0f, 3f), typeof(TkAnimalBase), typeof(TkPigSoundHelper), TkAnimalType.Animal_Pig, TkPointType.NextToWashingStation, clips);
             Animal(go.transform, "Animal_Bear", new Vector3(20f, 0f, 23f), typeof(TkAnimalBase), typeof(TkBearSoundHelper), TkAnimalType.Animal_Bear, TkPointType.NextToRoofMachine, clips);
-            Animal(go.transform, "Animal_Alien", new Vector3(40f, 0f, -36f), typeof(TkAnimalAlien), typeof(TkAlienSoundHelper), TkAnimalType.Animal_Alien, TkPointType.AlienRunPosition,
+            Animal(go.transform, "Animal_Alien", new Vector3(-7f, 0f, -40f), typeof(TkAnimalAlien), typeof(TkAlienSoundHelper), TkAnimalType.Animal_Alien, TkPointType.AlienRunPosition,
                 "Hide Idle", "Surprised + Jump out", "Run", "Jump inside").AddComponent<TKAlienTruckColliderTrigger>();
             return manager;
         }
@@ -365,7 +374,7 @@ namespace Player
             TkPointsBase point = Node(name, parent, position, typeof(TkPointsBase)).GetComponent<TkPointsBase>();
             Set(point, "pointType", type);
             Set(point, "gotoOtherArea", new TkNextPointsInfo { SpecificTargetType = TkPointType.None });
-            Set(point, "pointAnimation", new TkPointAnimation { AnimationName = action, AnimtionDuration = 2f });
+            Set(point, "pointAnimation", new TkPointAnimation { AnimationName = action, AnimtionDuration = 5f });
         }
 
         private static GameObject Animal(Transform parent, string name, Vector3 position, Type animal, Type sound, TkAnimalType type, TkPointType area, params string[] clips)
@@ -394,14 +403,30 @@ namespace Player
         }
 
         /// <summary>
-        /// The locked items, the machines' (the world part's) and the vehicles' (the vehicle part's), with
-        /// their store triggers: each gets its gate (in front of a vehicle, toward the map's centre from a
-        /// machine), the animals of its area and a coin above it.
+        /// The locked items: the machines' (the world part's, with their store triggers) and the locked
+        /// vehicles' (their TkIAPObject is the vehicle part's; the store trigger a player taps over the
+        /// parked vehicle and the unlock effect are made here). Each gets its gate (in front of a vehicle,
+        /// toward the map's centre from a machine), the animals of its area and a coin above it.
         /// </summary>
         private static void BuildLockedItems(GameMapContext map)
         {
+            Transform objects = map.IapObjectsManager.transform;
             List<TkIAPObject> items = new List<TkIAPObject>(map.MachineIapObjects);
-            items.AddRange(map.VehicleIapObjects ?? new TkIAPObject[0]);
+            foreach (TkVehicle vehicle in Get<TkVehicle[]>(map.VehiclesManager, "vehicles"))
+            {
+                TkIAPObject item = vehicle.GetComponent<TkIAPObject>();
+                if (item != null)
+                {
+                    string name = "IAPStore_" + item.IAPObjectType();
+                    Vector3 at = new Vector3(vehicle.transform.position.x, 0f, vehicle.transform.position.z);
+                    GameObject store = Box(name, objects, at, new Vector3(4.4f, 4.4f, 6.4f), true, "RaycastCollider", typeof(DPRaycastReceiver), typeof(TkIAPStoreTrigger));
+                    store.transform.rotation = vehicle.transform.rotation;
+                    Set(item, "IAPStoreTriggerCollider", store.GetComponent<TkIAPStoreTrigger>());
+                    Set(item, "unlockParticle", Particles(Node("IAPUnlock_" + item.IAPObjectType(), objects, at), TkParticleEnum.IAP_Unlock));
+                    items.Add(item);
+                }
+            }
+
             Transform coins = Node("IAPCoins", map.IapObjectsManager.transform).transform;
             Type groupType = typeof(TkGateManager).GetNestedType("GatesOnMap", BindingFlags.NonPublic);
             IList gates = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(groupType));
@@ -413,7 +438,8 @@ namespace Player
                 Vector3 front = items[i].GetComponent<TkVehicle>() != null ? at.forward * 4f : new Vector3(-at.position.x, 0f, -at.position.z).normalized * 9f;
                 Set(items[i], "gateToOpen", Unlocks[type].gate);
                 Set(items[i], "animalPointType", Unlocks[type].animals);
-                gates.Add(NewSerialized(groupType, ("target", Unlocks[type].gate), ("gates", new[] { Gate("Gate_" + type, map.GateManager.transform, at.position + front, front) })));
+                Vector3 gateAt = at.position + front;
+                gates.Add(NewSerialized(groupType, ("target", Unlocks[type].gate), ("gates", new[] { Gate("Gate_" + type, map.GateManager.transform, new Vector3(gateAt.x, 0f, gateAt.z), front) })));
                 itemCoins[i] = Node("IAPCoin_" + type, coins, at.position + Vector3.up * 10f, typeof(TkIAPCoin)).GetComponent<TkIAPCoin>();
                 Set(itemCoins[i], "coin", Node("Coin", itemCoins[i].transform).transform);
                 Set(itemCoins[i], "lockedTypes", new[] { type });
@@ -435,7 +461,7 @@ namespace Player
             GameObject light = Node("Light", go.transform, new Vector3(0f, 5f, 0f), typeof(MeshRenderer));
             light.GetComponent<MeshRenderer>().sharedMaterial = BlankMaterial("GateLight");
             TkGate gate = go.GetComponent<TkGate>();
-            Set(gate, "doorTransform", Box("Door", go.transform, Vector3.zero, new Vector3(4f, 3f, 0.5f), false, "Obstacle").transform);
+            Set(gate, "doorTransform", Box("Door", go.transform, Vector3.zero, new Vector3(4f, 3f, 0.5f), false, "Ignore Raycast").transform);
             Set(gate, "lightMeshes", new[] { light.GetComponent<MeshRenderer>() });
             Set(gate, "particlePlayer", Particles(go, TkParticleEnum.General_GateLocked_IAP, TkParticleEnum.General_GateUnlocked));
             return gate;
