@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -125,13 +124,15 @@ public class GameMapEnvironmentTests
     }
 
     /// <summary>
-    /// The one in-process test that starts the store module (it starts once per process): with the
-    /// bundle of everything paid, the game unlocks every locked item at the start of play.
+    /// With the bundle of everything paid (the store stand-in is told so before the game starts), the
+    /// game unlocks every locked item at the start of play.
     /// </summary>
     [Fact]
     public void WithEverythingPaidTheGatesOpenTheLockedVehiclesDriveAndTheirAnimalsCome()
     {
-        string output = PaidGame.Run(IntoMap.Concat(new[] { "wait 2", "show", "tapobject Vehicle_Tank", "wait 2", "show Vehicle_Tank_ActiveCircle",
+        PlayerProcess game = new PlayerProcess { PaidProducts = "com.zenletix.trucks.bundle01" };
+        game.FinishTutorial();
+        string output = game.Run(IntoMap.Concat(new[] { "wait 2", "show", "tapobject Vehicle_Tank", "wait 2", "show Vehicle_Tank_ActiveCircle",
             "show Animal_Dog" }).ToArray());
         AssertPlayed(output, "sfx_gate_open", "sfx_tank_engine");
         string scene = After(output, "show");
@@ -142,38 +143,5 @@ public class GameMapEnvironmentTests
         Assert.Contains("Vehicle_Tank_ActiveCircle position (7.00, 0.60, -16.00) active True", output);
         Assert.Contains("Animals/Animal_Dog position", output);
         Assert.DoesNotContain("[IAP] Open store", output);
-    }
-}
-
-/// <summary>
-/// The game booted in this process on a device that finished the tutorial and owns the bundle of every
-/// item (the store stand-in is told so before the store module starts, which it does once per process).
-/// </summary>
-public static class PaidGame
-{
-    public static string Run(params string[] commands)
-    {
-        string data = Path.Combine(Path.GetTempPath(), "paid-game-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"), "TkTutorialStatus\t1\n");
-        UnityEngine.StandInPlayer.PersistentDataPath = data;
-        UnityEngine.Purchasing.StandInStore.MarkPaidForTest("com.zenletix.trucks.bundle01");
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            Player.Game.Boot();
-            Player.CommandRunner runner = new Player.CommandRunner(output);
-            foreach (string command in commands)
-            {
-                runner.Execute(command);
-            }
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
     }
 }

@@ -403,30 +403,20 @@ namespace Player
         }
 
         /// <summary>
-        /// The locked items: the machines' (the world part's, with their store triggers) and the locked
-        /// vehicles' (their TkIAPObject is the vehicle part's; the store trigger a player taps over the
-        /// parked vehicle and the unlock effect are made here). Each gets its gate (in front of a vehicle,
-        /// toward the map's centre from a machine), the animals of its area and a coin above it.
+        /// The locked items, the machines' (the world part's) and the vehicles' (the vehicle part's), with
+        /// their store triggers: each gets its gate (in front of a vehicle, toward the map's centre from a
+        /// machine), the animals of its area and a coin above it.
         /// </summary>
         private static void BuildLockedItems(GameMapContext map)
         {
-            Transform objects = map.IapObjectsManager.transform;
             List<TkIAPObject> items = new List<TkIAPObject>(map.MachineIapObjects);
             foreach (TkVehicle vehicle in Get<TkVehicle[]>(map.VehiclesManager, "vehicles"))
             {
-                TkIAPObject item = vehicle.GetComponent<TkIAPObject>();
-                if (item != null)
+                if (vehicle.GetComponent<TkIAPObject>() != null)
                 {
-                    string name = "IAPStore_" + item.IAPObjectType();
-                    Vector3 at = new Vector3(vehicle.transform.position.x, 0f, vehicle.transform.position.z);
-                    GameObject store = Box(name, objects, at, new Vector3(4.4f, 4.4f, 6.4f), true, "RaycastCollider", typeof(DPRaycastReceiver), typeof(TkIAPStoreTrigger));
-                    store.transform.rotation = vehicle.transform.rotation;
-                    Set(item, "IAPStoreTriggerCollider", store.GetComponent<TkIAPStoreTrigger>());
-                    Set(item, "unlockParticle", Particles(Node("IAPUnlock_" + item.IAPObjectType(), objects, at), TkParticleEnum.IAP_Unlock));
-                    items.Add(item);
+                    items.Add(vehicle.GetComponent<TkIAPObject>());
                 }
             }
-
             Transform coins = Node("IAPCoins", map.IapObjectsManager.transform).transform;
             Type groupType = typeof(TkGateManager).GetNestedType("GatesOnMap", BindingFlags.NonPublic);
             IList gates = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(groupType));
