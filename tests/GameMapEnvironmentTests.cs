@@ -45,6 +45,7 @@ public class GameMapEnvironmentTests
     [Fact]
     public void DrivenWestTheBulldozerSetsOffEveryObjectItHitsOnTheWay()
     {
+        // Tree, bush, stone, grass, crater, dinosaur, UFO (which moves on 2 units) and the shaking trees.
         string output = After(Play("hold 340 360 4", "wait 2", "show Ship"), "hold");
         AssertPlayed(output, "sfx_tree_hit", "sfx_bush_shuffle", "sfx_stone_hit", "sfx_grass_hit", "sfx_crater_hit", "sfx_crater_eruption",
             "sfx_dinosaur_hit", "sfx_ufo_hit");
@@ -141,7 +142,7 @@ public class GameMapEnvironmentTests
         Assert.DoesNotContain("_StoreTrigger", scene);
         Assert.DoesNotContain("IAPCoins/IAPCoin_", scene);
         Assert.Contains("Vehicle_Tank_ActiveCircle position (7.00, 0.60, -16.00) active True", output);
-        Assert.Contains("Animals/Animal_Dog position", output);
+        Assert.Matches(@"Animals/Animal_Dog position \([^)]*\) active True", output);
         Assert.DoesNotContain("[IAP] Open store", output);
     }
 }

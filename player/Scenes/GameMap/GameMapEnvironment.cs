@@ -29,7 +29,7 @@ namespace Player
     public static class GameMapEnvironment
     {
         /// <summary>
-        /// What the environment's sound player plays for the objects here.
+        /// What the environment's sound player (the world part's) plays for the objects here.
         /// </summary>
         private static readonly string[] EnvironmentSounds =
         {
@@ -71,7 +71,7 @@ namespace Player
             map.AnimalsManager = BuildAnimals(Node("Animals", root, typeof(TkAnimalsManager)));
             map.GateManager = Node("Gates", root, typeof(TkGateManager)).GetComponent<TkGateManager>();
             map.IapObjectsManager = Node("IAPObjects", root, typeof(TkIAPObjectsManager)).GetComponent<TkIAPObjectsManager>();
-            map.Defer(() => AddEnvironmentSounds(map));
+            map.Defer(() => Sounds(Get<TkSoundHelper>(map.EnvironmentManager, "soundPlayer").GetComponent<SoundPlayer>(), 1f, EnvironmentSounds));
             map.Defer(() => BuildLockedItems(map));
         }
 
@@ -390,17 +390,6 @@ namespace Player
         #endregion animals
 
         #region locked items
-
-        /// <summary>
-        /// The environment's sound player (the world part's) gets the sounds of the objects here.
-        /// </summary>
-        private static void AddEnvironmentSounds(GameMapContext map)
-        {
-            if (map.EnvironmentManager != null)
-            {
-                Sounds(Get<TkSoundHelper>(map.EnvironmentManager, "soundPlayer").GetComponent<SoundPlayer>(), 1f, EnvironmentSounds);
-            }
-        }
 
         /// <summary>
         /// The locked items, the machines' (the world part's) and the vehicles' (the vehicle part's), with
