@@ -32,11 +32,6 @@ namespace UnityEngine
 
         public WrapMode wrapMode { get; set; }
 
-        public bool isLooping
-        {
-            get { return this.wrapMode == WrapMode.Loop || this.wrapMode == WrapMode.PingPong; }
-        }
-
         /// <summary>
         /// The events, ordered by time.
         /// </summary>

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
         public float depth;
@@ -36,11 +35,6 @@ namespace UnityEngine
                 }
                 return null;
             }
-        }
-
-        public static Camera[] allCameras
-        {
-            get { return StandInPlayer.LiveComponents<Camera>().FindAll(camera => camera.isActiveAndEnabled).ToArray(); }
         }
 
         /// <summary>
@@ -150,9 +144,5 @@ namespace UnityEngine
             return new Ray(near, far - near);
         }
 
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            return this.ScreenPointToRay(this.ViewportToScreenPoint(position));
-        }
     }
 }

@@ -57,10 +57,6 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
         private static void Write(string line)
         {
             Console.WriteLine(line);

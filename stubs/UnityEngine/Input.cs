@@ -67,13 +67,6 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         internal static Vector3 pointerPosition;
 
-        public static bool touchSupported
-        {
-            get { return true; }
-        }
-
-        public static bool multiTouchEnabled { get; set; } = true;
-
         public static int touchCount
         {
             get { return frameTouches.Count; }
@@ -167,11 +160,6 @@ namespace UnityEngine
             {
                 finger.lifted = true;
             }
-        }
-
-        public static bool IsTouching
-        {
-            get { return fingers.Count > 0; }
         }
 
         public static void KeyDown(KeyCode key)

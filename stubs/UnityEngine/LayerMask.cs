@@ -49,12 +49,5 @@ namespace UnityEngine
             return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(LayerNames, layerName);
         }
 
-        /// <summary>
-        /// The name of a layer, or "" for an unnamed one.
-        /// </summary>
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < LayerNames.Length ? LayerNames[layer] : string.Empty;
-        }
     }
 }

@@ -118,11 +118,6 @@ namespace UnityEngine
             this.properties[name] = value;
         }
 
-        public Vector4 GetVector(string name)
-        {
-            return this.Get<Vector4>(name);
-        }
-
         public void SetTexture(string name, Texture value)
         {
             this.properties[name] = value;

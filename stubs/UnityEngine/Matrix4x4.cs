@@ -61,24 +61,12 @@ namespace UnityEngine
             return m;
         }
 
-        public Vector4 GetColumn(int index)
-        {
-            return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-        }
-
         public Vector3 MultiplyPoint3x4(Vector3 point)
         {
             return new Vector3(
                 this.m00 * point.x + this.m01 * point.y + this.m02 * point.z + this.m03,
                 this.m10 * point.x + this.m11 * point.y + this.m12 * point.z + this.m13,
                 this.m20 * point.x + this.m21 * point.y + this.m22 * point.z + this.m23);
-        }
-
-        public Vector3 MultiplyPoint(Vector3 point)
-        {
-            Vector3 result = this.MultiplyPoint3x4(point);
-            float w = this.m30 * point.x + this.m31 * point.y + this.m32 * point.z + this.m33;
-            return w != 0f ? result / w : result;
         }
 
         public Vector3 MultiplyVector(Vector3 vector)

@@ -20,11 +20,6 @@ namespace UnityEngine
 
         internal static int level = DefaultLevel;
 
-        public static int GetQualityLevel()
-        {
-            return level;
-        }
-
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
             level = Mathf.Clamp(index, 0, LevelCount - 1);

@@ -156,11 +156,6 @@ namespace UnityEngine
             StandInPlayer.AddInvoke(this, methodName, time, -1f);
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            StandInPlayer.AddInvoke(this, methodName, time, repeatRate);
-        }
-
         public void CancelInvoke(string methodName)
         {
             StandInPlayer.CancelInvokes(this, methodName);

@@ -74,10 +74,6 @@ namespace UnityEngine
             this.propertyBlock.CopyFrom(properties);
         }
 
-        public void GetPropertyBlock(MaterialPropertyBlock dest)
-        {
-            dest.CopyFrom(this.propertyBlock);
-        }
     }
 
     public class MeshRenderer : Renderer

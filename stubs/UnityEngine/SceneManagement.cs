@@ -19,10 +19,6 @@ namespace UnityEngine
             get { return this.isDone ? 1f : 0f; }
         }
 
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-
         public event Action<AsyncOperation> completed;
 
         internal void Complete()
@@ -90,11 +86,6 @@ namespace UnityEngine.SceneManagement
                 SceneManager.SceneData data = SceneManager.DataOf(this.sceneHandle);
                 return data != null && data.isLoaded;
             }
-        }
-
-        public bool IsValid()
-        {
-            return SceneManager.DataOf(this.sceneHandle) != null;
         }
 
         public GameObject[] GetRootGameObjects()
@@ -172,11 +163,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount
-        {
-            get { return scenes.FindAll(scene => scene.isLoaded && scene.handle != DontDestroyOnLoadHandle).Count; }
-        }
-
         internal static void Register(string name, int buildIndex, Action build)
         {
             registry.RemoveAll(entry => entry.name == name);
@@ -216,27 +202,9 @@ namespace UnityEngine.SceneManagement
             return new Scene(activeHandle);
         }
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded)
-            {
-                return false;
-            }
-            Scene previous = GetActiveScene();
-            activeHandle = scene.handle;
-            activeSceneChanged?.Invoke(previous, scene);
-            return true;
-        }
-
         public static Scene GetSceneByName(string name)
         {
             SceneData data = scenes.Find(scene => scene.name == name && scene.isLoaded);
-            return new Scene(data != null ? data.handle : 0);
-        }
-
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            SceneData data = scenes.Find(scene => scene.buildIndex == buildIndex && scene.isLoaded);
             return new Scene(data != null ? data.handle : 0);
         }
 

@@ -105,11 +105,6 @@ namespace UnityEngine
             return false;
         }
 
-        public int GetSiblingIndex()
-        {
-            return this.parentTransform != null ? this.parentTransform.children.IndexOf(this) : 0;
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (this.parentTransform != null)
@@ -122,11 +117,6 @@ namespace UnityEngine
         public void SetAsLastSibling()
         {
             this.SetSiblingIndex(int.MaxValue);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            this.SetSiblingIndex(0);
         }
 
         public void SetParent(Transform newParent)
@@ -395,16 +385,6 @@ namespace UnityEngine
             return this.rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(this.rotation) * direction;
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            return this.localToWorldMatrix.MultiplyVector(vector);
-        }
-
         public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
         {
             this.rotation = rotation;
@@ -459,13 +439,6 @@ namespace UnityEngine
             {
                 this.rotation = Quaternion.AngleAxis(angle, axis) * this.rotation;
             }
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion turn = Quaternion.AngleAxis(angle, axis);
-            this.position = point + turn * (this.position - point);
-            this.rotation = turn * this.rotation;
         }
 
         public void LookAt(Transform target)

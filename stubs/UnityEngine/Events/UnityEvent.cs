@@ -15,11 +15,6 @@ namespace UnityEngine.Events
         // Not [NonSerialized]: Instantiate copies the listeners.
         private readonly List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners()
-        {
-            this.listeners.Clear();
-        }
-
         internal void Add(Delegate listener)
         {
             if (listener != null)
