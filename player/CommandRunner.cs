@@ -198,6 +198,10 @@ namespace Player
         public static Vector2 ScreenPointOfWorldObject(string name)
         {
             GameObject go = Find(name);
+            if (Camera.main == null)
+            {
+                throw new ArgumentException("no main camera shows " + name);
+            }
             Collider collider = go.GetComponentInChildren<Collider>();
             Vector3 point = collider != null ? collider.bounds.center : go.transform.position;
             return Camera.main.WorldToScreenPoint(point);

@@ -153,6 +153,7 @@ public class GameMapVehiclesTests
         // Driven north-west until it stands south of the house; its turret keeps facing north.
         string output = Play(Paid(), "tapobject Vehicle_Tank", "wait 2", "hold 463 541 0.9", "wait 1", "press Panel_Tank_Shoot", "wait 2", "show");
         Assert.Contains("Sound play: sfx_tank_shoot", output);
+        Assert.Contains("Sound play: sfx_tank_explosion", output);
         Assert.Contains("Sound play: sfx_block_destroy_", output);
         Assert.DoesNotContain("WALL_CONCRETE_SQUARE(Clone) (1.00, 1.00, -1.00)", output);
         Assert.Contains("BrokenChunks/Piece_", output);

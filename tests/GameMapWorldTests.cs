@@ -82,12 +82,16 @@ public class GameMapWorldTests
         PlayerProcess game = new PlayerProcess();
         game.FinishTutorial();
         string output = game.Run(IntoMap("Map_01", "tapobject Vehicle_WreckingBall", "wait 1", "hold 1100 250 1.8", "hold 630 600 1.1", "wait 2", "show",
-            "hold 630 600 1", "wait 1", "show"));
+            "hold 630 600 1", "wait 1", "show", "wait 4", "show"));
         string[] shows = Regex.Split(output, "> show");
         Assert.Contains("Sound play: sfx_mud_splash", shows[0]);
         Assert.Matches(@"\nVehicle_WreckingBall \(2[2-5]\.\d+, 0\.60, [0-4]\.\d+\)", shows[1]);
         Assert.Contains("WashingStation_Particles/Particle_WashingStation_WaterAndSoap(Clone)", shows[1]);
+        Assert.Contains("WashingStation_Particles/Particle_WashingStation_Light(Clone)", shows[1]);
+        Assert.Contains("Vehicle_WreckingBall_Particles/Particle_Vehicle_Bubbles(Clone)", shows[1]);
         Assert.DoesNotContain("Particle_WashingStation_WaterAndSoap", shows[2]);
+        Assert.DoesNotContain("Particle_Vehicle_Stars", shows[2]);
+        Assert.Contains("Vehicle_WreckingBall_Particles/Particle_Vehicle_Stars(Clone)", shows[3]);
     }
 
     [Fact]

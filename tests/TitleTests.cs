@@ -26,6 +26,7 @@ public class TitleTests
         string output = new PlayerProcess().Run(Then("show StartButton"));
         Assert.Contains("[DPBase] Utilities and modules launched.", output);
         Assert.Contains("[DPStarter] Background fade out complete.", output);
+        Assert.Contains("[DPStarter] Release complete.", output);
         Assert.Contains("IntroCanvas/StartButton position (640.00, 160.00, 0.00) active True", output);
     }
 
@@ -49,8 +50,9 @@ public class TitleTests
     public void StoreOpensFromTheStarterButtonAndAPurchaseFailsUnpaidBehindTheParentsLock()
     {
         string buy = "IAPItem_com.zenletix.trucks.vehicle.tank_Buy";
-        string output = new PlayerProcess().RunAnsweringParentsLock(Then("press IAPStarterButton", "wait 1", "press " + buy, "wait 1"), "wait 2", "show " + buy);
+        string output = new PlayerProcess().RunAnsweringParentsLock(Then("press IAPStarterButton", "wait 1", "tapobject SplashCameraTarget", "press " + buy, "wait 1"), "wait 2", "show " + buy);
         Assert.Contains("[IAP] Open store at Start", output);
+        Assert.Contains("? no main camera shows SplashCameraTarget", output);
         Assert.Contains("[IAP] Purchase of com.zenletix.trucks.vehicle.tank asked; parents lock shown", output);
         Assert.Contains("[IAP] Purchase failed: PaymentDeclined", output);
         Assert.Contains(buy + " position (560.00, 65.00, 0.00) active True", output);
@@ -83,11 +85,13 @@ public class TitleTests
     }
 
     [Fact]
-    public void AboutUsPageIsFilledFromTheBackendDataBehindTheParentsLock()
+    public void AboutUsPageIsFilledFromTheBackendDataBehindTheParentsLockAndEachSocialLinkOpensItsAddress()
     {
-        string output = new PlayerProcess().RunAnsweringParentsLock(Then("press CPAboutUsButton", "wait 1"), "wait 1", "show CPAboutUsConnectDescription");
+        // The two links stand side by side in their row, the first at the row's left edge.
+        string output = new PlayerProcess().RunAnsweringParentsLock(Then("press CPAboutUsButton", "wait 1"), "wait 1", "show CPAboutUsConnectDescription", "tap 60 380", "tap 140 380");
         Assert.Matches("CPAboutUsConnectDescription position [^\\n]* active True", output);
         Assert.Contains("text = Follow us to hear about new games and updates.", output);
+        Assert.Matches("OpenURL: https://example.org/video\\s[\\s\\S]*OpenURL: https://example.org/photos", output);
     }
 
     [Fact]

@@ -105,7 +105,7 @@ namespace Player
             SceneKit.Set(data, "headerImageText", Label("CPAboutUsHeaderTitle", header.transform, Vector2.zero, new Vector2(600f, 80f), "For parents", "headerImageTitle"));
 
             GameObject connect = Panel("CPAboutUsConnect", content.transform, new Vector2(-420f, 0f), new Vector2(400f, 400f), false, typeof(VerticalLayoutGroup));
-            GameObject socialLinks = Panel("CPAboutUsSocialLinks", connect.transform, new Vector2(0f, 20f), new Vector2(400f, 80f), false);
+            GameObject socialLinks = Panel("CPAboutUsSocialLinks", connect.transform, new Vector2(0f, 20f), new Vector2(400f, 80f), false, typeof(HorizontalLayoutGroup));
             GameObject socialLink = SceneKit.UiNode("CPAboutUsSocialLink", socialLinks.transform, Vector2.zero, new Vector2(80f, 80f), true, typeof(CpAboutUsSocialMediaButton));
             SceneKit.Set(socialLink.GetComponent<CpAboutUsSocialMediaButton>(), "icon", socialLink.GetComponent<Image>());
             socialLink.SetActive(false);

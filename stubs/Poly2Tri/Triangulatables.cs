@@ -74,10 +74,5 @@ namespace Poly2Tri
         {
             get { return this.polygons; }
         }
-
-        public void Add(Polygon polygon)
-        {
-            this.polygons.Add(polygon);
-        }
     }
 }

@@ -8,11 +8,6 @@ namespace UnityEngine
     /// </summary>
     public static class Debug
     {
-        /// <summary>
-        /// Stand-in's own: every line logged, for a test or the start program to watch.
-        /// </summary>
-        public static event Action<string> StandInLogged;
-
         public static bool isDebugBuild
         {
             get { return false; }
@@ -60,7 +55,6 @@ namespace UnityEngine
         private static void Write(string line)
         {
             Console.WriteLine(line);
-            StandInLogged?.Invoke(line);
         }
     }
 }

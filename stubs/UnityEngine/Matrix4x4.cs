@@ -69,14 +69,6 @@ namespace UnityEngine
                 this.m20 * point.x + this.m21 * point.y + this.m22 * point.z + this.m23);
         }
 
-        public Vector3 MultiplyVector(Vector3 vector)
-        {
-            return new Vector3(
-                this.m00 * vector.x + this.m01 * vector.y + this.m02 * vector.z,
-                this.m10 * vector.x + this.m11 * vector.y + this.m12 * vector.z,
-                this.m20 * vector.x + this.m21 * vector.y + this.m22 * vector.z);
-        }
-
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {
             Matrix4x4 m = new Matrix4x4();

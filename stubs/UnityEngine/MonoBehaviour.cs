@@ -166,17 +166,7 @@ namespace UnityEngine
             StandInPlayer.CancelInvokes(this, null);
         }
 
-        public bool IsInvoking(string methodName)
-        {
-            return StandInPlayer.IsInvoking(this, methodName);
-        }
-
         #endregion invoke
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     /// <summary>

@@ -161,7 +161,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         internal static void Register(string name, int buildIndex, Action build)
         {
@@ -303,13 +302,13 @@ namespace UnityEngine.SceneManagement
                 StandInPlayer.DestroyNow(root);
             }
             data.isLoaded = false;
-            scenes.Remove(data);
             if (activeHandle == data.handle)
             {
                 SceneData next = scenes.Find(scene => scene.isLoaded && scene.handle != DontDestroyOnLoadHandle);
                 activeHandle = next != null ? next.handle : 0;
             }
             sceneUnloaded?.Invoke(new Scene(data.handle));
+            scenes.Remove(data);
         }
 
         private static void Load(Registration registration, LoadSceneMode mode)

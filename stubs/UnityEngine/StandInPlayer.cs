@@ -583,11 +583,6 @@ namespace UnityEngine
             invokes.RemoveAll(entry => entry.owner == owner && (methodName == null || entry.methodName == methodName));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return invokes.Exists(entry => entry.owner == owner && entry.methodName == methodName);
-        }
-
         private static void RunInvokes()
         {
             foreach (InvokeEntry entry in invokes.ToArray())

@@ -37,7 +37,8 @@ namespace Player
             "sfx_volcano_crater", "sfx_dinosaur_hit", "sfx_dinosaur_roar", "sfx_ufo_lands", "sfx_ufo_hit", "sfx_ufo_start_engine",
             "sfx_ufo_flyAway", "sfx_barrel_hit", "sfx_box_hit", "sfx_bird_chirp", "sfx_mud_splash", "sfx_water_splash",
             "sfx_manhole_eruption", "sfx_kids_scream", "sfx_manhole_lands", "sfx_ramp_jump", "sfx_ramp_land", "sfx_bananaOil_slip",
-            "sfx_football_hit", "sfx_football_goal", "sfx_fireworks", "sfx_football_fail", "sfx_football_cheer", "sfx_gate_open"
+            "sfx_football_hit", "sfx_football_goal", "sfx_fireworks", "sfx_football_fail", "sfx_football_cheer", "sfx_gate_open",
+            "sfx_tank_explosion"
         };
 
         /// <summary>

@@ -418,7 +418,14 @@ namespace Player
             TkParticlePlayer particles = Particles<TkParticlePlayer>(Node("WashingStation_Particles", go.transform, new Vector3(0f, 4f, 0f)), TkParticleEnum.None,
                 TkParticleEnum.WashingStation_WaterAndSoap, TkParticleEnum.WashingStation_Water, TkParticleEnum.WashingStation_ElecticFan_Left, TkParticleEnum.WashingStation_ElecticFan_Right, TkParticleEnum.WashingStation_Light);
             Set(station, "particlePlayer", particles);
-            TkWashingStationPoint point = Trigger("WashingStation_Point", go.transform, new Vector3(0f, 1f, 0f), new Vector3(4f, 4f, 8f), typeof(TkWashingStationPoint)).GetComponent<TkWashingStationPoint>();
+            GameObject pointObject = Trigger("WashingStation_Point", go.transform, new Vector3(0f, 1f, 0f), new Vector3(4f, 4f, 8f), typeof(TkWashingStationPoint), typeof(TkWashingBubbleTrigger), typeof(TkWashingLightTrigger));
+            TkWashingStationPoint point = pointObject.GetComponent<TkWashingStationPoint>();
+            Set(pointObject.GetComponent<TkWashingLightTrigger>(), "particlePlayer", particles);
+            GameObject bubble = StandInPlayer.NewPrefab("Particle_WashingStation_Bubble");
+            bubble.AddComponent<ParticleSystem>();
+            TkWashingBubbleAttach bubbles = go.AddComponent<TkWashingBubbleAttach>();
+            Set(bubbles, "bubbleParticle", bubble);
+            Set(bubbles, "attachPoints", new[] { Node("WashingStation_BubblePoint", go.transform, new Vector3(0f, 3f, 0f)).transform });
             Set(point, "animationClip", wash);
             Set(point, "targetParticleNames", new[] { TkParticleEnum.WashingStation_WaterAndSoap, TkParticleEnum.WashingStation_Water });
             Set(station, "washingStationPoints", new[] { point });

@@ -93,7 +93,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Brings every root canvas in line with the screen (its size can change between frames).
+        /// Brings every root canvas in line with the screen (its size can change between frames), then lays out
+        /// the layout groups.
         /// </summary>
         internal static void LayoutRootCanvases()
         {
@@ -104,6 +105,7 @@ namespace UnityEngine
                     canvas.LayoutAsRoot();
                 }
             }
+            LayoutGroup.LayoutAll();
         }
 
         /// <summary>
