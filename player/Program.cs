@@ -7,7 +7,7 @@ namespace Player
     /// <summary>
     /// The start program: plays the Unity player's part. It registers the scenes, loads scene 0, runs
     /// frames at the stand-in's fixed step and takes typed commands from standard input or a script
-    /// file. Usage: Player [--data FOLDER] [SCRIPT]
+    /// file. Usage: Player [--data FOLDER] [--language NAME] [SCRIPT]
     /// </summary>
     public static class Program
     {
@@ -19,6 +19,11 @@ namespace Player
                 if (args[i] == "--data" && i + 1 < args.Length)
                 {
                     StandInPlayer.PersistentDataPath = args[++i];
+                }
+                else if (args[i] == "--language" && i + 1 < args.Length)
+                {
+                    string language = args[++i];
+                    StandInPlayer.SystemLanguage = Enum.IsDefined(typeof(SystemLanguage), language) ? Enum.Parse<SystemLanguage>(language) : SystemLanguage.Unknown;
                 }
                 else
                 {

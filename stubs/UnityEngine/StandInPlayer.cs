@@ -52,6 +52,11 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// The device's language behind Application.systemLanguage: English unless the start program sets another.
+        /// </summary>
+        public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;
+
+        /// <summary>
         /// Set by Application.Quit: frames stop running.
         /// </summary>
         public static bool QuitRequested { get; internal set; }
