@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using DRATEREX.Base.Data;
+using UnityEngine;
 
 namespace DRATEREX.Base.Language
 {
     /// <summary>
     /// The texts of each framework module in the player's language, from the tables shipped inside the
-    /// main code (DPBaseLanguage.&lt;module key&gt;.&lt;language&gt;.json). The tables are in English.
+    /// main code (DPBaseLanguage.&lt;module key&gt;.&lt;language&gt;.json); a module without a table for the
+    /// language uses its English table.
     /// </summary>
     public class DPBaseLanguageManager
     {
@@ -28,19 +30,20 @@ namespace DRATEREX.Base.Language
         }
 
         /// <summary>
-        /// The language the texts are shown in.
+        /// The language the texts are shown in: the device's language, English when the game doesn't have it.
         /// </summary>
         public DPBaseLanguage Language
         {
             get
             {
-                return DPBaseLanguage.English;
+                DPBaseLanguage language;
+                return Enum.TryParse(Application.systemLanguage.ToString(), out language) ? language : DPBaseLanguage.English;
             }
         }
 
         /// <summary>
-        /// Loads the module's table (once) and then calls onComplete; a module without a table is
-        /// logged and its texts stay as they are.
+        /// Loads the module's table (once) and then calls onComplete; a module without a table for the
+        /// language is logged and uses its English table; without that too its texts stay as they are.
         /// </summary>
         public void LoadModuleLanguage(string moduleKey, Action onComplete)
         {
@@ -71,6 +74,7 @@ namespace DRATEREX.Base.Language
                 if (table == null)
                 {
                     DPLogger.Log(typeof(DPBaseLanguageManager).Name, "No text table " + resourceName);
+                    table = DPBaseKeyValueTable.LoadEmbedded("DPBaseLanguage." + moduleKey + "." + DPBaseLanguage.English + ".json");
                 }
 
                 this.moduleTables[moduleKey] = table;
