@@ -250,11 +250,18 @@ namespace Player
             return transform.parent == null ? transform.name : PathOf(transform.parent) + "/" + transform.name;
         }
 
+        /// <summary>
+        /// A value as show prints it: an engine object by its name (a material with its main texture).
+        /// </summary>
         private static string Describe(object value)
         {
             if (value is UnityEngine.Object)
             {
                 UnityEngine.Object engineObject = (UnityEngine.Object)value;
+                if (engineObject is Material && engineObject != null)
+                {
+                    return engineObject.name + " (mainTexture " + Describe(((Material)engineObject).mainTexture) + ")";
+                }
                 return engineObject != null ? engineObject.name : "null";
             }
             if (value is IEnumerable && !(value is string))

@@ -1,4 +1,5 @@
 using System;
+using DRATEREX.Base.Language;
 using UnityEngine;
 using UnityEngine.UI;
 using ZenvoRix;
@@ -8,7 +9,7 @@ namespace Player
 {
     /// <summary>
     /// The title scene: the intro camera over the splash trucks, the start button, the map selection
-    /// with its map buttons, delete and back buttons, the global sound and the logo.
+    /// with its map buttons, delete and back buttons, the global sound and the logo (one a language).
     /// </summary>
     public static class TitleScene
     {
@@ -37,8 +38,14 @@ namespace Player
 
             TkLogoManager logo = Node("LogoManager", null, typeof(TkLogoManager)).GetComponent<TkLogoManager>();
             Type logoInformation = typeof(TkLogoManager).GetNestedType("LogoInformation", System.Reflection.BindingFlags.NonPublic);
-            Array logos = Array.CreateInstance(logoInformation, 1);
-            logos.SetValue(NewSerialized(logoInformation, ("targetTexture", BlankTexture(4, 4))), 0);
+            DPBaseLanguage[] logoLanguages = { DPBaseLanguage.English, DPBaseLanguage.German };
+            Array logos = Array.CreateInstance(logoInformation, logoLanguages.Length);
+            for (int i = 0; i < logoLanguages.Length; i++)
+            {
+                Texture2D texture = BlankTexture(4, 4);
+                texture.name = "Logo_" + logoLanguages[i];
+                logos.SetValue(NewSerialized(logoInformation, ("targetLanguage", logoLanguages[i]), ("targetTexture", texture)), i);
+            }
             Set(logo, "logoInformations", logos);
             Set(logo, "logoMaterial", BlankMaterial("Logo"));
 
