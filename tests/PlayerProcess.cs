@@ -22,6 +22,11 @@ public sealed class PlayerProcess
     public string PaidProducts { get; set; }
 
     /// <summary>
+    /// The device's language (the start program's --language); English when null.
+    /// </summary>
+    public string Language { get; set; }
+
+    /// <summary>
     /// The folder behind the game's persistentDataPath.
     /// </summary>
     public string DataPath { get; }
@@ -85,6 +90,11 @@ public sealed class PlayerProcess
         }
         start.ArgumentList.Add("--data");
         start.ArgumentList.Add(this.DataPath);
+        if (this.Language != null)
+        {
+            start.ArgumentList.Add("--language");
+            start.ArgumentList.Add(this.Language);
+        }
         start.ArgumentList.Add(script);
         using (Process process = Process.Start(start))
         {

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -27,6 +28,16 @@ public class TitleTests
         Assert.Contains("[DPBase] Utilities and modules launched.", output);
         Assert.Contains("[DPStarter] Background fade out complete.", output);
         Assert.Contains("IntroCanvas/StartButton position (640.00, 160.00, 0.00) active True", output);
+    }
+
+    [Fact]
+    public void TheLogoAndTextTablesFollowTheDevicesLanguageWithEnglishForTheRest()
+    {
+        string german = new PlayerProcess { Language = "German" }.Run(Then("show LogoManager"));
+        Assert.Contains("logoMaterial = Logo (mainTexture Logo_German)", german);
+        Assert.Single(Regex.Matches(german, "No text table DPBaseLanguage.DPCrosspromotion.German.json"));
+        Assert.Contains("logoMaterial = Logo (mainTexture Logo_English)", new PlayerProcess().Run(Then("show LogoManager")));
+        Assert.Contains("logoMaterial = Logo (mainTexture Logo_English)", new PlayerProcess { Language = "Greek" }.Run(Then("show LogoManager")));
     }
 
     [Fact]
