@@ -125,6 +125,27 @@ public class GameMapEnvironmentTests
     }
 
     /// <summary>
+    /// The tank bought in a running game: the test marks it paid (its own call, a `paid` line the PaidStore
+    /// host obeys) only once the map has loaded, so the store's purchase is what unlocks it.
+    /// </summary>
+    [Fact]
+    public void ATankBoughtInTheRunningGameSinksItsGateAndBecomesSelectable()
+    {
+        string tank = "com.zenletix.trucks.vehicle.tank";
+        PlayerProcess game = new PlayerProcess { PaidProducts = string.Empty };
+        game.FinishTutorial();
+        string output = game.RunAnsweringParentsLock(IntoMap.Concat(new[] { "paid " + tank, "tapobject Vehicle_Tank", "wait 1", "press IAPItem_" + tank + "_Buy",
+            "wait 1" }).ToArray(), "wait 1", "show Gate_Tank", "press IAPStoreClose", "wait 2", "show Gate_Tank", "tapobject Vehicle_Tank", "wait 2",
+            "show Vehicle_Tank_ActiveCircle");
+        Assert.Contains("[IAP] Open store at parking_tank", output);
+        Assert.Contains("[IAP] Purchase succeeded: " + tank, output);
+        AssertPlayed(output, "sfx_gate_open", "sfx_tank_engine");
+        Assert.True(Position(output, "Gate_Tank")[1] < 0f);
+        Assert.Contains("? no object named Gate_Tank", output);
+        Assert.Contains("Vehicle_Tank_ActiveCircle position (7.00, 0.60, -16.00) active True", output);
+    }
+
+    /// <summary>
     /// With the bundle of everything paid (the store stand-in is told so before the game starts), the
     /// game unlocks every locked item at the start of play.
     /// </summary>

@@ -17,7 +17,8 @@ public sealed class PlayerProcess
     }
 
     /// <summary>
-    /// Store products this test marks paid (comma-separated) before the game starts; none when null.
+    /// Store products this test marks paid (comma-separated) before the game starts, through the PaidStore
+    /// host, which also obeys the script's `paid PRODUCT` lines; not that host when null.
     /// </summary>
     public string PaidProducts { get; set; }
 
