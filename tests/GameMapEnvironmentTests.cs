@@ -86,16 +86,17 @@ public class GameMapEnvironmentTests
     [Fact]
     public void TheCowWalksItsPointsFleesTheActiveVehicleAndItsHornAndGreetsAParkedOne()
     {
-        // The bulldozer drives up beside the cow's path at the block machine, sounds its horn, then stays
-        // parked there while the crane becomes the active vehicle.
-        string output = Play("show Animal_Cow", "hold 640 700 1.25", "show Animal_Cow", "wait 3", "press Panel_Bulldozer_Horn", "wait 1",
-            "press VehicleSelectionToggle", "wait 1", "press SwitchVehicle_Crane", "wait 12");
+        // The bulldozer drives onto the cow's path at the block machine, then stays parked there while the
+        // crane is the active vehicle; active again with the cow walking within its reach, it sounds its horn.
+        string output = Play("show Animal_Cow", "hold 640 700 1.5", "show Animal_Cow", "wait 3", "press VehicleSelectionToggle", "wait 1",
+            "press SwitchVehicle_Crane", "wait 5", "press VehicleSelectionToggle", "wait 1", "press SwitchVehicle_Bulldozer", "wait 1",
+            "press Panel_Bulldozer_Horn", "wait 1");
         string drive = After(output, "hold");
         Assert.NotEqual(Position(output, "Animal_Cow")[2], Position(drive, "Animal_Cow")[2]);
         Assert.Contains("Sound play: Moo_RunAway", drive.Substring(0, drive.IndexOf("> show")));
-        string horn = After(output, "press Panel_Bulldozer_Horn");
-        Assert.Contains("Sound play: Moo_RunAway", horn.Substring(0, horn.IndexOf("> press", 1)));
         Assert.Contains("Sound play: Moo_Hello", After(output, "press SwitchVehicle_Crane"));
+        string horn = After(output, "press Panel_Bulldozer_Horn");
+        AssertPlayed(horn.Substring(0, horn.IndexOf("> wait")), "sfx_bulldozer_horn", "Moo_RunAway");
     }
 
     [Fact]

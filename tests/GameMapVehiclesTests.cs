@@ -78,15 +78,6 @@ public class GameMapVehiclesTests
     }
 
     [Fact]
-    public void TheHornSendsTheAnimalAroundTheDriverRunning()
-    {
-        // The bulldozer drives up beside the cow's path at the block machine.
-        string output = After(Play("hold 640 700 1.25", "wait 3", "press Panel_Bulldozer_Horn", "wait 1"), "press Panel_Bulldozer_Horn");
-        Assert.Contains("Sound play: sfx_bulldozer_horn", output);
-        Assert.Contains("Sound play: Moo_RunAway", output);
-    }
-
-    [Fact]
     public void TheCraneTurnsItsArmGrabsABlockAndDropsItOnAGridTile()
     {
         // North to the block machine, the arm turned onto its loose wall (-21, 16) and grabbed; east, the arm
