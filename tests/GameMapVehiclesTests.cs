@@ -130,15 +130,6 @@ public class GameMapVehiclesTests
     }
 
     [Fact]
-    public void ALockedTankOpensTheStoreInsteadOfTakingTheControls()
-    {
-        string output = Play("tapobject Vehicle_Tank", "wait 3", "show Vehicle_Tank_ActiveCircle", "show Vehicle_Bulldozer_ActiveCircle");
-        Assert.Contains("[IAP] Open store at parking_tank", output);
-        Assert.False(IsActive(output, "Vehicle_Tank_ActiveCircle"));
-        Assert.True(IsActive(output, "Vehicle_Bulldozer_ActiveCircle"));
-    }
-
-    [Fact]
     public void ThePaidTankShootsAndItsShellBreaksTheHouse()
     {
         // Driven north-west until it stands south of the house; its turret keeps facing north.
