@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -56,12 +58,18 @@ public class TitleTests
         Assert.Contains(buy + " position (560.00, 65.00, 0.00) active True", output);
     }
 
+    /// <summary>
+    /// A first run reads the lock's sum (runs repeat exactly); the second presses the answer one above it.
+    /// </summary>
     [Fact]
     public void AWrongParentsLockAnswerBuysNothing()
     {
-        string output = new PlayerProcess().Run(Then("press IAPStarterButton", "wait 1", "press IAPItem_com.zenletix.trucks.vehicle.tank_Buy", "wait 1", "press ParentsLockClose", "wait 1"));
-        Assert.Contains("parents lock shown", output);
-        Assert.DoesNotContain("WillProceedPurchase", output);
+        string[] untilLock = Then("press IAPStarterButton", "wait 1", "press IAPItem_com.zenletix.trucks.vehicle.tank_Buy", "wait 1");
+        Match sum = Regex.Match(new PlayerProcess().Run(untilLock.Append("show ParentsLockQuestion").ToArray()), @"how much is (\d+) \+ (\d+)");
+        int wrong = int.Parse(sum.Groups[1].Value) + int.Parse(sum.Groups[2].Value) + 1;
+        string output = new PlayerProcess().Run(untilLock.Concat(new[] { "press ParentsLockAnswer_" + wrong, "wait 1" }).ToArray());
+        Assert.Contains("[IAP] Parents lock not passed; no purchase of com.zenletix.trucks.vehicle.tank", output);
+        Assert.DoesNotContain("Purchase of com.zenletix.trucks.vehicle.tank requested", output);
     }
 
     [Fact]
