@@ -86,16 +86,17 @@ public class GameMapEnvironmentTests
     [Fact]
     public void TheCowWalksItsPointsFleesTheActiveVehicleAndItsHornAndGreetsAParkedOne()
     {
-        // The bulldozer drives up beside the cow's path at the block machine, sounds its horn, then stays
-        // parked there while the crane becomes the active vehicle.
-        string output = Play("show Animal_Cow", "hold 640 700 1.25", "show Animal_Cow", "wait 3", "press Panel_Bulldozer_Horn", "wait 1",
-            "press VehicleSelectionToggle", "wait 1", "press SwitchVehicle_Crane", "wait 12");
+        // The bulldozer drives onto the cow's path at the block machine, then stays parked there while the
+        // crane is the active vehicle; active again with the cow walking within its reach, it sounds its horn.
+        string output = Play("show Animal_Cow", "hold 640 700 1.5", "show Animal_Cow", "wait 3", "press VehicleSelectionToggle", "wait 1",
+            "press SwitchVehicle_Crane", "wait 5", "press VehicleSelectionToggle", "wait 1", "press SwitchVehicle_Bulldozer", "wait 1",
+            "press Panel_Bulldozer_Horn", "wait 1");
         string drive = After(output, "hold");
         Assert.NotEqual(Position(output, "Animal_Cow")[2], Position(drive, "Animal_Cow")[2]);
         Assert.Contains("Sound play: Moo_RunAway", drive.Substring(0, drive.IndexOf("> show")));
-        string horn = After(output, "press Panel_Bulldozer_Horn");
-        Assert.Contains("Sound play: Moo_RunAway", horn.Substring(0, horn.IndexOf("> press", 1)));
         Assert.Contains("Sound play: Moo_Hello", After(output, "press SwitchVehicle_Crane"));
+        string horn = After(output, "press Panel_Bulldozer_Horn");
+        AssertPlayed(horn.Substring(0, horn.IndexOf("> wait")), "sfx_bulldozer_horn", "Moo_RunAway");
     }
 
     [Fact]
@@ -122,6 +123,27 @@ public class GameMapEnvironmentTests
         Assert.Contains("IAPStore position (640.00, 360.00, 0.00) active False", output);
         Assert.Contains("Gate_Tank position (7.00, 0.00, -12.00) active True", output);
         Assert.Contains("Vehicle_Tank_ActiveCircle position (7.00, 0.60, -16.00) active False", output);
+    }
+
+    /// <summary>
+    /// The tank bought in a running game: the test marks it paid (its own call, a `paid` line the PaidStore
+    /// host obeys) only once the map has loaded, so the store's purchase is what unlocks it.
+    /// </summary>
+    [Fact]
+    public void ATankBoughtInTheRunningGameSinksItsGateAndBecomesSelectable()
+    {
+        string tank = "com.zenletix.trucks.vehicle.tank";
+        PlayerProcess game = new PlayerProcess { PaidProducts = string.Empty };
+        game.FinishTutorial();
+        string output = game.RunAnsweringParentsLock(IntoMap.Concat(new[] { "paid " + tank, "tapobject Vehicle_Tank", "wait 1", "press IAPItem_" + tank + "_Buy",
+            "wait 1" }).ToArray(), "wait 1", "show Gate_Tank", "press IAPStoreClose", "wait 2", "show Gate_Tank", "tapobject Vehicle_Tank", "wait 2",
+            "show Vehicle_Tank_ActiveCircle");
+        Assert.Contains("[IAP] Open store at parking_tank", output);
+        Assert.Contains("[IAP] Purchase succeeded: " + tank, output);
+        AssertPlayed(output, "sfx_gate_open", "sfx_tank_engine");
+        Assert.True(Position(output, "Gate_Tank")[1] < 0f);
+        Assert.Contains("? no object named Gate_Tank", output);
+        Assert.Contains("Vehicle_Tank_ActiveCircle position (7.00, 0.60, -16.00) active True", output);
     }
 
     /// <summary>

@@ -78,15 +78,6 @@ public class GameMapVehiclesTests
     }
 
     [Fact]
-    public void TheHornSendsTheAnimalAroundTheDriverRunning()
-    {
-        // The bulldozer drives up beside the cow's path at the block machine.
-        string output = After(Play("hold 640 700 1.25", "wait 3", "press Panel_Bulldozer_Horn", "wait 1"), "press Panel_Bulldozer_Horn");
-        Assert.Contains("Sound play: sfx_bulldozer_horn", output);
-        Assert.Contains("Sound play: Moo_RunAway", output);
-    }
-
-    [Fact]
     public void TheCraneTurnsItsArmGrabsABlockAndDropsItOnAGridTile()
     {
         // North to the block machine, the arm turned onto its loose wall (-21, 16) and grabbed; east, the arm
@@ -136,15 +127,6 @@ public class GameMapVehiclesTests
         Assert.Contains("Sound play: sfx_bulldozer_shovel", output);
         Assert.Contains("WALL_CONCRETE_SQUARE(Clone) (-3.00, 1.00, -5.00)", output);
         Assert.DoesNotContain("WALL_CONCRETE_SQUARE(Clone) (-5.00, 1.00, -5.00)", output);
-    }
-
-    [Fact]
-    public void ALockedTankOpensTheStoreInsteadOfTakingTheControls()
-    {
-        string output = Play("tapobject Vehicle_Tank", "wait 3", "show Vehicle_Tank_ActiveCircle", "show Vehicle_Bulldozer_ActiveCircle");
-        Assert.Contains("[IAP] Open store at parking_tank", output);
-        Assert.False(IsActive(output, "Vehicle_Tank_ActiveCircle"));
-        Assert.True(IsActive(output, "Vehicle_Bulldozer_ActiveCircle"));
     }
 
     [Fact]
