@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -62,6 +64,19 @@ public class TitleTests
         string output = new PlayerProcess().Run(Then("press IAPStarterButton", "wait 1", "press IAPItem_com.zenletix.trucks.vehicle.tank_Buy", "wait 1", "press ParentsLockClose", "wait 1"));
         Assert.Contains("parents lock shown", output);
         Assert.DoesNotContain("WillProceedPurchase", output);
+    }
+
+    [Fact]
+    public void StoreShowsTheVideoButtonsOfItemsWithAVideoAndATapLogsItAndOpensTheVideo()
+    {
+        string big = "IAPItem_com.zenletix.trucks.bundle01_Video";
+        string small = "IAPItem_com.zenletix.trucks.vehicle.tank_Video";
+        string output = new PlayerProcess().Run(Then("press IAPStarterButton", "wait 1", "show", "press " + big, "wait 1", "press " + small, "wait 1"));
+        Assert.Equal(new[] { big, small }, Regex.Matches(output, @"[^/\s]+_Video(?= \()").Select(m => m.Value).OrderBy(name => name));
+        Assert.Contains("Analytics event: IAP_BigVideoTap ItemID=com.zenletix.trucks.bundle01, AccessPoint=Start", output);
+        Assert.Contains("Application.OpenURL: https://example.org/videos/everything.mp4", output);
+        Assert.Contains("Analytics event: IAP_SmallVideoTap ItemID=com.zenletix.trucks.vehicle.tank, AccessPoint=Start", output);
+        Assert.Contains("Application.OpenURL: https://example.org/videos/tank.mp4", output);
     }
 
     [Fact]

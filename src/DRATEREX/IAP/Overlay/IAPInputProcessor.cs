@@ -220,12 +220,18 @@ namespace DRATEREX.IAP.Overlay
             }
             else
             {
-                IUIItem item = this.ItemWithBuyButton(button);
-                if (item != null)
+                IUIItem item = this.ItemWithButton(button);
+                if (item != null && button == item.BuyButton)
                 {
                     Analytics.LogEvent(item.ItemSize == ItemSize.Large ? AnalyticEvents.BigBuyTap : AnalyticEvents.SmallBuyTap,
                         new Dictionary<string, string> { { "ItemID", item.ID }, { "AccessPoint", this.accessPoint } });
                     this.AskToPurchase(item.ID);
+                }
+                else if (item != null)
+                {
+                    Analytics.LogEvent(item.ItemSize == ItemSize.Large ? AnalyticEvents.BigVideoTap : AnalyticEvents.SmallVideoTap,
+                        new Dictionary<string, string> { { "ItemID", item.ID }, { "AccessPoint", this.accessPoint } });
+                    this.views.StoreUI.PlayVideo(Array.Find(this.backendData.BackendItemDatas, data => data.ID == item.ID).VideoURL);
                 }
             }
         }
@@ -357,7 +363,7 @@ namespace DRATEREX.IAP.Overlay
 
         /// <summary>
         /// Fills an open store: the items featured at its access point in the large row, the others in the
-        /// small row; owned items greyed out.
+        /// small row; owned items greyed out, items with a video showing its button.
         /// </summary>
         private void RefreshStore()
         {
@@ -416,15 +422,20 @@ namespace DRATEREX.IAP.Overlay
                 item.Sticker.Show();
             }
 
+            if (!string.IsNullOrEmpty(data.VideoURL))
+            {
+                item.ShowVideoButton();
+            }
+
             item.Show();
             this.LoadImage(item.Image, picture != null ? picture.ImagePath : null);
         }
 
-        private IUIItem ItemWithBuyButton(IUIButton button)
+        private IUIItem ItemWithButton(IUIButton button)
         {
             foreach (UIItemPool pool in new[] { this.views.StoreUI.UILargeItemsPool, this.views.StoreUI.UISmallItemsPool })
             {
-                IUIItem item = pool.Items.Find(x => x.BuyButton == button);
+                IUIItem item = pool.Items.Find(x => x.BuyButton == button || x.VideoButton == button);
                 if (item != null)
                 {
                     return item;

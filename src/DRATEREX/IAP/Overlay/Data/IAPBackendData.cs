@@ -43,6 +43,11 @@ namespace DRATEREX.IAP.Overlay.Data
         /// The access points where the item is featured, each with its picture.
         /// </summary>
         public AccessPointConfig[] AccessPointConfigs = new AccessPointConfig[0];
+
+        /// <summary>
+        /// The address of the item's video; empty for an item without one.
+        /// </summary>
+        public string VideoURL;
     }
 
     /// <summary>
