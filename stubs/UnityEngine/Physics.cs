@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: UnityEngine.Physics, RaycastHit, and the physics step of the player loop.
 // Queries test the world bounds of enabled colliders on active objects. The step moves the Rigidbodies,
 // then finds the overlapping collider pairs (sort and sweep on x) and sends OnTrigger*/OnCollision*
-// Enter/Stay/Exit. Nothing pushes anything apart.
+// Enter/Stay/Exit. Nothing pushes anything apart, but a non-kinematic body moved by MovePosition slides
+// along or stops at solid colliders without a Rigidbody (Rigidbody.cs).
 using System;
 using System.Collections.Generic;
 
@@ -232,6 +233,31 @@ namespace UnityEngine
                 }
             }
             return pairs;
+        }
+
+        /// <summary>
+        /// The solid (non-trigger) colliders without a Rigidbody that the body's own solid colliders overlap.
+        /// </summary>
+        internal static List<Collider> StaticSolidsTouched(Rigidbody body)
+        {
+            List<Collider> own = new List<Collider>(), statics = new List<Collider>();
+            foreach (Collider collider in LiveComponents<Collider>())
+            {
+                if (!collider.IsLive || collider.isTrigger)
+                {
+                    continue;
+                }
+                Rigidbody attached = collider.attachedRigidbody;
+                if (attached == null)
+                {
+                    statics.Add(collider);
+                }
+                else if (ReferenceEquals(attached, body))
+                {
+                    own.Add(collider);
+                }
+            }
+            return statics.FindAll(solid => own.Exists(part => part.WorldBounds().Intersects(solid.WorldBounds())));
         }
 
         /// <summary>

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine: UnityEngine.Rigidbody, RigidbodyConstraints and ForceMode. No physics
 // engine: a non-kinematic body moves by its velocity each physics step (with gravity where it uses it,
-// stopping at the ground height 0) and bodies do not push each other. Physics.cs runs the step.
+// stopping at the ground height 0) and bodies do not push each other; one moved by MovePosition slides along
+// or stops at solid colliders without a Rigidbody. Physics.cs runs the step.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -134,14 +136,10 @@ namespace UnityEngine
         /// </summary>
         internal void StandInStep(float deltaTime)
         {
-            if (this.pendingPosition != null)
+            if (this.pendingPosition != null || this.pendingRotation != null)
             {
-                this.transform.position = this.pendingPosition.Value;
+                this.MoveUnlessStopped(this.pendingPosition ?? this.transform.position, this.pendingRotation ?? this.transform.rotation);
                 this.pendingPosition = null;
-            }
-            if (this.pendingRotation != null)
-            {
-                this.transform.rotation = this.pendingRotation.Value;
                 this.pendingRotation = null;
             }
             if (this.isKinematic || this.asleep)
@@ -176,6 +174,33 @@ namespace UnityEngine
             {
                 this.transform.rotation = Quaternion.AngleAxis(spin.magnitude * deltaTime * Mathf.Rad2Deg, spin) * this.transform.rotation;
             }
+        }
+
+        /// <summary>
+        /// Takes the pending move, unless the body is non-kinematic and would newly overlap a solid collider
+        /// without a Rigidbody (a wall): Unity's solver pushes such a body back out, so it slides along the
+        /// wall (the move along z or along x only, first with its turn, then without) or stays where it was.
+        /// </summary>
+        private void MoveUnlessStopped(Vector3 position, Quaternion rotation)
+        {
+            Vector3 fromPosition = this.transform.position;
+            Quaternion fromRotation = this.transform.rotation;
+            List<Collider> touched = this.isKinematic || !this.detectCollisions ? null : StandInPlayer.StaticSolidsTouched(this);
+            Vector3[] positions = { position, new Vector3(fromPosition.x, position.y, position.z), new Vector3(position.x, position.y, fromPosition.z) };
+            foreach (Quaternion turn in new[] { rotation, fromRotation })
+            {
+                foreach (Vector3 place in positions)
+                {
+                    this.transform.position = place;
+                    this.transform.rotation = turn;
+                    if (touched == null || !StandInPlayer.StaticSolidsTouched(this).Exists(solid => !touched.Contains(solid)))
+                    {
+                        return;
+                    }
+                }
+            }
+            this.transform.position = fromPosition;
+            this.transform.rotation = fromRotation;
         }
 
         private bool Frozen(RigidbodyConstraints axis)
