@@ -150,8 +150,9 @@ public class GameMapVehiclesTests
     [Fact]
     public void ThePaidTankShootsAndItsShellBreaksTheHouse()
     {
-        // Driven north-west until it stands south of the house; its turret keeps facing north.
-        string output = Play(Paid(), "tapobject Vehicle_Tank", "wait 2", "hold 463 541 0.9", "wait 1", "press Panel_Tank_Shoot", "wait 2", "show");
+        // Driven north out through its gate, then west until it stands south of the house; its turret keeps facing north.
+        string output = Play(Paid(), "tapobject Vehicle_Tank", "wait 2", "hold 640 700 0.5", "wait 1", "hold 200 400 0.8", "wait 1", "press Panel_Tank_Shoot", "wait 2",
+            "show");
         Assert.Contains("Sound play: sfx_tank_shoot", output);
         Assert.Contains("Sound play: sfx_block_destroy_", output);
         Assert.DoesNotContain("WALL_CONCRETE_SQUARE(Clone) (1.00, 1.00, -1.00)", output);
@@ -161,8 +162,9 @@ public class GameMapVehiclesTests
     [Fact]
     public void ThePaidDrillBreaksTheHouseItDrivesInto()
     {
-        // Drilling, driven north-west until the bit (ahead of the arm, which keeps facing north) is in the house.
-        string output = Play(Paid(), "tapobject Vehicle_Drill", "wait 2", "press Panel_Drill_Drilling", "wait 1", "hold 384 521 1.4", "wait 2", "show");
+        // Drilling, driven north out through its gate, then west until the bit (ahead of the arm, which keeps facing north) is in the house.
+        string output = Play(Paid(), "tapobject Vehicle_Drill", "wait 2", "press Panel_Drill_Drilling", "wait 1", "hold 640 700 0.5", "wait 1", "hold 200 420 1",
+            "wait 2", "show");
         Assert.Contains("Sound play: sfx_drill_drill", output);
         Assert.Contains("Sound play: sfx_block_destroy_", output);
         Assert.DoesNotContain("WALL_CONCRETE_SQUARE(Clone) (1.00, 1.00, -1.00)", output);
@@ -172,12 +174,12 @@ public class GameMapVehiclesTests
     [Fact]
     public void ThePaidCleaningTruckVacuumsThePiecesIntoWallBlocksAndDumpsThemWhenFull()
     {
-        // The wrecking ball breaks the house; the truck, vacuuming, drives north-west through its pieces.
+        // The wrecking ball breaks the house; the truck, vacuuming, drives north out through its gate, then west through the pieces.
         string output = Play(Paid(), "tapobject Vehicle_WreckingBall", "wait 2", "hold 640 700 0.5", "wait 2", "press Panel_WreckingBall_Swing", "wait 4",
             "press VehicleSelectionToggle", "wait 1", "press SwitchVehicle_CleaningTruck", "wait 3", "press Panel_CleaningTruck_Vacuum", "wait 1",
-            "hold 302 557 1.6", "wait 1", "show", "wait 6", "show");
+            "hold 640 700 0.8", "wait 1", "hold 200 420 1.2", "wait 1", "show", "wait 6", "show");
         Assert.Contains("Sound play: sfx_clean_suck", output);
-        Assert.Equal(4, Regex.Matches(After(output, "hold 302 557", "wait 6"), @"CleaningTruck_Point_\d/WALL_\w+_SQUARE\(Clone\) ").Count);
+        Assert.Equal(4, Regex.Matches(After(output, "hold 200 420", "wait 6"), @"CleaningTruck_Point_\d/WALL_\w+_SQUARE\(Clone\) ").Count);
         string dumped = After(output, "wait 6");
         Assert.DoesNotMatch(@"CleaningTruck_Point_\d/WALL", dumped);
         Assert.Equal(4, Regex.Matches(dumped, @"(?m)^WALL_\w+_SQUARE\(Clone\) ").Count);

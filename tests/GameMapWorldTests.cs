@@ -69,7 +69,7 @@ public class GameMapWorldTests
         Assert.Equal(11, Count(output, @"Vehicle_DumpTruck/DumpTruck_Container/WALL_WOOD_SQUARE\(Clone\) "));
         Assert.Contains("Sound play: sfx_machine_off", output);
 
-        PlayerProcess roofs = new PlayerProcess();
+        PlayerProcess roofs = new PlayerProcess { PaidProducts = "com.zenletix.trucks.building.roof" };
         roofs.FinishTutorial();
         output = roofs.Run(IntoMap("Map_01", drive.Select(command => string.Format(command, 900)).ToArray()));
         Assert.Matches(@"Sound play: ui_parking_space[\s\S]*Sound play: sfx_machine_on", output);
@@ -77,12 +77,25 @@ public class GameMapWorldTests
     }
 
     [Fact]
-    public void TheWashingStationWashesTheVehicleThatDroveThroughTheMudWhileItStandsInIt()
+    public void UnboughtTheRoofMachinesGateKeepsTheDumpTruckOutOfItsBay()
     {
         PlayerProcess game = new PlayerProcess();
         game.FinishTutorial();
-        string output = game.Run(IntoMap("Map_01", "tapobject Vehicle_WreckingBall", "wait 1", "hold 1100 250 1.8", "hold 630 600 1.1", "wait 2", "show",
-            "hold 630 600 1", "wait 1", "show"));
+        string output = game.Run(IntoMap("Map_01", "tapobject Vehicle_DumpTruck", "wait 1", "hold 900 600 2", "wait 10", "show"));
+        Assert.Contains("Gates/Gate_RoofMachine/Door ", output);
+        Assert.DoesNotContain("Sound play: sfx_machine_on", output);
+        Assert.DoesNotContain("DumpTruck_Container/ROOF_", output);
+        Assert.Matches(@"\nVehicle_DumpTruck \(-?\d+\.\d+, 0\.60, [0-7]\.\d+\)", output);
+    }
+
+    [Fact]
+    public void TheWashingStationWashesTheVehicleThatDroveThroughTheMudWhileItStandsInIt()
+    {
+        // South, east through the mud and north in through the bought station's gate; out again the same way.
+        PlayerProcess game = new PlayerProcess { PaidProducts = "com.zenletix.trucks.building.carwash" };
+        game.FinishTutorial();
+        string output = game.Run(IntoMap("Map_01", "tapobject Vehicle_WreckingBall", "wait 1", "hold 700 120 1", "wait 1", "hold 1250 330 1.5", "wait 1",
+            "hold 560 700 1.3", "wait 2", "show", "hold 640 120 1.5", "wait 1", "show"));
         string[] shows = Regex.Split(output, "> show");
         Assert.Contains("Sound play: sfx_mud_splash", shows[0]);
         Assert.Matches(@"\nVehicle_WreckingBall \(2[2-5]\.\d+, 0\.60, [0-4]\.\d+\)", shows[1]);
@@ -142,7 +155,7 @@ public class GameMapWorldTests
             typeof(ZenvoRix.DPGestureRecognizer).GetField("initialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
             Game.Boot();
             CommandRunner runner = new CommandRunner(TextWriter.Null);
-            foreach (string command in IntoMap("Map_01", "tapobject Vehicle_DumpTruck", "wait 2", "hold 640 700 1.25", "wait 20", "hold 350 320 1.7", "wait 2",
+            foreach (string command in IntoMap("Map_01", "tapobject Vehicle_DumpTruck", "wait 2", "hold 640 700 1.25", "wait 20", "hold 330 330 2.2", "wait 2",
                 "press Panel_DumpTruck_RaiseLower", "wait 12"))
             {
                 runner.Execute(command);

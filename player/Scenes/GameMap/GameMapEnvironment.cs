@@ -41,16 +41,19 @@ namespace Player
         };
 
         /// <summary>
-        /// What a purchase unlocks besides the item: its gate and the animals of its area.
+        /// What a purchase unlocks besides the item: its gate and the animals of its area. The gate closes the
+        /// item's place, walled round on its other sides: the gate's offset from the item, the way it faces
+        /// (out of the place), its width (the place's) and the place's depth behind it.
         /// </summary>
-        private static readonly Dictionary<TkIAPObjectType, (GateTarget gate, TkPointType animals)> Unlocks = new Dictionary<TkIAPObjectType, (GateTarget, TkPointType)>
+        private static readonly Dictionary<TkIAPObjectType, (GateTarget gate, TkPointType animals, Vector3 gateAt, Vector3 facing, float width, float depth)> Unlocks =
+            new Dictionary<TkIAPObjectType, (GateTarget, TkPointType, Vector3, Vector3, float, float)>
         {
-            { TkIAPObjectType.PaintingMachine, (GateTarget.IAP_PaintingMachine, TkPointType.NextToPaintingMachine) },
-            { TkIAPObjectType.WashingStation, (GateTarget.IAP_WashingStation, TkPointType.NextToWashingStation) },
-            { TkIAPObjectType.RoofMachine, (GateTarget.IAP_RoofMachine, TkPointType.NextToRoofMachine) },
-            { TkIAPObjectType.Tank, (GateTarget.IAP_Tank, TkPointType.None) },
-            { TkIAPObjectType.Drill, (GateTarget.IAP_Drill, TkPointType.None) },
-            { TkIAPObjectType.CleaningTruck, (GateTarget.IAP_CleaningTruck, TkPointType.None) }
+            { TkIAPObjectType.PaintingMachine, (GateTarget.IAP_PaintingMachine, TkPointType.NextToPaintingMachine, new Vector3(7.5f, 0f, 6f), Vector3.right, 7f, 15f) },
+            { TkIAPObjectType.WashingStation, (GateTarget.IAP_WashingStation, TkPointType.NextToWashingStation, new Vector3(0f, 0f, -6.5f), Vector3.back, 8f, 12f) },
+            { TkIAPObjectType.RoofMachine, (GateTarget.IAP_RoofMachine, TkPointType.NextToRoofMachine, new Vector3(0f, 0f, -9.5f), Vector3.back, 18f, 9f) },
+            { TkIAPObjectType.Tank, (GateTarget.IAP_Tank, TkPointType.None, new Vector3(0f, 0f, 4f), Vector3.forward, 7f, 7f) },
+            { TkIAPObjectType.Drill, (GateTarget.IAP_Drill, TkPointType.None, new Vector3(0f, 0f, 4f), Vector3.forward, 7f, 7f) },
+            { TkIAPObjectType.CleaningTruck, (GateTarget.IAP_CleaningTruck, TkPointType.None, new Vector3(0f, 0f, 4f), Vector3.forward, 7f, 7f) }
         };
 
         /// <summary>
@@ -393,8 +396,8 @@ namespace Player
 
         /// <summary>
         /// The locked items, the machines' (the world part's) and the vehicles' (the vehicle part's), with
-        /// their store triggers: each gets its gate (in front of a vehicle, toward the map's centre from a
-        /// machine), the animals of its area and a coin above it.
+        /// their store triggers: each gets its gate with the walls of its place (the vehicle's parking, the
+        /// machine's bay), the animals of its area and a coin above it.
         /// </summary>
         private static void BuildLockedItems(GameMapContext map)
         {
@@ -414,11 +417,13 @@ namespace Player
             {
                 TkIAPObjectType type = items[i].IAPObjectType();
                 Transform at = items[i].transform;
-                Vector3 front = items[i].GetComponent<TkVehicle>() != null ? at.forward * 4f : new Vector3(-at.position.x, 0f, -at.position.z).normalized * 9f;
                 Set(items[i], "gateToOpen", Unlocks[type].gate);
                 Set(items[i], "animalPointType", Unlocks[type].animals);
-                Vector3 gateAt = at.position + front;
-                gates.Add(NewSerialized(groupType, ("target", Unlocks[type].gate), ("gates", new[] { Gate("Gate_" + type, map.GateManager.transform, new Vector3(gateAt.x, 0f, gateAt.z), front) })));
+                Vector3 gateAt = at.TransformPoint(Unlocks[type].gateAt);
+                gateAt.y = 0f;
+                Quaternion facing = Quaternion.LookRotation(at.TransformDirection(Unlocks[type].facing));
+                gates.Add(NewSerialized(groupType, ("target", Unlocks[type].gate), ("gates", new[] { Gate("Gate_" + type, map.GateManager.transform, gateAt, facing, Unlocks[type].width) })));
+                Walls("Walls_" + type, map.GateManager.transform.parent, gateAt, facing, Unlocks[type].width, Unlocks[type].depth);
                 itemCoins[i] = Node("IAPCoin_" + type, coins, at.position + Vector3.up * 10f, typeof(TkIAPCoin)).GetComponent<TkIAPCoin>();
                 Set(itemCoins[i], "coin", Node("Coin", itemCoins[i].transform).transform);
                 Set(itemCoins[i], "lockedTypes", new[] { type });
@@ -433,17 +438,29 @@ namespace Player
         /// A gate across the way, facing along it: a door that sinks when it opens, with a light that
         /// turns from red to green.
         /// </summary>
-        private static TkGate Gate(string name, Transform parent, Vector3 position, Vector3 facing)
+        private static TkGate Gate(string name, Transform parent, Vector3 position, Quaternion facing, float width)
         {
             GameObject go = Node(name, parent, position, typeof(TkGate));
-            go.transform.rotation = Quaternion.LookRotation(facing);
+            go.transform.rotation = facing;
             GameObject light = Node("Light", go.transform, new Vector3(0f, 5f, 0f), typeof(MeshRenderer));
             light.GetComponent<MeshRenderer>().sharedMaterial = BlankMaterial("GateLight");
             TkGate gate = go.GetComponent<TkGate>();
-            Set(gate, "doorTransform", Box("Door", go.transform, Vector3.zero, new Vector3(4f, 3f, 0.5f), false, "Ignore Raycast").transform);
+            Set(gate, "doorTransform", Box("Door", go.transform, Vector3.zero, new Vector3(width, 3f, 0.5f), false, "Ignore Raycast").transform);
             Set(gate, "lightMeshes", new[] { light.GetComponent<MeshRenderer>() });
             Set(gate, "particlePlayer", Particles(go, TkParticleEnum.General_GateLocked_IAP, TkParticleEnum.General_GateUnlocked));
             return gate;
+        }
+
+        /// <summary>
+        /// The solid walls of a gate's place, which stay when the gate opens: its two sides and its back.
+        /// </summary>
+        private static void Walls(string name, Transform parent, Vector3 gateAt, Quaternion facing, float width, float depth)
+        {
+            Transform walls = Node(name, parent, gateAt).transform;
+            walls.rotation = facing;
+            Box("Wall_Left", walls, new Vector3(-width / 2f, 0f, -depth / 2f), new Vector3(0.5f, 2f, depth), false, "Ignore Raycast");
+            Box("Wall_Right", walls, new Vector3(width / 2f, 0f, -depth / 2f), new Vector3(0.5f, 2f, depth), false, "Ignore Raycast");
+            Box("Wall_Back", walls, new Vector3(0f, 0f, -depth), new Vector3(width, 2f, 0.5f), false, "Ignore Raycast");
         }
 
         #endregion locked items

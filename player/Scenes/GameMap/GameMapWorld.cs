@@ -24,7 +24,7 @@ namespace Player
     /// The game scene's ground: the building grid, the environment manager with the building blocks and
     /// their decorations, the machines and the prebuilt houses. The grid (6 x 6 tiles of 2 units) lies at
     /// the map's centre; the block machine (-12, 18) and the roof machine (12, 18) stand north of it with
-    /// their parking spots 6 units south of them, the painting machine west (-24, 2), the washing station
+    /// their parking spots 6 units south of them, the painting machine west (-32, 2), the washing station
     /// east (24, 2), the garage south (0, -28).
     /// </summary>
     public static class GameMapWorld
@@ -371,7 +371,7 @@ namespace Player
         /// </summary>
         private static TkIAPObject BuildPaintingMachine(Transform parent)
         {
-            GameObject go = Machine(parent, "PaintingMachine", new Vector3(-24f, 0f, 2f), typeof(TkPaintingMachineVisualEffects), typeof(TkIAPObject), typeof(TkPaintingMachine));
+            GameObject go = Machine(parent, "PaintingMachine", new Vector3(-32f, 0f, 2f), typeof(TkPaintingMachineVisualEffects), typeof(TkIAPObject), typeof(TkPaintingMachine));
             TkPaintingMachine machine = go.GetComponent<TkPaintingMachine>();
             Set(machine, "soundHelper", SoundHelper<TkPaintingMachineSoundHelper>("PaintingMachine_Sound", go.transform, MachineSounds));
             (string side, Color colour, TkParticleEnum spray)[] spots =
