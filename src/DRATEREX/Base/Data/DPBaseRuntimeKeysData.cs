@@ -25,7 +25,7 @@ namespace DRATEREX.Base.Data {
         public const string crossPromotionApiVersion = "crossPromotionApiVersion";
         public const string crossPromotionOverlayID = "crossPromotionOverlayID";
               
-        public const string analyticsEnabled = "crosspromotionEnabled";
+        public const string analyticsEnabled = "analyticsEnabled";
         public const string analyticsVersion = "analyticsVersion";
 		public const string analyticsFlurryEnabled = "analyticsFlurryEnabled";
 		public const string analyticsLocalyticsEnabled = "analyticsLocalyticsEnabled";
