@@ -274,6 +274,7 @@ namespace DRATEREX.Base.WWWSupport.Services
 			{
 				StopCoroutine (requestCoroutine);
 				requestRunningDict.Remove (request);
+				TryStartNextPendingRequest ();
 			}
 			else 
 			{
