@@ -5,6 +5,7 @@ namespace DRATEREX.CrossPromotion
 
     public class CPAnimationModule : MonoBehaviour
     {
+        [SerializeField]
         CPAnimationType animatorType;
         [SerializeField]
         List<Animator> animatorsList = new List<Animator>();
@@ -15,7 +16,7 @@ namespace DRATEREX.CrossPromotion
         /// </summary>
         public Animator GetAnimator()
         {
-            Animator moduleAnimator = new Animator();
+            Animator moduleAnimator = null;
 
             foreach (var cpAnimator in this.animatorsList)
             {
