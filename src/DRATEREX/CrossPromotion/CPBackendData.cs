@@ -98,8 +98,7 @@ namespace DRATEREX.CrossPromotion
         {
             if (instance == null)
             {
-                GameObject go = new GameObject(typeof(CPBackendData).Name);
-                instance = go.AddComponent<CPBackendData>();
+                instance = this;
                 DontDestroyOnLoad(this);
                 Init();
             }
