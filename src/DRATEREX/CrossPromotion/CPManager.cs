@@ -113,8 +113,8 @@ namespace DRATEREX.CrossPromotion
             if (DPGameSettingsController.ShouldShowCrossPromotion())
             {
                 canAnimatedIn = true;
-                StartCoroutine(WaitWithDataForModulesToLoad());
                 ShowHideCrossPromotion(CrossPromotionStatus.Show);
+                StartCoroutine(WaitWithDataForModulesToLoad());
             }
             else
             {
@@ -133,9 +133,8 @@ namespace DRATEREX.CrossPromotion
             CPBackendData.Instance.Initialize();
             CPBackendData.Instance.OnCPReceiveDataFromBackEnd += OnCPReceiveData;
             
-            // Taken when Initialize runs, before any section scene is added, so it stays the scene
-            // holding this manager.
-            cpMainScene = SceneManager.GetActiveScene();
+            // Taken from this manager's own game object, so it is the scene holding this manager.
+            cpMainScene = gameObject.scene;
             DPGameSettingsController.OnSettingsDataChangedWithType += OnSettingsDataChanged;
 
             // LoadModules runs only from this completion callback, so no section scene loads until
@@ -158,7 +157,7 @@ namespace DRATEREX.CrossPromotion
         {
             CPDataManager.Instance.Initialize(CPBackendData.Instance.CpJsonData);
 
-            if (CPDataManager.Data != null && CPDataManager.Data.crosspromotionModules.Contains("newsModule"))
+            if (CPDataManager.Data != null && !CPDataManager.Data.crosspromotionModules.Contains("newsModule"))
             {
                 List<string> stringList = new List<string>();
                 stringList = CPDataManager.Data.crosspromotionModules.ToList();
@@ -199,7 +198,7 @@ namespace DRATEREX.CrossPromotion
         /// </summary>
         private IEnumerator WaitWithDataForModulesToLoad()
         {
-            while (!isAllModuleLoaded && !isModuleLanguageLoaded)
+            while (!isAllModuleLoaded || !isModuleLanguageLoaded)
             {
                 yield return null;
             }
