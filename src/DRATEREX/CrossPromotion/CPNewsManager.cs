@@ -33,6 +33,7 @@ namespace DRATEREX.CrossPromotion
         {
             if (CrossPromotion.Data.CPDataManager.Data != null)
             {
+                canBeShow = false;
                 foreach (var l_key in CrossPromotion.Data.CPDataManager.Data.crosspromotionModules)
                 {
                     if (l_key == "newsModule" && CPSettingsManager.ShouldShowCrossPromotion())
