@@ -83,9 +83,8 @@ public class TkAnimalNavMeshHelper : MonoBehaviour
 			{
 				currentPoint = point;
 				navMeshAgent.SetDestination(currentPoint.transform.position);
-				// This records the target type named on the point just left, while the branch
-				// below records the new point's own type.
-				currentPointType = currentPoint.GotoOtherArea.SpecificTargetType;
+				// This records the new point's own type, as the branch below does.
+				currentPointType = currentPoint.PointType;
 			}
 		}
 		else if (wayPointsManager.TryFindPointInOtherTypeRandomly(currentPointType , out point)) 
