@@ -65,9 +65,12 @@ public class TkBlockSpawningMachinePiston : MonoBehaviour
 	{
 		StopMoveEnumerator();
 		MoveUp();
-		// Completion comes from the pipe colour event, not the piston motion, which loops until
-		// ResetPiston.
-		pipe.ChangeToTargetColor();
+		// Completion comes from the pipe colour event (or at once without a pipe), not the piston
+		// motion, which loops until ResetPiston.
+		if (pipe != null)
+			pipe.ChangeToTargetColor();
+		else
+			SendPistonAnimationCompleteEvent();
 		bubblePlayer.Stop(true);
 	}
 
@@ -94,11 +97,12 @@ public class TkBlockSpawningMachinePiston : MonoBehaviour
 	public void ResetPiston()
 	{
 		StopMoveEnumerator();
-		pipe.ChangeToDefaultColor();
+		if (pipe != null)
+			pipe.ChangeToDefaultColor();
 		machineSoundHelper.StopSound(liquidSoundID);
 
 		// Avoids restarting the crossfade when the piston is already going down.
-		if (!pistonAnimation.IsPlaying(downAnimation))
+		if (pistonAnimation != null && !pistonAnimation.IsPlaying(downAnimation))
 			pistonAnimation.CrossFade(downAnimation, 0.25f);
 	}
 
