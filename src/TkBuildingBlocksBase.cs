@@ -168,17 +168,20 @@ public class TkBuildingBlocksBase : TkGrabableObject
 
     protected override void PlayFallSound()
     {
-        blockSoundHelper.PlayDroppedOnGroundSound();
+        if (blockSoundHelper != null)
+            blockSoundHelper.PlayDroppedOnGroundSound();
     }
 
     protected override void PlayPushSound()
     {
-        blockSoundHelper.PlayMoveBlockSound();
+        if (blockSoundHelper != null)
+            blockSoundHelper.PlayMoveBlockSound();
     }
 
     protected override void StopPushSound()
     {
-        blockSoundHelper.StopMoveBlockSound();
+        if (blockSoundHelper != null)
+            blockSoundHelper.StopMoveBlockSound();
     }
 
     /// <summary>
