@@ -231,8 +231,8 @@ public class TkBuildingBlocksDecorationManager
     }
 
     /// <summary>
-    /// Joins the block and its neighbours to the first group that already holds the block, or else
-    /// starts a new group.
+    /// Joins the block and its neighbours to the first group that holds any of them, merging any
+    /// other such group into it, or else starts a new group.
     /// </summary>
     private void AddBlockAndItsNeighbourBlocksToDictionary(TkBuildingBlocksBase block, int blockLevel)
     {
@@ -240,20 +240,50 @@ public class TkBuildingBlocksDecorationManager
         List<TkBuildingBlocksBase> neighbourList = new List<TkBuildingBlocksBase>();
         TkGridManager.TryGetAllNeighbourBlocks(block.BlockTransformHelper.TileIndex, blockLevel, out neighbourList);
 
+        List<TkBuildingBlocksBase> linkedGroup = null;
+
         foreach (var item in neighbourBlocksGroupDic)
         {
-            if (item.Value.Contains(block))
+            bool isLinked = item.Value.Contains(block);
+            for (int i = 0; i < neighbourList.Count && !isLinked; i++)
+            {
+                isLinked = item.Value.Contains(neighbourList[i]);
+            }
+
+            if (!isLinked)
+            {
+                continue;
+            }
+
+            if (linkedGroup == null)
             {
                 isInDictionary = true;
+                linkedGroup = item.Value;
+
+                if (!linkedGroup.Contains(block))
+                {
+                    linkedGroup.Add(block);
+                }
 
                 for (int i = 0; i < neighbourList.Count; i++)
                 {
-                    if (!item.Value.Contains(neighbourList[i]))
+                    if (!linkedGroup.Contains(neighbourList[i]))
                     {
-                        item.Value.Add(neighbourList[i]);
+                        linkedGroup.Add(neighbourList[i]);
                     }
                 }
-                break;
+            }
+            else
+            {
+                // Another group sharing a block is merged into the first one and left empty.
+                for (int i = 0; i < item.Value.Count; i++)
+                {
+                    if (!linkedGroup.Contains(item.Value[i]))
+                    {
+                        linkedGroup.Add(item.Value[i]);
+                    }
+                }
+                item.Value.Clear();
             }
         }
 
