@@ -18,8 +18,8 @@ public class TkDumpTruckContainerPoints : TkVehicleContainerPoints
     private float moveToPointSpeed = 0.45f;
     private float defaultColliderHeight;
     /// <summary>
-    /// One shared sequence, so block move and rotate tweens run one after another, not at the same
-    /// time.
+    /// The latest block's sequence, so its move and rotate tweens run one after another, not at the
+    /// same time.
     /// </summary>
     private Sequence blockSequence;
 
@@ -143,6 +143,7 @@ public class TkDumpTruckContainerPoints : TkVehicleContainerPoints
         Tween moveTween = block.transform.DOLocalMove(blockPointLocalPos, this.moveToPointSpeed);
         Tween rotateTween = block.transform.DOLocalRotate(Vector3.zero, this.moveToPointSpeed).OnComplete(() => OnBlockRotateComplete(block));
 
+        this.blockSequence = DOTween.Sequence();
         this.blockSequence.Append(moveTween);
         this.blockSequence.Append(rotateTween);
     }
