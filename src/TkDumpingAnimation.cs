@@ -57,6 +57,7 @@ public class TkDumpingAnimation : IDisposable
         // With no blocks no tween runs, so the complete event never fires for an empty container.
         if (this.blocksInContainer.Count > 0)
         {
+            this.blockSequence = DOTween.Sequence();
             for (int i = 0; i < this.blocksInContainer.Count; i++)
             {
                 TkBuildingBlocksBase curBlock = this.blocksInContainer[i];

@@ -96,7 +96,7 @@ public class GameMapVehiclesTests
     {
         // Parked at the machine's wood bay, then backed onto the grid's west side.
         string output = Play("tapobject Vehicle_DumpTruck", "wait 2", "hold 640 700 1.25", "wait 20", "show", "hold 671 265 2", "wait 2",
-            "press Panel_DumpTruck_RaiseLower", "wait 8", "show");
+            "press Panel_DumpTruck_RaiseLower", "wait 22", "show");
         Assert.Equal(12, Regex.Matches(After(output, "show", "hold 671"), @"DumpTruck_Container/WALL_WOOD_SQUARE\(Clone\) ").Count);
         string dumped = After(output, "press Panel_DumpTruck_RaiseLower");
         Assert.DoesNotContain("DumpTruck_Container/WALL", dumped);

@@ -160,7 +160,7 @@ public class GameMapWorldTests
             Game.Boot();
             CommandRunner runner = new CommandRunner(TextWriter.Null);
             foreach (string command in IntoMap("Map_01", "tapobject Vehicle_DumpTruck", "wait 2", "hold 640 700 1.25", "wait 20", "hold 330 330 2.2", "wait 2",
-                "press Panel_DumpTruck_RaiseLower", "wait 12"))
+                "press Panel_DumpTruck_RaiseLower", "wait 26"))
             {
                 runner.Execute(command);
             }
