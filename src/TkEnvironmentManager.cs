@@ -182,7 +182,10 @@ public class TkEnvironmentManager : MonoBehaviour, ITkMainGameComponent
     /// </summary>
     private void OnDestroy()
     {
-        _instance = null;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
 
     #endregion MonoBehaviour
