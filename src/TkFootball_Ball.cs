@@ -43,7 +43,7 @@ public class TkFootball_Ball : TkPhysicsObject
 
     private void Update()
     {
-        if (Initialised)
+        if (Initialised && shadowTransform != null)
         {
             shadowTransform.position = objRigidbody.position;
         }
