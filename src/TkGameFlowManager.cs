@@ -66,7 +66,8 @@ public class TkGameFlowManager : MonoBehaviour, ITkMainGameComponent
 
         // The normal flow moves on from its current state rather than being set up from the start.
         normalGameFlow.GoToNextState();
-        // Subscribes to normal completion a second time, after Initialise already did.
+        // Keeps a single subscription to normal completion, which Initialise already added.
+        normalGameFlow.OnGameFlowComplete -= OnNormalGameFlowCompleted;
         normalGameFlow.OnGameFlowComplete += OnNormalGameFlowCompleted;
     }
 
