@@ -52,7 +52,10 @@ public class TkGateManager : MonoBehaviour, ITkMainGameComponent
 
     private void OnDestroy()
     {
-        _instance = null;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
 
     private void SetIAPGates()
@@ -128,10 +131,19 @@ public class TkGateManager : MonoBehaviour, ITkMainGameComponent
                     refList[i].gates[j].Open();
                 }
             }
+
+            if (refList != gatesOnMap)
+            {
+                RemoveGateFromList(ref gatesOnMap, refList[i]);
+            }
+            if (refList != iapGates)
+            {
+                RemoveGateFromList(ref iapGates, refList[i]);
+            }
         }
 
-        // The passed list is replaced, so the other list still holds these groups and their gates
-        // will already be destroyed.
+        // The passed list is replaced, and its groups are dropped from the other list so their
+        // destroyed gates are not touched again.
         refList = new List<GatesOnMap>();
     }
 
