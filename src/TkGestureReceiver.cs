@@ -91,7 +91,7 @@ public class TkGestureReceiver : MonoBehaviour
             if (Mathf.Abs(pinchDistanceDelta) > minPinchDistance)
             {
                 pinchDistanceDelta *= pinchRatio;
-                OnPinch(pinchDistanceDelta);
+                if (OnPinch != null) OnPinch(pinchDistanceDelta);
             }
             else
             {
@@ -107,7 +107,7 @@ public class TkGestureReceiver : MonoBehaviour
             {
                 // Scales by π/2, so a 1° turn is reported as about 1.57.
                 turnAngleDelta *= pinchTurnRatio;
-                OnTwist(turnAngleDelta);
+                if (OnTwist != null) OnTwist(turnAngleDelta);
             }
             else
             {
