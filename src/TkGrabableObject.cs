@@ -65,6 +65,6 @@ public class TkGrabableObject : TkPhysicsObject
     {
         // worldPositionStays is true, so the object keeps its world pose when attached or
         // released.
-        transform.SetParent(bDefaultParent ? defaultParent : parent, true);
+        transform.SetParent((bDefaultParent || parent == null) ? defaultParent : parent, true);
     }
 }
