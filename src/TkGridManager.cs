@@ -264,7 +264,7 @@ public class TkGridManager : MonoBehaviour, ITkMainGameComponent
 
 	public static bool TryGetTileIndexByPosition(Vector3 pos, out TkTileIndex index, bool bClampIndex = false)
 	{
-		return Instance.GetTileIndexByPosition(pos, out index, bClampIndex: false);
+		return Instance.GetTileIndexByPosition(pos, out index, bClampIndex);
 	}
 
 	public static bool TryGetNeighbourBlock(TkTileIndex index, int blockLevel, NeighbourDirectionEnum nbDirection, out TkBuildingBlocksBase block)
@@ -367,8 +367,9 @@ public class TkGridManager : MonoBehaviour, ITkMainGameComponent
 
 		if (bClampIndex)
 		{
-			row  = Mathf.Clamp(row, 0, gridSize.Row);
-			line = Mathf.Clamp(line, 0, gridSize.Line);
+			row  = Mathf.Clamp(row, 0, gridSize.Row - 1);
+			line = Mathf.Clamp(line, 0, gridSize.Line - 1);
+			index = new TkTileIndex(row, line);
 			return true;
 		}
 
