@@ -64,6 +64,11 @@ public class TkIAPObject : MonoBehaviour
     /// </summary>
     public void PlayUnlockParticle(float loopDelay)
     {
+        if (unlockParticle == null)
+        {
+            return;
+        }
+
         unlockParticle.Play(TkParticleEnum.IAP_Unlock);
         StartCoroutine(PlayUnlockParticleTwice(loopDelay));
     }
