@@ -37,8 +37,12 @@ public class TkMachineIdleAnimationTrigger : MonoBehaviour
 			TkVehicle vehicle = other.GetComponent<TkVehicle>();
 			if (vehicle != null && vehicle.IsActiveVehicle)
 			{
-				// Only one vehicle is tracked; a second entry replaces it without unsubscribing
+				// Only one vehicle is tracked; a second entry replaces it after unsubscribing
 				// from the first.
+				if (vehicleOnTrigger != null)
+				{
+					vehicleOnTrigger.OnVehicleDeactivated -= OnVehicleExitedTrigger;
+				}
 				vehicleOnTrigger = vehicle;
 				vehicleOnTrigger.OnVehicleDeactivated += OnVehicleExitedTrigger;
 				if (ActiveVehicleNearby != null)
