@@ -80,6 +80,8 @@ public class TkPaintingMachine : TkMachine
 			// OnPaintingFinished pops the head.
 			if (spotsToPaint.Count == 1)
 			{
+				// Ends a running idle loop after its current phase so it is not replayed over the painting.
+				waitingToPaint = true;
 				StartPaintingSequence();
 			}
 			else
