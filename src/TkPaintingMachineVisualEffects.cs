@@ -245,6 +245,8 @@ public class TkPaintingMachineVisualEffects : TkMachineVisualEffects
 	public void StopIdleAnimation()
 	{
 		playingIdleAnimation = false;
+		TkUtils.CancelInvokeHelperEnumerator(idleAnimation);
+		idleAnimationBlock.ToggleGameObject(false);
 		StopPlayingEffects();
 	}
 }
