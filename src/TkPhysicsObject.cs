@@ -149,9 +149,9 @@ public class TkPhysicsObject : TkMapInitialisable
             }
 
             if(isFalling) {
-                // We are only really landed if the velocity goes in the other way, so 
-                // we'll check that for simplicity's sake
-                bool hasLanded = objRigidbody.velocity.y >= 0.5f;
+                // We count as landed once the downward velocity has stopped or reversed,
+                // so we'll check that for simplicity's sake
+                bool hasLanded = objRigidbody.velocity.y >= -minIdleVelocity;
 
                 if(hasLanded) {
                     PlayFallSound();

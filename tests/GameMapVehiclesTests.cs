@@ -100,6 +100,7 @@ public class GameMapVehiclesTests
         Assert.Equal(12, Regex.Matches(After(output, "show", "hold 671"), @"DumpTruck_Container/WALL_WOOD_SQUARE\(Clone\) ").Count);
         string dumped = After(output, "press Panel_DumpTruck_RaiseLower");
         Assert.DoesNotContain("DumpTruck_Container/WALL", dumped);
+        Assert.Contains("Sound play: sfx_block_on_ground_wood", dumped);
         Assert.Contains("WALL_WOOD_SQUARE(Clone) (-5.00, 1.00, -1.00)", dumped);
         Assert.Contains("WALL_WOOD_SQUARE(Clone) (-5.00, 3.00, -1.00)", dumped);
     }
