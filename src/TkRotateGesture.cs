@@ -138,7 +138,7 @@ public class TkRotateGesture
                         {
                             // Pitch needs both Y deltas over 10 px. The smaller signed delta is
                             // divided by 5, so 15 and 30 give 3.
-                            if (deltaYFirstFinger * deltaYSecondFinger >= 0 && Math.Abs(deltaYFirstFinger) > 10 && Math.Abs(deltaYSecondFinger) > 10)
+                            if (OnXRotate != null && deltaYFirstFinger * deltaYSecondFinger >= 0 && Math.Abs(deltaYFirstFinger) > 10 && Math.Abs(deltaYSecondFinger) > 10)
                             {
                                 OnXRotate((deltaYSecondFinger > deltaYFirstFinger ? deltaYFirstFinger : deltaYSecondFinger) / 5);
                             }
@@ -149,7 +149,8 @@ public class TkRotateGesture
                                            && firstFinger.FingerPositionScreenSpace.y < Screen.height / 2)
                                           ? -1
                                           : 1);
-                            OnYRotate((deltaXSecondFinger > deltaXFistFinger ? deltaXFistFinger : deltaXSecondFinger)*directY / 10, Vector2.zero);
+                            if (OnYRotate != null)
+                                OnYRotate((deltaXSecondFinger > deltaXFistFinger ? deltaXFistFinger : deltaXSecondFinger)*directY / 10, Vector2.zero);
                         }
                         else
                         {
