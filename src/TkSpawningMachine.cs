@@ -182,9 +182,9 @@ public class TkSpawningMachine : TkMachine
     }
     protected void OnVehicleEntered(TkSpawningMachineTriggerData spawner, TkVehicle vehicle)
     {
-        // With || this test is true for every state, so entry is decided only by
-        // CheckIfVehicleCanUseMachine.
-        if (currentState != MachineState.Occupied || currentState != MachineState.WaitingToStartSpawning)
+        // Only a machine that is neither occupied nor waiting accepts a vehicle; entry is then
+        // decided by CheckIfVehicleCanUseMachine.
+        if (currentState != MachineState.Occupied && currentState != MachineState.WaitingToStartSpawning)
         {
             if(CheckIfVehicleCanUseMachine(vehicle) == true)
             {
