@@ -24,6 +24,7 @@ public class TkSplashAnimationManager : MonoBehaviour
     private float animationStartDelay = 1.5f;
 
     private bool playingAnimation;
+    private Coroutine splashRoutine;
     private Vector3 cameraRotate = new Vector3(0,180,0);
     private Vector3 cameraPosOffset = Vector3.zero;
     private TkSplashAnimationInform curAnimationInform;
@@ -39,7 +40,7 @@ public class TkSplashAnimationManager : MonoBehaviour
 
     public void PlaySplashScreenAnimation()
     {
-        StartCoroutine(DoPlaySplashScreenAnimation());
+        splashRoutine = StartCoroutine(DoPlaySplashScreenAnimation());
     }
 
     /// <summary>
@@ -48,6 +49,12 @@ public class TkSplashAnimationManager : MonoBehaviour
     /// </summary>
     public void SpeedAnimationToEnd()
     {
+        if(splashRoutine != null)
+        {
+            StopCoroutine(splashRoutine);
+            splashRoutine = null;
+        }
+        playingAnimation = false;
         SwitchToIdle();
         if(OnSplashAnimationDone != null)
         {
