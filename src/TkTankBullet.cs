@@ -239,7 +239,7 @@ public class TkTankBulletCollisionHelper : MonoBehaviour
         {
             OnCollided(collisionPoint);
             // The rigidbody goes back to its starting local position after reporting a hit.
-            rb.position = this.defaultPos;
+            rb.position = transform.parent != null ? transform.parent.TransformPoint(this.defaultPos) : this.defaultPos;
         }
     }
 
