@@ -162,8 +162,11 @@ public class TkUIManager : MonoBehaviour, ITkMainGameComponent
     /// </summary>
     private void OnDestroy()
     {
-        OnUIManagerInitialised = null;
-        _instance = null;
+        if (_instance == this)
+        {
+            OnUIManagerInitialised = null;
+            _instance = null;
+        }
     }
 
     /// <summary>
