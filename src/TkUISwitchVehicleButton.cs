@@ -237,8 +237,11 @@ public class TkUISwitchVehicleButton : TKUIBasicButton
     private void ShakeButton(float duration, int loops = 0)
     {
         TkUtils.KillTween(rotateTween);
-        // Needs an assigned particle player; there is no null check here, unlike in Initialise.
-        particlePlayer.Play(this.transform.position, Vector3.zero, Vector3.one);
+        // The particle player is optional, as in Initialise.
+        if (particlePlayer != null)
+        {
+            particlePlayer.Play(this.transform.position, Vector3.zero, Vector3.one);
+        }
         rotateTween = myUITransform.DOShakeRotation(duration, 
             new Vector3(0.0f, 0.0f, shakeZRotation), 
             shakeVibrato, 
@@ -253,7 +256,10 @@ public class TkUISwitchVehicleButton : TKUIBasicButton
         KillTweens();
         myUITransform.localRotation = Quaternion.identity;
         myUITransform.localScale = Vector3.one;
-        particlePlayer.Stop();
+        if (particlePlayer != null)
+        {
+            particlePlayer.Stop();
+        }
     }
     #endregion //Public_Methods
 
