@@ -62,7 +62,7 @@ public class TkVacuumObject : MonoBehaviour
         // height.
         targetPos.y = mainRigidbody.position.y;
 
-        Vector3 targetPosition = Vector3.MoveTowards(mainRigidbody.position, targetPos, Time.fixedTime * speed);
+        Vector3 targetPosition = Vector3.MoveTowards(mainRigidbody.position, targetPos, Time.deltaTime * speed);
 
         mainRigidbody.MovePosition(targetPosition);
 

@@ -161,7 +161,7 @@ public class GameMapVehiclesTests
         // The wrecking ball breaks the house; the truck, vacuuming, drives north out through its gate, then west through the pieces.
         string output = Play(Paid(), "tapobject Vehicle_WreckingBall", "wait 2", "hold 640 700 0.5", "wait 2", "press Panel_WreckingBall_Swing", "wait 4",
             "press VehicleSelectionToggle", "wait 1", "press SwitchVehicle_CleaningTruck", "wait 3", "press Panel_CleaningTruck_Vacuum", "wait 1",
-            "hold 640 700 0.8", "wait 1", "hold 200 420 1.2", "wait 1", "show", "wait 6", "show");
+            "hold 640 700 0.8", "wait 1", "hold 200 420 1.2", "wait 3", "show", "wait 6", "show");
         Assert.Contains("Sound play: sfx_clean_suck", output);
         Assert.Equal(4, Regex.Matches(After(output, "hold 200 420", "wait 6"), @"CleaningTruck_Point_\d/WALL_\w+_SQUARE\(Clone\) ").Count);
         string dumped = After(output, "wait 6");
