@@ -113,8 +113,7 @@ public class TkVehicle : MonoBehaviour
     }
 
     /// <summary>
-    /// Assumes Initialise ran; vehicleUIHelper and vehicleRenderHelper are used without null
-    /// checks.
+    /// Assumes Initialise ran; vehicleRenderHelper is used without a null check.
     /// </summary>
     protected virtual void OnDestroy()
     {
@@ -251,8 +250,11 @@ public class TkVehicle : MonoBehaviour
     protected virtual void CleanEvents()
     {
         raycastReceiver.OnTouch -= OnTouchVehicle;
-        vehicleUIHelper.OnUIPanelShown -= OnUIPanelShown;
-        vehicleUIHelper.CleanData();
+        if (vehicleUIHelper != null)
+        {
+            vehicleUIHelper.OnUIPanelShown -= OnUIPanelShown;
+            vehicleUIHelper.CleanData();
+        }
 
         TkGridManager.BuildingCornerHelper.OnTriggerEnterAction -= BuildingCornerEnter;
         TkGridManager.BuildingCornerHelper.OnTriggerExitAction -= BuildingCornerExit;
