@@ -102,13 +102,14 @@ public class TkVehicleUIHandleButton : TkUIPressableObject
     }
 
     /// <summary>
-    /// Never turns input back on, even if a click move had turned it off.
+    /// Turns input back on only if it interrupts a move that had turned it off.
     /// </summary>
     public void MoveDown()
     {
+        bool restoreInput = isTransitioning && autoToggleInput;
         Move(downQuaternion, () =>
         {
-            OnMoveComplete(false, false);
+            OnMoveComplete(false, restoreInput);
         });
     }
 }
