@@ -75,8 +75,7 @@ public class TkVehicleUIHelper
 
         if (boundUIButton != null)
         {
-            // The button may be missing for this vehicle type, so every use of it here is guarded;
-            // the activation handlers below assume it exists.
+            // The button may be missing for this vehicle type, so every use of it here is guarded.
             boundUIButton.OnButtonPressed += OnUIButtonDown;
         }
 
@@ -87,8 +86,8 @@ public class TkVehicleUIHelper
             vehicleUIPanel.OnUIObjectShown += OnPanelShown;
         }
 
-        // Listener setup needs the panel as well, because the horn button is looked up inside it.
-        if (boundUIButton != null)
+        // Listener setup needs the panel, because the horn button is looked up inside it.
+        if (vehicleUIPanel != null)
         {
             SetUpButtonListeners();
         }
@@ -99,12 +98,18 @@ public class TkVehicleUIHelper
     /// </summary>
     public virtual void CleanData()
     {
-        // Only the horn button is null-checked; the vehicle and panel must still be set from
-        // Initialise.
+        // The vehicle must still be set from Initialise.
         CleanButtonListeners();
+        if (boundUIButton != null)
+        {
+            boundUIButton.OnButtonPressed -= OnUIButtonDown;
+        }
         vehicle.OnVehicleActivated -= OnVehicleActivated;
         vehicle.OnVehicleDeactivated -= OnVehicleDeactivated;
-        vehicleUIPanel.OnUIObjectShown -= OnPanelShown;
+        if (vehicleUIPanel != null)
+        {
+            vehicleUIPanel.OnUIObjectShown -= OnPanelShown;
+        }
     }
 
     /// <summary>
@@ -144,7 +149,10 @@ public class TkVehicleUIHelper
     private void OnVehicleActivated(TkVehicle vehicle)
     {
         vehicleIsActive = true;
-        boundUIButton.OnVehicleActivatedEffect(true);
+        if (boundUIButton != null)
+        {
+            boundUIButton.OnVehicleActivatedEffect(true);
+        }
 
         TkUIManager.Instance.TruckBubble.ShowBubble(vehicle);
 
@@ -166,7 +174,10 @@ public class TkVehicleUIHelper
     private void OnVehicleDeactivated(TkVehicle vehicle)
     {
         vehicleIsActive = false;
-        boundUIButton.OnVehicleDeactivatedEffect();
+        if (boundUIButton != null)
+        {
+            boundUIButton.OnVehicleDeactivatedEffect();
+        }
         // Hides the panel when the vehicle is no longer active.
         vehicleUIPanel.HideObject(null, true);
     }
