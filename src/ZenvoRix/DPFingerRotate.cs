@@ -93,16 +93,20 @@ namespace ZenvoRix
                     {
                         // Mirror of the clamp above: positive deltas become 0, so only leftward
                         // turns accumulate.
-                        deltaAngle = Mathf.Clamp(deltaAngle, -deltaAngle, 0f);
+                        deltaAngle = Mathf.Clamp(deltaAngle, deltaAngle, 0f);
                     }
                 }
                 // The angle accumulates even while idle, so the start checks below see the total
                 // turned since touch down.
                 accumulatedAngle += deltaAngle;
+                // The positions advance on every move, so each delta is measured between
+                // consecutive steps.
+                lastPosition = currentPosition;
+                currentPosition = touch.touchPosition;
 
-                // All three thresholds must pass. The velocity check uses the signed total, so a
-                // leftward turn with minVelocity above zero never starts the gesture.
-                if (state == DPGestureState.Idle && DPGestureRecognizer.ScreenPixelsToCM(Vector2.Distance(touch.startPosition, touch.touchPosition)) > minDistance && Mathf.Abs(accumulatedAngle) > minAngle && accumulatedAngle / (Time.time - startTime) > minVelocity)
+                // All three thresholds must pass. The velocity check uses the magnitude of the
+                // total, so turns in either direction can start the gesture.
+                if (state == DPGestureState.Idle && DPGestureRecognizer.ScreenPixelsToCM(Vector2.Distance(touch.startPosition, touch.touchPosition)) > minDistance && Mathf.Abs(accumulatedAngle) > minAngle && Mathf.Abs(accumulatedAngle) / (Time.time - startTime) > minVelocity)
                 {
                     // The start time is reset on recognition, so reported velocity counts only
                     // from the moment rotating begins.
@@ -114,17 +118,14 @@ namespace ZenvoRix
                 {
                     // Setting this state fires TriggerEvent (OnRotate) before the positions and
                     // result below update, so OnRotate sees the previous step's result.
+                    bool justBegan = state == DPGestureState.Began;
                     SetState(DPGestureState.RecognizedAndStillRecognizing);
-                    // The positions only advance once recognized; while idle, every delta is
-                    // measured against the touch-down point.
-                    lastPosition = currentPosition;
-                    currentPosition = touch.touchPosition;
                     fingerRotateResult.deltaAngle = deltaAngle;
                     fingerRotateResult.accumulatedAngle = accumulatedAngle;
                     fingerRotateResult.rotateDirection = deltaAngle > 0f ? RotateDirection.Right : RotateDirection.Left;
-                    fingerRotateResult.rotateValocity = accumulatedAngle / (Time.time - startTime);
-                    // OnRotateStart fires on every move, not just the first one.
-                    if (OnRotateStart != null)
+                    fingerRotateResult.rotateValocity = Time.time > startTime ? accumulatedAngle / (Time.time - startTime) : 0f;
+                    // OnRotateStart fires only on the first move after the gesture begins.
+                    if (justBegan && OnRotateStart != null)
                     {
                         OnRotateStart(fingerRotateResult);
                     }
@@ -137,8 +138,12 @@ namespace ZenvoRix
             if (trackedTouches.Contains(touch))
             {
                 trackedTouches.Remove(touch);
-                // FailedOrEnded resets the gesture through SetState. OnRotateEnd is never raised
-                // here.
+                // OnRotateEnd is raised if the rotation was recognized. FailedOrEnded resets the
+                // gesture through SetState.
+                if ((state == DPGestureState.Began || state == DPGestureState.RecognizedAndStillRecognizing) && OnRotateEnd != null)
+                {
+                    OnRotateEnd(fingerRotateResult);
+                }
                 SetState(DPGestureState.FailedOrEnded);
             }
         }
@@ -164,9 +169,9 @@ namespace ZenvoRix
             fingerRotateResult.deltaAngle = deltaAngle;
             fingerRotateResult.accumulatedAngle = accumulatedAngle;
             fingerRotateResult.rotateDirection = deltaAngle > 0f ? RotateDirection.Right : RotateDirection.Left;
-            // If startTime equals Time.time (same frame), this divides by zero and gives an
-            // infinite or NaN velocity.
-            fingerRotateResult.rotateValocity = accumulatedAngle / (Time.time - startTime);
+            // If startTime equals Time.time (same frame), the velocity is reported as 0.
+            float elapsed = Time.time - startTime;
+            fingerRotateResult.rotateValocity = elapsed > 0f ? accumulatedAngle / elapsed : 0f;
             if (OnRotate != null)
             {
                 OnRotate(fingerRotateResult);
