@@ -61,9 +61,9 @@ namespace ZenvoRix
             {
                 if (state == DPGestureState.Began || state == DPGestureState.RecognizedAndStillRecognizing)
                 {
-                    // This distance is in screen pixels, not centimetres as in the other gestures,
-                    // so allowedDistance is compared to a pixel value.
-                    float distance = Vector2.Distance(touch.startPosition, touch.touchPosition);
+                    // The screen pixel distance is converted to centimetres, as in the other gestures,
+                    // so allowedDistance is compared to a centimetre value.
+                    float distance = DPGestureRecognizer.ScreenPixelsToCM(Vector2.Distance(touch.startPosition, touch.touchPosition));
                     if (distance > allowedDistance)
                     {
                         // OnHoldEnd is raised only if OnHold already fired. A hold that fails
