@@ -107,9 +107,8 @@ namespace ZenvoRix {
                     OnLoadAnimationInComplete (this);
                 }
                 // The empty scene replaces every scene but this object, which survives through
-                // DontDestroyOnLoad. Its operation isn't stored, so LoadingEmpty checks the
-                // earlier operation.
-                UnityLoader.LoadLevelAsync ("empty");
+                // DontDestroyOnLoad. Its operation is stored, so LoadingEmpty waits for it.
+                loadingOperation = UnityLoader.LoadLevelAsync ("empty");
             }
 
             private void OnAnimatedOut () {
@@ -150,9 +149,10 @@ namespace ZenvoRix {
                 }
                 break;
             case State.WaitingToAnimateOut:
-                // The overlay stays frozen until AnimateOut is called; nothing in this class
-                // resets the flag, so after the first call later sequences don't wait.
+                // The overlay stays frozen until AnimateOut is called; the flag is reset once
+                // used, so later sequences wait for their own call.
                 if (isReadyToAnimateOut) {
+                    isReadyToAnimateOut = false;
                     state = State.AnimatingOut;
                     AnimationHelper.SetPlaySpeed (GetComponent <Animation>(), 1);
                 }
