@@ -83,7 +83,7 @@ namespace ZenvoRix
             // in for it.
             if (!Application.isEditor)
             {
-                touchPosition = Input.GetTouch(_touchId).position;
+                touchPosition = GetTouchPosition();
             }
             else
             {
@@ -114,7 +114,7 @@ namespace ZenvoRix
             {
                 if (!Application.isEditor)
                 {
-                    touchPosition = Input.GetTouch(_touchId).position;
+                    touchPosition = GetTouchPosition();
                 }
                 else
                 {
@@ -126,6 +126,19 @@ namespace ZenvoRix
             // Screen-pixel deltas are turned into anchored units by the reference ratio and the
             // match-axis factor.
             _container.anchoredPosition = _container.anchoredPosition + new Vector2(deltaPosition.x * _screenRatio.x * _widthScalingFactor, deltaPosition.y * _screenRatio.y * _heightScalingFactor);
+        }
+
+        private Vector2 GetTouchPosition()
+        {
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                Touch touch = Input.GetTouch(i);
+                if (touch.fingerId == _touchId)
+                {
+                    return touch.position;
+                }
+            }
+            return Input.mousePosition;
         }
 
         //convert the rect transform corners to screen space, then use corners to compute bound
