@@ -120,7 +120,8 @@ public class TkGestureHelper
                         // delta is sent, so 4 and 9 give 4, and -4 and -9 give -9.
                         if (deltaYFirstFinger * deltaYSecondFinger > 0)
                         {
-                            OnXRotate((deltaYSecondFinger > deltaYFirstFinger ? deltaYFirstFinger : deltaYSecondFinger));
+                            if (OnXRotate != null)
+                                OnXRotate((deltaYSecondFinger > deltaYFirstFinger ? deltaYFirstFinger : deltaYSecondFinger));
                             checkMitRotateY = false;
                         }
                         // Both fingers moving the same way horizontally is yaw, and it can fire
