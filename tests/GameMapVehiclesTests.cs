@@ -96,10 +96,11 @@ public class GameMapVehiclesTests
     {
         // Parked at the machine's wood bay, then backed onto the grid's west side.
         string output = Play("tapobject Vehicle_DumpTruck", "wait 2", "hold 640 700 1.25", "wait 20", "show", "hold 671 265 2", "wait 2",
-            "press Panel_DumpTruck_RaiseLower", "wait 8", "show");
+            "press Panel_DumpTruck_RaiseLower", "wait 22", "show");
         Assert.Equal(12, Regex.Matches(After(output, "show", "hold 671"), @"DumpTruck_Container/WALL_WOOD_SQUARE\(Clone\) ").Count);
         string dumped = After(output, "press Panel_DumpTruck_RaiseLower");
         Assert.DoesNotContain("DumpTruck_Container/WALL", dumped);
+        Assert.Contains("Sound play: sfx_block_on_ground_wood", dumped);
         Assert.Contains("WALL_WOOD_SQUARE(Clone) (-5.00, 1.00, -1.00)", dumped);
         Assert.Contains("WALL_WOOD_SQUARE(Clone) (-5.00, 3.00, -1.00)", dumped);
     }
@@ -160,7 +161,7 @@ public class GameMapVehiclesTests
         // The wrecking ball breaks the house; the truck, vacuuming, drives north out through its gate, then west through the pieces.
         string output = Play(Paid(), "tapobject Vehicle_WreckingBall", "wait 2", "hold 640 700 0.5", "wait 2", "press Panel_WreckingBall_Swing", "wait 4",
             "press VehicleSelectionToggle", "wait 1", "press SwitchVehicle_CleaningTruck", "wait 3", "press Panel_CleaningTruck_Vacuum", "wait 1",
-            "hold 640 700 0.8", "wait 1", "hold 200 420 1.2", "wait 1", "show", "wait 6", "show");
+            "hold 640 700 0.8", "wait 1", "hold 200 420 1.2", "wait 3", "show", "wait 6", "show");
         Assert.Contains("Sound play: sfx_clean_suck", output);
         Assert.Equal(4, Regex.Matches(After(output, "hold 200 420", "wait 6"), @"CleaningTruck_Point_\d/WALL_\w+_SQUARE\(Clone\) ").Count);
         string dumped = After(output, "wait 6");
