@@ -7,7 +7,7 @@ namespace DG.Tweening
     public static bool IsSameOrSubclassOf<T>(this Component t)
     {
       // Is true when the component is T, derives from it or implements it; it is false for null.
-      return (object) t is T;
+      return t is T;
     }
   }
 }

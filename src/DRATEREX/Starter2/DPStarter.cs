@@ -83,7 +83,7 @@ namespace DRATEREX.Starter2
       DPStarter.instance = this;
       // This moves the event system out of this scene, so it survives the unload at the end of the
       // release.
-      UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object) this.eventSystem.gameObject);
+      UnityEngine.Object.DontDestroyOnLoad(this.eventSystem.gameObject);
       this.state = DPStarter.DPStarterState.Busy;
       this.player.Initialize();
       this.player.OnComplete += new Action(this.HandleOnPlayerComplete);
@@ -98,7 +98,7 @@ namespace DRATEREX.Starter2
 
     private void OnDestroy()
     {
-      DPStarter.instance = (DPStarter) null;
+      DPStarter.instance = null;
     }
 
     private void BuildPlatformSpecification_OnProcessBuildPlatformPostSteps()
@@ -121,7 +121,7 @@ namespace DRATEREX.Starter2
       // Loaded additively so this scene stays visible until the fade-out and its own unload.
       AsyncOperation loading = SceneManager.LoadSceneAsync(this.GetNextSceneIndex(), LoadSceneMode.Additive);
       while (!loading.isDone)
-        yield return (object) loading;
+        yield return loading;
       this.state = DPStarter.DPStarterState.Idle;
       DPStarterLogHelper.Log("Loading completed. Waiting to be released.");
     }
@@ -152,7 +152,7 @@ namespace DRATEREX.Starter2
       // routine sets Idle, since Awake starts in Busy.
       while (this.state != DPStarter.DPStarterState.Idle)
       {
-        yield return (object) null;
+        yield return null;
       }
       DPStarterLogHelper.Log("Releasing.");
       this.state = DPStarter.DPStarterState.Releasing;
@@ -186,7 +186,7 @@ namespace DRATEREX.Starter2
         return;
       DPStarter.onReleaseComplete();
       // Cleared after the call, so each listener is notified once per release.
-      DPStarter.onReleaseComplete = (Action) null;
+      DPStarter.onReleaseComplete = null;
     }
 
     private enum DPStarterState
