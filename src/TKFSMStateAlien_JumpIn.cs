@@ -12,7 +12,7 @@ public class TKFSMStateAlien_JumpIn : TkFSMState
 
   public TKFSMStateAlien_JumpIn(TkAnimalBase animal)
   {
-    this.stateID = 2;
+    this.stateID = TkFSMAlienStateID.AlienStateID_JumpInside;
     this.animal = animal;
   }
 
@@ -20,8 +20,8 @@ public class TKFSMStateAlien_JumpIn : TkFSMState
   {
     this.startTime = Time.time;
     ((TkAlienSoundHelper) this.animal.AnimalSoundHelper).PlayJumpInsideSound();
-    this.animal.AnimalAnimationPlayer.Play("Jump inside");
-    bool flag = this.animal.AnimalAnimationPlayer.TryGetClipLength("Jump inside", out this.jumpInAnimationLength);
+    this.animal.AnimalAnimationPlayer.Play(TKAlienAnimationClipName.JumpInside);
+    this.animal.AnimalAnimationPlayer.TryGetClipLength(TKAlienAnimationClipName.JumpInside, out this.jumpInAnimationLength);
   }
 
   public override void Execute()
@@ -38,6 +38,6 @@ public class TKFSMStateAlien_JumpIn : TkFSMState
 
   private void SwitchToHideIdle()
   {
-    this.animal.AnimalFsmHelper.FsmSystem.PerformTransition<object>(1);
+    this.animal.AnimalFsmHelper.FsmSystem.PerformTransition<object>(TkFSMAlienStateID.AlienStateID_HideIdle);
   }
 }

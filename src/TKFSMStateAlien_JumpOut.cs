@@ -8,7 +8,7 @@ public class TKFSMStateAlien_JumpOut : TkFSMState
 
   public TKFSMStateAlien_JumpOut(TkAnimalBase animal)
   {
-    this.stateID = 4;
+    this.stateID = TkFSMAlienStateID.AlienStateID_JumpOut;
     this.animal = animal;
   }
 
@@ -16,10 +16,10 @@ public class TKFSMStateAlien_JumpOut : TkFSMState
   {
     this.startTime = Time.time;
     ((TkAlienSoundHelper) this.animal.AnimalSoundHelper).PlayJumpOutsideSound();
-    this.animal.AnimalAnimationPlayer.Play("Surprised + Jump out");
-    if (this.animal.AnimalAnimationPlayer.TryGetClipLength("Surprised + Jump out", out this.jumpOutAnimationLength))
+    this.animal.AnimalAnimationPlayer.Play(TKAlienAnimationClipName.JumpOut);
+    if (this.animal.AnimalAnimationPlayer.TryGetClipLength(TKAlienAnimationClipName.JumpOut, out this.jumpOutAnimationLength))
       return;
-    Debug.LogError((object) "Can not get clip:Surprised + Jump out");
+    Debug.LogError("Can not get clip:Surprised + Jump out");
   }
 
   public override void Execute()
@@ -35,6 +35,6 @@ public class TKFSMStateAlien_JumpOut : TkFSMState
 
   private void SwitchToRun()
   {
-    this.animal.AnimalFsmHelper.FsmSystem.PerformTransition<object>(3);
+    this.animal.AnimalFsmHelper.FsmSystem.PerformTransition<object>(TkFSMAlienStateID.AlienStateID_Run);
   }
 }

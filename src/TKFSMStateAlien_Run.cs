@@ -6,13 +6,13 @@ public class TKFSMStateAlien_Run : TkFSMState
 
   public TKFSMStateAlien_Run(TkAnimalBase animal)
   {
-    this.stateID = 3;
+    this.stateID = TkFSMAlienStateID.AlienStateID_Run;
     this.animal = animal;
   }
 
   public override void DoBeforeEntering<T>(T tObject)
   {
-    this.animal.AnimalAnimationPlayer.Play("Run");
+    this.animal.AnimalAnimationPlayer.Play(TKAlienAnimationClipName.Run);
     this.animal.AnimalNavMeshHelper.ToggleStopAgent(false);
     this.animal.AnimalNavMeshHelper.FindNewTarget();
   }
@@ -33,6 +33,6 @@ public class TKFSMStateAlien_Run : TkFSMState
 
   private void SwitchToJumpIn()
   {
-    this.animal.AnimalFsmHelper.FsmSystem.PerformTransition<object>(2);
+    this.animal.AnimalFsmHelper.FsmSystem.PerformTransition<object>(TkFSMAlienStateID.AlienStateID_JumpInside);
   }
 }

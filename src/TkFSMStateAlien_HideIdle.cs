@@ -22,7 +22,7 @@ public class TkFSMStateAlien_HideIdle : TkFSMState
     /// </summary>
     public override void Execute()
     {
-        animal.AnimalAnimationPlayer.Play( "Hide Idle" );
+        animal.AnimalAnimationPlayer.Play( TKAlienAnimationClipName.HideIdle );
     }
 
     public override void DoBeforeLeaving()
