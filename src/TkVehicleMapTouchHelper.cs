@@ -111,15 +111,13 @@ public class TkVehicleMapTouchHelper : MonoBehaviour
 
     private void OnTouchUp(DPTouch touch)
     {
-        if (mapInputActive)
+        // Driving ends only if the manager accepts this finger as the one steering; other
+        // fingers lifting are ignored. This holds while map input is off too, so a drive begun
+        // before it was turned off, or by touching a vehicle, still stops.
+        if (TkVehiclesManager.Instance.StopAgent(touch.fingerId))
         {
-            // Driving ends only if the manager accepts this finger as the one steering; other
-            // fingers lifting are ignored.
-            if (TkVehiclesManager.Instance.StopAgent(touch.fingerId))
-            {
-                canUpdate = true;
-                drivingModeOn = false;
-            }
+            canUpdate = true;
+            drivingModeOn = false;
         }
     }
 
